@@ -1,0 +1,70 @@
+using System.IO;
+
+
+namespace landera.io
+{
+	class FileEx
+	{
+		/// <summary>
+		/// ファイルやディレクトリをコピー。
+		/// </summary>
+		/// <param name="src">コピー元。ワイルドカードか直接指定</param>
+		/// <param name="dest">コピー先</param>
+		/// <param name="overwrite">上書き</param>
+		/// <exception cref="System.IO.FileNotFoundException">
+		/// コピー元にファイルが見つからない場合。</exception>
+		public static void Copy(string src, string dest, bool overwrite)
+		{
+			string m_src = Path.GetDirectoryName(src);
+			string p_wc = Path.GetFileName(src);
+
+			if (p_wc.Contains("*") || p_wc.Contains("?"))
+			{
+				// ディレクトリを作成
+				Directory.CreateDirectory(dest);
+
+				// コピーに含む文字を抜き出す
+				foreach (string s in Directory.GetFiles(m_src, p_wc, SearchOption.TopDirectoryOnly))
+				{
+					File.Copy(s, Path.Combine(dest, Path.GetFileName(s)), overwrite);
+				}
+
+			}
+			else if(Directory.Exists(src))
+			{
+				Directory.CreateDirectory(dest);
+				DirectoryEx.Copy(src, dest, overwrite);
+			}
+			else if (File.Exists(src))
+			{
+				if (File.Exists(dest))
+				{
+					// 出力先にはファイル名を含んでいる
+					File.Copy(src, dest, overwrite);
+				}
+				else if (Directory.Exists(dest))
+				{
+					//出力先にはパスのみを含んでいる
+					File.Copy(src, Path.Combine(dest, p_wc), overwrite);
+				}
+				else if (Path.GetFileName(dest).Contains("."))
+				{
+					// ファイル名のみ
+					Directory.CreateDirectory(Path.GetDirectoryName(dest));
+					File.Copy(src, dest, overwrite);
+				}
+				else
+				{
+					// 拡張子のないディレクトリを含んでいるので
+					// 拡張子がないものは、ディレクトリと解釈がして処理する
+					Directory.CreateDirectory(dest);
+					File.Copy(src, Path.Combine(dest, p_wc), overwrite);
+				}
+			}
+			else
+			{
+				throw new FileNotFoundException("コピー元のファイルが見つかりません。", src);
+			}
+		}
+	}
+}

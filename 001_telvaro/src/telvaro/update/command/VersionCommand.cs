@@ -1,0 +1,52 @@
+using System;
+
+namespace telvaro.update.command
+{
+	class VersionCommand : UpdateCommand
+	{
+		static readonly char[] separator = new char[] {'.'};
+
+
+		private bool _versionUpToDate;
+		private double _doubleVersion;
+		private string _stringVersion;
+
+
+		public double VersionUpToDate
+		{
+			get { return _doubleVersion; }
+		}
+
+
+		public bool InstallScheduled
+		{
+			get { return _versionUpToDate; }
+			set { _versionUpToDate = value; }
+		}
+
+
+		public VersionCommand(string version)
+		{
+			_stringVersion = version;
+			_doubleVersion = Double.Parse(_stringVersion);
+		}
+
+
+		public string GetVersionNumber()
+		{
+			// 1.2.3の場合は123
+			return String.Join("", _stringVersion.Split(separator));
+		}
+
+
+		public override void DoWork()
+		{
+		}
+
+
+		public override string ToString()
+		{
+			return String.Format("version: {0}", _stringVersion);
+		}
+	}
+}

@@ -1,0 +1,200 @@
+using System;
+using System.Collections.Generic;
+using osciroi.diary.filter;
+
+namespace osciroi.diary.selector {
+    /// <summary>
+    /// 基準日から見て後に続く日付の日記を選ぶ
+    /// </summary>
+    public class ChainSelector : IDiaryItemSelector {
+        /// <summary>
+        /// Number of diary days to collect; zero or less returns an empty array, because the
+        /// collecting loop never runs.
+        /// </summary>
+        private int rangeDays;
+        private bool isBefore;
+        private bool isContinueNextDiary;
+        private bool isContinuePreviousDiary;
+
+        /// <summary>
+        /// Start outside every real date so any picked day replaces them; each Select call resets
+        /// both to the base date.
+        /// </summary>
+        private DateTime minDate = DateTime.MaxValue;
+        private DateTime maxDate = DateTime.MinValue;
+        private DateTime targetDateInTheMonth = DateTime.Now;
+
+        public ChainSelector(int rangInDays) {
+            rangeDays = rangInDays;
+        }
+        /// <summary>
+        /// 選択された日記のなかで最も日付が早い日
+        /// </summary>
+        public DateTime MinDate {
+            get { return minDate; }
+        }
+        /// <summary>
+        /// 選択された日記のなかで最も日付が遅い日
+        /// </summary>
+        public DateTime MaxDate {
+            get { return maxDate; }
+        }
+
+        /// <summary>
+        /// 基準日の含まれる年月の日記ファイルがDiaryオブジェクトの量に含まれるならば
+        /// その日記ファイル中で最初の日記の日付
+        /// </summary>
+        public DateTime TargetDateInTheMonth {
+            get { return targetDateInTheMonth; }
+        }
+        /// <summary>
+        /// trueならば基準日より後に続く日を返す。falseならば基準日より前に続く日を返す。
+        /// </summary>
+        public bool IsBefore {
+            get { return isBefore; }
+            set { isBefore = value; }
+        }
+
+        public int Range {
+            get { return rangeDays; }
+            set { rangeDays = value; }
+        }
+
+        /// <summary>
+        /// IsBefore == falseのときに、目標日の後につづく日記が他にさらにあるかどうか
+        /// </summary>
+        public bool IsContinueNextDiary {
+            get { return isContinueNextDiary; }
+
+        }
+
+        public bool IsContinuePreviousDiary {
+            get { return isContinuePreviousDiary; }
+        }
+
+
+        /// <summary>
+        /// The IsBefore flag picks the walk direction: true walks from the last entry of the month
+        /// toward earlier months, false walks toward later months.
+        /// </summary>
+        public DiaryDay[] Select(Diary diary, DiaryItemFilter filter, DateTime baseDate) {
+            if (isBefore) {
+                return SelectForward(diary, filter, baseDate);
+            }
+            return SelectBack(diary, filter, baseDate);
+        }
+
+        /// <summary>
+        /// 基準日から後に続く動作をする。
+        /// </summary>
+        public DiaryDay[] SelectForward(Diary diary, DiaryItemFilter filter, DateTime baseDate) {
+            int remainingDays;          //残り日数
+            int i = 0;
+
+            List<DiaryDay> resultList = new List<DiaryDay>();
+            // Loads the base date's month into the Diary object; every later GetItems call reads
+            // whichever month is selected at that moment.
+            diary.SelectItems(baseDate.Year, baseDate.Month, false);
+            //今月分を取得
+            DiaryDay[] days = diary.GetItems(filter);
+
+            // Resetting to the base date means MinDate and MaxDate always include the base date,
+            // even when no entry is picked.
+            minDate = maxDate = baseDate;
+            isContinueNextDiary = true;
+
+            //基準日に合致する日記を探す
+            for (i = days.Length - 1; i >= 0; i--) {
+                if (days[i].Date >= baseDate) {
+                    targetDateInTheMonth = days[i].Date;
+                    break;
+                }
+            }
+            remainingDays = rangeDays;
+            while (remainingDays > 0) {
+                // Once the current month runs out, step to the previous month; i is reset to its
+                // last entry. An empty month just loops again and steps once more.
+                if (i < 0) {
+                    if (!diary.SelectItemsPrevMonth(false)) {
+                        break;
+                    }
+                    days = diary.GetItems(filter);
+                    i = days.Length - 1;
+                }
+                else {
+                    // Inserting at the front keeps the result in the same order as the month
+                    // arrays while walking backward through them.
+                    resultList.Insert(0, days[i]);
+                    if (maxDate < days[i].Date) {
+                        maxDate = days[i].Date;
+                    }
+                    if (minDate > days[i].Date) {
+                        minDate = days[i].Date;
+                    }
+                    i--;
+                    remainingDays--;
+                }
+            }
+            // The previous-month flag is set only when the full range was filled. This call also
+            // leaves the diary on the month before the last one read.
+            if (remainingDays == 0) {
+                isContinuePreviousDiary = diary.SelectItemsPrevMonth(false);
+            }
+            return resultList.ToArray();
+        }
+        /// <summary>
+        /// 基準日から前に続く動作をする。
+        /// </summary>
+        public DiaryDay[] SelectBack(Diary diary, DiaryItemFilter filter, DateTime baseDate) {
+            // Mirror of SelectForward. The walk moves toward later months and the next-month flag
+            // carries the same meaning.
+            int remainingDays;          //残り日数
+            int i = 0;
+
+            List<DiaryDay> resultList = new List<DiaryDay>();
+            diary.SelectItems(baseDate.Year, baseDate.Month, false);
+            //今月分を取得
+            DiaryDay[] days = diary.GetItems(filter);
+
+            minDate = maxDate = baseDate;
+            isContinuePreviousDiary = true;
+
+            //基準日に合致する日記を探す
+            foreach (DiaryDay day in days) {
+                if (day.Date <= baseDate) {
+                    targetDateInTheMonth = day.Date;
+                    break;
+                }
+                i++;
+            }
+            remainingDays = rangeDays;
+            while (remainingDays > 0) {
+                if (i >= days.Length) {
+                    if (!diary.SelectItemsNextMonth(false)) {
+                        break;
+                    }
+                    days = diary.GetItems(filter);
+                    i = 0;
+                }
+                else {
+                    resultList.Add(days[i]);
+                    if (maxDate < days[i].Date) {
+                        maxDate = days[i].Date;
+                    }
+                    if (minDate > days[i].Date) {
+                        minDate = days[i].Date;
+                    }
+                    i++;
+                    remainingDays--;
+                }
+            }
+            // When the range is not filled, isContinueNextDiary keeps the value of an earlier
+            // call. Only the previous-month flag is reset here.
+            if (remainingDays == 0) {
+                isContinueNextDiary = diary.SelectItemsNextMonth(false);
+            }
+            return resultList.ToArray();
+        }
+
+    }
+}
