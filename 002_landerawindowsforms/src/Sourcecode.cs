@@ -397,7 +397,9 @@ namespace landera.windows.forms
             }
 
             // Javascript 側に処理を振る
-            this.webBrowser1.Document.InvokeScript("calInit");
+            if (this.webBrowser1.Document != null) {
+                this.webBrowser1.Document.InvokeScript("calInit");
+            }
         }
 
         

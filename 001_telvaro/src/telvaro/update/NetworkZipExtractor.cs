@@ -105,7 +105,7 @@ namespace telvaro.update
 
 		private void ExtractFile()
 		{
-			using (ZipFile zf = ZipFile.Read(_zippath, Encoding.GetEncoding("shift-jis")))
+			using (ZipFile zf = ZipFile.Read(_zippath, new ReadOptions { Encoding = Encoding.GetEncoding("shift-jis") }))
 			{
 				foreach (ZipEntry ze in zf)
 				{

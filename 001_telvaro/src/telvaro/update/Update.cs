@@ -5,12 +5,8 @@ namespace telvaro.update
     /// </summary>
     public enum UpdateResult
     {
-        completed,
-        upToDate,
-        userCanceled,
-        error,
-        notAllowed,
-        blacklisted
+        RESTART = 0,
+        INTERNAL_ERROR = 1
     }
 
     /// <summary>
@@ -18,12 +14,11 @@ namespace telvaro.update
     /// </summary>
     public enum UpdateStatus
     {
-        compareAcceptedFiles,
-        compareDeprecatedFiles,
-        compareStandardFiles,
-        downloadAndApplyFiles,
-        complete,
-        awaitUpdate,
-        ok
+        BeginCheck,
+        VersionChecked,
+        Downloading,
+        Updating,
+        Scheduled,
+        Aborted
     }
 }
