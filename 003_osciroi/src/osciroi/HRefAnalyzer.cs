@@ -32,7 +32,7 @@ namespace osciroi {
 			}
 			if( ( m = Regex.Match( href, @"@open:(.+)$" ) ).Success ) {
 				option = m.Groups[ 1 ].Value;
-				logflg = DiaryHtmlBuilder.isLogFormat.IsMatch( m.Groups[ 1 ].Value );
+				logflg = DiaryHtmlBuilder.URLPATTERN.IsMatch( m.Groups[ 1 ].Value );
 				return HRefType.Open;
 			}
 			if( Regex.IsMatch( href, @"@today$" ) ) {
@@ -73,11 +73,11 @@ namespace osciroi {
 			return HRefType.Unknown;
 		}
 		
-		public int ItemIndex {
+		public int Index {
 			get { return index; }
 		}
 		
-		public string SearchOption {
+		public string Value {
 			get { return option; }
 		}
 
@@ -85,7 +85,7 @@ namespace osciroi {
 			get { return date; }
 		}
 		
-		public bool LogFormatValid {
+		public bool UseBrowser {
 			get { return logflg; }
 		}
 	}

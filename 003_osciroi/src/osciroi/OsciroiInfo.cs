@@ -12,6 +12,6 @@ namespace osciroi
     /// <summary>
     /// デフォルトのエンコーディング
     /// </summary>
-    public static Encoding DEFAULTENCODING = Encoding.GetEncoding("shift-jis");
+    public static Encoding ENC = Encoding.GetEncoding("shift-jis");
   }
 }

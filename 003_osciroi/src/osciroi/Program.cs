@@ -29,8 +29,7 @@ namespace osciroi
 				Application.SetCompatibleTextRenderingDefault(false);
 
 				controller = new MainWindowController();
-				controller.SelectDiary();
-				controller.InitializeUI(false);
+				controller.CheckForUpdate(false);
 
 				// A null main window after setup means startup failed, so a message is shown
 				// instead of running the UI.

@@ -6,7 +6,7 @@ using System.Text;
 
 namespace landera.io
 {
-	public class PathEx
+	public partial class PathEx
 	{
 		/// <summary>パス区切り文字</summary>
 		public static readonly char[] Separators = new char[] { Path.DirectorySeparatorChar };

@@ -55,7 +55,7 @@ namespace landera.io {
 			return this.ch == -1;
 		}
 		
-		public int Read() {
+		public int read_char() {
 			if( this.is_unread ) {
 				this.is_unread = false;
 				return this.ch;
@@ -69,7 +69,7 @@ namespace landera.io {
 		/// Only one character can be pushed back; a second Unread before a Read throws. After EOF
 		/// it re-delivers -1.
 		/// </summary>
-		public void Unread() {
+		public void un_read() {
 			if( !this.is_unread ) {
 				this.is_unread = true;
 				return;

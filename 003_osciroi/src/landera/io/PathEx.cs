@@ -8,7 +8,7 @@ namespace landera.io
 	/// <summary>
 	/// パス文字列を操作する補助機能を提供します。
 	/// </summary>
-	public class PathEx
+	public partial class PathEx
 	{
 		/// <summary>
 		/// パスの区切り文字です。

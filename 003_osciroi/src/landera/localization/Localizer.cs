@@ -29,7 +29,7 @@ namespace landera.localization {
         /// ディレクトリからのパスを引数に与えCurrentUICultureに合うテキストを
         /// ローカライズ用辞書に格納する
         /// </summary>
-        public static bool EnableLocalize(string localizeTextDirPath) {
+        public static bool Initialize(string localizeTextDirPath) {
             // The file name is the UI culture name plus ".txt", for example ja-JP.txt. There is no
             // fallback to the neutral language.
             string localizeFile = Path.Combine(localizeTextDirPath, CultureInfo.CurrentUICulture.Name + ".txt");
@@ -62,8 +62,8 @@ namespace landera.localization {
         /// <summary>
         /// もとの文字列を言語ファイルの設定にしたがって辞書から引く。辞書にない場合はもとの文字列を返す。
         /// </summary>
-        public static string GetString(string internalKey) {
-            // Before EnableLocalize is called, and for unknown keys, the key itself is returned as
+        public static string Localize(string internalKey) {
+            // Before Initialize is called, and for unknown keys, the key itself is returned as
             // the text.
             if (localize == null) {
                 return internalKey;

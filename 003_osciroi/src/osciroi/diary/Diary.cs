@@ -9,7 +9,6 @@ using landera.str;
 using landera.io.ini;
 using Sgry;
 using osciroi.exception;
-using osciroi.diary.exception;
 using osciroi.diary.filter;
 using osciroi.compatibility;
 
@@ -129,7 +128,7 @@ namespace osciroi.diary
 		{
 			// Starts with the same cleared state that Reset produces, so the year and month are -1
 			// and SaveDiaries does nothing until a month has been loaded.
-			Reset();
+			CleanUp();
 		}
 
 		#region Accessors/Mutators
@@ -137,7 +136,7 @@ namespace osciroi.diary
 		/// <summary>
 		/// 日記カレンダー上部に表示する文字列を取得/設定する。
 		/// </summary>
-		public string CalendarHeader
+		public string Title
 		{
 			set{ archiveTitle = value; }
 			get{ return archiveTitle; }
@@ -146,7 +145,7 @@ namespace osciroi.diary
 		/// <summary>
 		/// 現在設定されている年を返す。
 		/// </summary>
-		public int CurrentYear
+		public int DisplayedYear
 		{
 			get{ return currentYear; }
 		}
@@ -154,7 +153,7 @@ namespace osciroi.diary
 		/// <summary>
 		/// 現在設定されている月を返す。
 		/// </summary>
-		public int CurrentMonth
+		public int DisplayedMonth
 		{
 			get{ return currentMonth; }
 		}
@@ -162,7 +161,7 @@ namespace osciroi.diary
 		/// <summary>
 		/// 存在する日記の中で最古の日付を取得する。
 		/// </summary>
-		public DateTime Oldest
+		public DateTime OldestDate
 		{
 			get{ return oldest; }
 		}
@@ -170,7 +169,7 @@ namespace osciroi.diary
 		/// <summary>
 		/// 存在する日記の中で最新の日付を取得する。
 		/// </summary>
-		public DateTime Newest
+		public DateTime LastDate
 		{
 			get{ return newest; }
 		}
@@ -204,7 +203,7 @@ namespace osciroi.diary
 		/// <summary>
 		/// この日記に使われているエンコーディングを取得する。
 		/// </summary>
-		public Encoding Encoding
+		public Encoding LowEncoder
 		{
 			get{ return encoding; }
 			set{ encoding = value; }
@@ -226,7 +225,7 @@ namespace osciroi.diary
 		/// この日記オブジェクトのすべてのデータをクリアし、
 		/// 空の日記を提供する。
 		/// </summary>
-		public void Reset()
+		public void CleanUp()
 		{
 			// Every field that LoadArchive reads is restored here. The encoding, style and date
 			// format are left alone and are overwritten later in LoadArchive.
@@ -242,6 +241,15 @@ namespace osciroi.diary
 			// both. For an empty diary they remain MinValue and MaxValue.
 			newest = DateTime.MinValue;
 			oldest = DateTime.MaxValue;
+		}
+
+		/// <summary>
+		/// まだ一度も保存されていない日記を、最初の保存に備えさせる。
+		/// 日付は読み込み時と同じ InvariantInfo の書式で書き込まれる。
+		/// </summary>
+		public void Initialize()
+		{
+			dateTimeFormat = DateTimeFormatInfo.InvariantInfo;
 		}
 
 		/// <summary>
@@ -266,7 +274,7 @@ namespace osciroi.diary
 		/// </summary>
 		/// <param name="archivePath">日記書庫パス</param>
 		/// <returns>イメージディレクトリのパス</returns>
-		public static string GetImageDirPath( string archivePath )
+		public static string GetDataDirectory( string archivePath )
 		{
 			if( archivePath == "" )
 			{
@@ -285,7 +293,7 @@ namespace osciroi.diary
 		/// <seealso cref="DiaryItemFilter"/>
 		/// <param name="filter">日記フィルタオブジェクト。</param>
 		/// <returns>条件を満たす日記。</returns>
-		public DiaryDay[] GetDiaries( DiaryItemFilter filter )
+		public DiaryDay[] GetVisibleDiaries( DiaryItemFilter filter )
 		{
 			// A null filter returns the stored DiaryDay objects themselves, not copies holding one
 			// item each as the filtered branch produces.
@@ -328,7 +336,7 @@ namespace osciroi.diary
 		public DiaryDay GetDiaryDay( DateTime date )
 		{
 			// 日記がなければ初期化する
-			LoadDiaries( date.Year, date.Month, false );
+			OpenMonthData( date.Year, date.Month, false );
 
 			// Only the month loaded above is searched, so the match is done on the date part alone
 			// and the time of day is ignored.
@@ -347,7 +355,7 @@ namespace osciroi.diary
 		/// </summary>
 		/// <param name="date">日記の日付。</param>
 		/// <returns>日記項目リスト。無ければnullを返す。</returns>
-		public DiaryItem[] GetDiaryItem( DateTime date )
+		public DiaryItem[] GetDiaryItems( DateTime date )
 		{
 			DiaryDay day = GetDiaryDay(date);
 
@@ -362,7 +370,7 @@ namespace osciroi.diary
 		/// この日記に登録されているカテゴリ文字列を返す。
 		/// </summary>
 		/// <returns>カテゴリ名一覧</returns>
-		public string[] GetCategories()
+		public string[] GetCategoryList()
 		{
 			return ctgList.ToArray();
 		}
@@ -381,9 +389,9 @@ namespace osciroi.diary
 			{
 				Directory.CreateDirectory( GetTextDirPath(diaryFile) );
 			}
-			if( !Directory.Exists(GetImageDirPath(diaryFile)) )
+			if( !Directory.Exists(GetDataDirectory(diaryFile)) )
 			{
-				Directory.CreateDirectory( GetImageDirPath(diaryFile) );
+				Directory.CreateDirectory( GetDataDirectory(diaryFile) );
 			}
 		}
 
@@ -398,36 +406,36 @@ namespace osciroi.diary
 		/// <param name="password">この日記が保護されている場合に、その保護パスワードを渡す。</param>
 		/// <exception cref="osciroi.exception.DiaryException"
 		/// >日記ファイルが壊れてしまったときに送出される。</exception>
-		public void LoadArchive( string filePath, string password )
+		public void Open( string filePath, string password )
 		{
 			// The header file can be in any encoding, so it is detected here. This is separate
 			// from the encoding stored inside it, which applies to the month files.
-			Encoding	fileEncoding = EncodingAnalyzer.Analyze( filePath );
+			Encoding	fileEncoding = EncodingAnalyzer.Judge( filePath );
 			Ini			iniReader = new Ini();
 			iniReader.Load( filePath, fileEncoding );
 
 			// Reset runs after Ini.Load, so a header that cannot be read throws before the state
 			// is cleared and the current diary remains intact.
-			Reset();
+			CleanUp();
 			this.diaryFile = filePath;
 
-			iniReader.SpecifySection( "diary" );
-			this.password = iniReader.GetString( "password", null );
+			iniReader.SetSection( "diary" );
+			this.password = iniReader.GetValue( "password", null );
 			// A null stored password means the diary has no password. Any non-null value has to
 			// match exactly, and the empty string counts as a real password.
 			if( this.password != null && this.password != password )
 			{
 				throw new InvalidPasswordException();
 			}
-			archiveTitle = iniReader.GetString( "name", "" );
-			this.LoadCategories( iniReader.GetString("ctgs") );
-			styleFile = iniReader.GetString( "style", "" );
+			archiveTitle = iniReader.GetValue( "name", "" );
+			this.LoadCategories( iniReader.GetValue("ctgs") );
+			styleFile = iniReader.GetValue( "style", "" );
 			try
 			{
 				// A missing key falls back to Encoding.Default. An encoding name that is not
 				// recognised stops the load instead of reading the month files wrongly.
 				encoding = Encoding.GetEncoding(
-					iniReader.GetString("encoding") );
+					iniReader.GetValue("encoding") );
 			}
 			catch( KeyNotFoundException )
 			{
@@ -440,7 +448,7 @@ namespace osciroi.diary
 
 			// バージョンについて
 			VersionString ver = new VersionString(
-				iniReader.GetString("version","") );
+				iniReader.GetValue("version","") );
 			// Older archives get repaired and have their date range scanned from the month files.
 			// Newer archives trust the newest and oldest values stored in the header.
 			if( Fixer046187.NeedFix(ver) )
@@ -456,14 +464,14 @@ namespace osciroi.diary
 				// point.
 				this.dateTimeFormat = DateTimeFormatInfo.InvariantInfo;
 				newest = DateTime.Parse(
-					iniReader.GetString("newest"), dateTimeFormat );
+					iniReader.GetValue("newest"), dateTimeFormat );
 				oldest = DateTime.Parse(
-					iniReader.GetString("oldest"), dateTimeFormat );
+					iniReader.GetValue("oldest"), dateTimeFormat );
 			}
 
 			// The current month is loaded last, after the encoding and date format have been set
 			// for reading the month file.
-			this.LoadDiaries( DateTime.Now.Year, DateTime.Now.Month, false );
+			this.OpenMonthData( DateTime.Now.Year, DateTime.Now.Month, false );
 		}
 
 		/// <summary>
@@ -494,7 +502,7 @@ namespace osciroi.diary
 		/// <exception cref="osciroi.exception.DiaryException">
 		/// ファイルの読み込みに失敗したとき、またはデータの形式が不正なときに送出される。
 		/// </exception>
-		public void LoadDiaries( int year, int month, bool reload )
+		public void OpenMonthData( int year, int month, bool reload )
 		{
 			if( reload )
 			{
@@ -573,7 +581,7 @@ namespace osciroi.diary
 								// Passes false for both flags so nothing is saved while the file
 								// is still being read. GetDiaryDay inside does not reload, because
 								// year and month already match.
-								AddItem( item, false, false );
+								AddDiaryItem( item, false, false );
 								item = null;
 								buffer.Remove( 0, buffer.Length );
 							}
@@ -656,10 +664,10 @@ namespace osciroi.diary
 		/// <param name="index">同じ日にちの日記が登録されている場合の、上書きするインデックス。</param>
 		/// <param name="countup">trueを指定すると、読み込み前に現在の日記を保存する。</param>
 		/// <param name="fileWriting">trueを指定すると、登録時にファイルに保存が実行される。</param>
-		public void PostDiaryItem( DiaryItem newItem, int index, bool countup, bool fileWriting )
+		public void ModifyDiaryItem( DiaryItem newItem, int index, bool countup, bool fileWriting )
 		{
 			// Switching months here may save the previous month first, depending on countup.
-			this.LoadDiaries( newItem.Raw.Year, newItem.Raw.Month, countup );
+			this.OpenMonthData( newItem.Raw.Year, newItem.Raw.Month, countup );
 			DiaryDay		existingDay = GetDiaryDay(newItem.Raw.Date);
 			DiaryItem		existingItem;
 
@@ -731,13 +739,13 @@ namespace osciroi.diary
 
 			if( existingDay == null )
 			{
-				PostDiaryItem( newItem, 0, countup, fileWriting );
+				ModifyDiaryItem( newItem, 0, countup, fileWriting );
 				return;
 			}
 			// A blank placeholder goes in first, and PostDiaryItem at index 0 then fills it with
 			// the new text.
 			existingDay.PutDiaryItem( new DiaryItem(newItem.Raw), true );
-			PostDiaryItem( newItem, 0, countup, fileWriting );
+			ModifyDiaryItem( newItem, 0, countup, fileWriting );
 		}
 
 		/// <summary>
@@ -746,19 +754,19 @@ namespace osciroi.diary
 		/// <param name="newItem">表示する日記</param>
 		/// <param name="countup">trueを指定すると、読み込み前に現在の日記を保存する。</param>
 		/// <param name="fileWriting">trueを指定すると、日記追加後すぐにファイルをディスク上に保存する。</param>
-		public void AddItem( DiaryItem newItem, bool countup, bool fileWriting )
+		public void AddDiaryItem( DiaryItem newItem, bool countup, bool fileWriting )
 		{
 			DiaryDay	existingDay = GetDiaryDay(newItem.Raw.Date);
 
 			if( existingDay == null )
 			{
-				PostDiaryItem( newItem, 0, countup, fileWriting );
+				ModifyDiaryItem( newItem, 0, countup, fileWriting );
 				return;
 			}
 			// Appends a blank placeholder, then overwrites the last slot (Count - 1) with the new
 			// text.
 			existingDay.AddDiaryItem( new DiaryItem(newItem.Raw), true );
-			PostDiaryItem( newItem, existingDay.Count - 1, countup, fileWriting );
+			ModifyDiaryItem( newItem, existingDay.Count - 1, countup, fileWriting );
 		}
 		
 		/// <summary>
@@ -770,20 +778,20 @@ namespace osciroi.diary
 			if( diaryFile != "" )
 			{
 				Ini  ini = new Ini();
-				IniSection section = ini.GetSection( "diary" );
-				section.PutValue( "name",		this.archiveTitle );
-				section.PutValue( "newest",		this.newest.ToString(DATETIME_FORMAT,dateTimeFormat) );
-				section.PutValue( "oldest",		this.oldest.ToString(DATETIME_FORMAT,dateTimeFormat) );
-				section.PutValue( "ctgs",		String.Join(";",ctgList.ToArray()) );
+				IniSection section = ini.AddSection( "diary" );
+				section.AddString( "name",		this.archiveTitle );
+				section.AddString( "newest",		this.newest.ToString(DATETIME_FORMAT,dateTimeFormat) );
+				section.AddString( "oldest",		this.oldest.ToString(DATETIME_FORMAT,dateTimeFormat) );
+				section.AddString( "ctgs",		String.Join(";",ctgList.ToArray()) );
 				// This version string is what Fixer046187.NeedFix checks on the next load to
 				// choose between the repair path and the stored dates.
-				section.PutValue( "version",	"0.463" );
-				section.PutValue( "password",	password );
+				section.AddString( "version",	"0.463" );
+				section.AddString( "password",	password );
 				if( styleFile != null )
 				{
-					section.PutValue( "style", styleFile );
+					section.AddString( "style", styleFile );
 				}
-				section.PutValue( "encoding",	encoding.WebName );
+				section.AddString( "encoding",	encoding.WebName );
 				// The header is always written as UTF-8. The encoding key records only how the
 				// month files are encoded.
 				ini.Save( diaryFile, Encoding.UTF8 );
@@ -795,7 +803,7 @@ namespace osciroi.diary
 		/// </summary>
 		/// <param name="date">日記の日にち</param>
 		/// <param name="i">削除する日記のインデックス</param>
-		public void RemoveEntry( DateTime date, int i )
+		public void RemoveDiaryItem( DateTime date, int i )
 		{
 			DiaryDay		day = GetDiaryDay(date);
 
@@ -821,9 +829,9 @@ namespace osciroi.diary
 		/// <param name="date">日記の日にち。</param>
 		/// <param name="i">日記のインデックス。</param>
 		/// <returns>指定された日記。日記が無ければnull。</returns>
-		public DiaryItem GetContent( DateTime date, int i )
+		public DiaryItem GetDiaryItem( DateTime date, int i )
 		{
-			LoadDiaries( date.Year, date.Month, false );
+			OpenMonthData( date.Year, date.Month, false );
 			// This empty check skips the search below but returns the same result it would give.
 			if( dayList.Count == 0 )
 			{
@@ -881,7 +889,7 @@ namespace osciroi.diary
 				ma = TxtFileRx.Match( fileString );
 				if( ma.Success )
 				{
-					LoadDiaries( Int32.Parse(ma.Groups[1].Value),
+					OpenMonthData( Int32.Parse(ma.Groups[1].Value),
 								 Int32.Parse(ma.Groups[2].Value),
 								 false );
 					if( dayList.Count > 0 )
@@ -904,7 +912,7 @@ namespace osciroi.diary
 		/// <summary>
 		/// 現在登録されているすべての日記からカテゴリリストを作る。
 		/// </summary>
-		public void LoadCategories()
+		public void DistillCategoryData()
 		{
 			string fileString;
 			char[] split = ";".ToCharArray();
@@ -919,7 +927,7 @@ namespace osciroi.diary
 				ma = TxtFileRx.Match( fileString );
 				if( ma.Success )
 				{
-					LoadDiaries( Int32.Parse(ma.Groups[1].Value),
+					OpenMonthData( Int32.Parse(ma.Groups[1].Value),
 								 Int32.Parse(ma.Groups[2].Value),
 								 false );
 					foreach( DiaryDay day in dayList )
@@ -949,7 +957,7 @@ namespace osciroi.diary
 		/// </summary>
 		/// <param name="directory">日記ディレクトリのパス。</param>
 		/// <returns>日記書式に含まれるすべてのファイルのリスト。</returns>
-		public static string[] GetDiaryFiles( string directory )
+		public static string[] CollectDiaryFiles( string directory )
 		{
 			string		fileName;
 			List<string>	list = new List<string>();
@@ -971,7 +979,7 @@ namespace osciroi.diary
 			}
 			try
 			{
-				foreach( string file in Directory.GetFiles(GetImageDirPath(directory)) )
+				foreach( string file in Directory.GetFiles(GetDataDirectory(directory)) )
 				{
 					fileName = Path.GetFileName( file );
 					if( ImgFileRx.IsMatch(fileName) )
@@ -1028,7 +1036,7 @@ namespace osciroi.diary
 				}
 				if( succeeded )
 				{
-					LoadDiaries( near.Year, near.Month, reload );
+					OpenMonthData( near.Year, near.Month, reload );
 				}
 			}
 			catch( DirectoryNotFoundException )
@@ -1082,7 +1090,7 @@ namespace osciroi.diary
 				}
 				if( succeeded )
 				{
-					LoadDiaries( near.Year, near.Month, reload );
+					OpenMonthData( near.Year, near.Month, reload );
 				}
 			}
 			catch( DirectoryNotFoundException )

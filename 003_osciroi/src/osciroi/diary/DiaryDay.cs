@@ -31,7 +31,7 @@ namespace osciroi.diary
     /// <summary>
     /// 記事の数
     /// </summary>
-    public int ItemCount
+    public int Count
     {
       get { return this.items.Count; }
     }
@@ -39,7 +39,7 @@ namespace osciroi.diary
     /// <summary>
     /// 日付
     /// </summary>
-    public DateTime Day
+    public DateTime Raw
     {
       get { return this.createdday; }
       set { this.createdday = value.Date; }
@@ -50,7 +50,7 @@ namespace osciroi.diary
     /// </summary>
     /// <param name="item">追加する記事</param>
     /// <param name="bulkadd">配列を一括処理するかどうか</param>
-    public void Add(DiaryItem item, bool bulkadd)
+    public void PutDiaryItem(DiaryItem item, bool bulkadd)
     {
       if (bulkadd)
       {
@@ -67,7 +67,7 @@ namespace osciroi.diary
     /// 記事が番号順に格納されている配列に、番号順関係なく記事を追加する
     /// </summary>
     /// <param name="item">記事</param>
-    public void AddUnordered(DiaryItem item, bool bulkadd)
+    public void AddDiaryItem(DiaryItem item, bool bulkadd)
     {
       if (bulkadd)
       {
@@ -80,7 +80,7 @@ namespace osciroi.diary
     /// 番号で指定した記事を削除する
     /// </summary>
     /// <param name="itemnumber">記事の番号</param>
-    public void Remove(int itemnumber)
+    public void RemoveDiaryItem(int itemnumber)
     {
       for (int i = itemnumber + 1, l = items.Count; i < l; i++)
       {
@@ -94,7 +94,7 @@ namespace osciroi.diary
     /// </summary>
     /// <param name="num">何番目の記事を取り出すか</param>
     /// <returns>記事</returns>
-    public DiaryItem GetItem(int num)
+    public DiaryItem GetDiaryItem(int num)
     {
       try
       {

@@ -7,16 +7,16 @@ namespace osciroi.diary {
 		/// Rewrites every diary file in the home folder, reading with targetEnc and writing with
 		/// saveEnc. The reader is closed before the writer truncates the same path.
 		/// </summary>
-		public static void Exec(
+		public static void Convert(
 			Diary diary, Encoding targetEnc, Encoding saveEnc
 		) {
-			string[] files = Directory.GetFiles( Diary.GetDiaryHome( diary.CurrentDiary ) );
+			string[] files = Directory.GetFiles( Diary.GetTextDirPath( diary.CurrentDirPath ) );
 			string text, file;
 			TextReader reader;
 			TextWriter writer;
 			foreach( string path in files ) {
 				file = Path.GetFileName( path );
-				if( Diary.diaryFileFormat.IsMatch( file ) ) {
+				if( Diary.TxtFileRx.IsMatch( file ) ) {
 					reader = new StreamReader( path , targetEnc );
 					try {
 						text = reader.ReadToEnd();

@@ -81,7 +81,7 @@ namespace osciroi.diary
 
 			// The template is split at "@bgnitem"/"@enditem". The lines between them become the
 			// row template, and a single "@item" line marks where they went in the page template.
-			using( StreamReader reader = new StreamReader(htmlBase,OsciroiInfo.BASE_TEMPLATE_ENCODING) )
+			using( StreamReader reader = new StreamReader(htmlBase,OsciroiInfo.ENC) )
 			{
 				while( (line = reader.ReadLine()) != null )
 				{
@@ -228,7 +228,7 @@ namespace osciroi.diary
 				resultOfIdformat = 
 					datetime.ToString(ID_FORMAT,
 									  DateTimeFormatInfo.InvariantInfo)
-					+ "_" + item.Index;
+					+ "_" + item.ItemOrder;
 
 
 				while( (line = reader.ReadLine()) != null )
@@ -242,14 +242,14 @@ namespace osciroi.diary
 
 					if( line.Contains("@date") )
 					{
-						line = line.Replace( "@date", item.Raw.ToString( setting.DiaryLabelFormat, DateTimeFormatInfo.InvariantInfo ) );
+						line = line.Replace( "@date", item.Raw.ToString( setting.DateFormat, DateTimeFormatInfo.InvariantInfo ) );
 					}
 					if( line.Contains("@title") )
 					{
 						// A title that is only whitespace shows setting.NoTitleLabel instead.
 						if( item.Title.Trim().Length == 0 )
 						{
-							resultOfTitle = HttpUtility.HtmlEncode(setting.NoTitleLabel);
+							resultOfTitle = HttpUtility.HtmlEncode(setting.UntitledString);
 						}
 						else
 						{
@@ -364,7 +364,7 @@ namespace osciroi.diary
 					}
 					else if( line == "@js" )
 					{
-						AppendJavascript( DiaryStyle.GetJavascriptPath() );
+						AppendJavascript( DiaryStyle.GetCommonJavaScriptFile() );
 					}
 					else
 					{
@@ -438,7 +438,7 @@ namespace osciroi.diary
 		private void AppendJavascript( string path )
 		{
 			string line;
-			using( StreamReader reader = new StreamReader(path,OsciroiInfo.BASE_TEMPLATE_ENCODING) )
+			using( StreamReader reader = new StreamReader(path,OsciroiInfo.ENC) )
 			{
 				while( (line = reader.ReadLine()) != null )
 				{

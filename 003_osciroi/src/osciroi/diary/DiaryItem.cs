@@ -33,29 +33,29 @@ namespace osciroi.diary {
 		}
 
 		#region open properties
-		public DateTime date {
+		public DateTime Raw {
 			get { return this.item_date; }
 		}
-		public string content {
+		public string Content {
 			get { return this.item_content; }
 			set { this.item_content = value; }
 		}
 
-		public string title {
+		public string Title {
 			get { return this.item_title; }
 			set { this.item_title = value; }
 		}
-		public string tags {
+		public string Category {
 			get { return this.item_tags; }
 			set { this.item_tags = value; }
 		}
 
-		public DateTime created_date {
+		public DateTime CreateDate {
 			get { return this.item_created_date; }
 			set { this.item_created_date = value; }
 		}
 
-		public int number {
+		public int ItemOrder {
 			get { return this.item_number; }
 			set { this.item_number = value; }
 		}

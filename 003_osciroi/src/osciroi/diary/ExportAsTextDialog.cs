@@ -66,7 +66,7 @@ namespace osciroi.diary
             continue;
           }
           using (StreamReader reader = new StreamReader(fullpath,
-            OsciroiInfo.DEFAULTENCODING))
+            OsciroiInfo.ENC))
           {
             string key = Path.GetFileNameWithoutExtension(fullpath);
             this.templates.Add(key, reader.ReadToEnd());
@@ -100,7 +100,7 @@ namespace osciroi.diary
       System.Text.StringBuilder b = new System.Text.StringBuilder();
       using (StringWriter writer = new StringWriter(b))
       {
-        foreach (DiaryDay day in this.diary.GetDays(null))
+        foreach (DiaryDay day in this.diary.GetVisibleDiaries(null))
         {
           foreach (DiaryItem item in day.GetItems())
           {

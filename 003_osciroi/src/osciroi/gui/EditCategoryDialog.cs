@@ -157,7 +157,7 @@ namespace osciroi.gui {
 				listBoxCategory.SelectedIndex = selIndex;
 				return;
 			}
-			diary.SetCategoryList( newName );
+			diary.AddCategory( newName );
 			listBoxCategory.Items.Add( newName );
 			modified = true;
 			return;

@@ -13,7 +13,6 @@ using landera.security;
 using landera.str;
 using landera.windows.forms;
 using osciroi.diary;
-using osciroi.diary.exception;
 using osciroi.diary.extender;
 using osciroi.diary.filter;
 using osciroi.diary.manager;
@@ -255,25 +254,24 @@ namespace osciroi.gui
 			//  HTML 文字列を出力するオブジェクトの初期化
 			///////////////////////////////////////////////////////
 			this._htmlBuilder = new DiaryHtmlBuilder();
-			this._htmlBuilder.AlwaysCompactMode = this._controller.IsAlwaysCompactMode();
 
 			//  HTML と css の初期化
 			//////////////////////////////////////////////////
 			// スタイルフォルダパスの初期化
 			// 矛盾が生じないように、必ずスタイルの初期化処理より前にパス設定の処理を行う
-			DiaryStyle.StyleDir = this._controller.GetPath("style");
+			DiaryStyle.CurrentDirectory = this._controller.GetPath("style");
 
 			this._style = new DiaryStyle();
 			this.ApplyDiaryStyle();
 
 			// ヘルプフォルダパスの初期化
 			// 矛盾が生じないように、必ずヘルプを開く処理よりも前にパス設定の処理を行う
-			HelpFileLocator.HelpDir = this._controller.GetPath("help");
+			HelpFileLocator.HomeDir = this._controller.GetPath("help");
 
 			//  ショートカット対応状況リストを初期化
 			////////////////////////////////////////////////////
 			this._msl = new MenuShortcutList();
-			this._msl.MainMenuStrip = this.MainMenuStrip;
+			this._msl.BaseMenu = this.MainMenuStrip;
 
 			// 祝日一覧
 			///////////////////////////////////////////////////////
@@ -308,13 +306,13 @@ namespace osciroi.gui
 		/// </summary>
 		private void UpdateTitleBar()
 		{
-			if (this._diary.Path == "")
+			if (this._diary.CurrentDirPath == "")
 			{
 				this.Text = string.Format("新規 - Osciroi 0.463", new object[] { });
 			}
 			else
 			{
-				this.Text = this._diary.Path + " - Osciroi 0.463";
+				this.Text = this._diary.CurrentDirPath + " - Osciroi 0.463";
 			}
 		}
 
@@ -338,7 +336,7 @@ namespace osciroi.gui
 		/// <param name="itemListIndex">編集する記事の DiaryDay.ItemList 内のインデックス。新規投稿では -1。</param>
 		private void toolStripButtonEdit_Click(DateTime date, int itemListIndex)
 		{
-			if (this._diary.Path == "")
+			if (this._diary.CurrentDirPath == "")
 			{
 				if (this.DoSaveDiary() == false)
 				{
@@ -378,9 +376,9 @@ namespace osciroi.gui
 				this.textBoxCtg.Text = "";
 				this.textBoxContent.Text = "";
 
-				if (this.Controller.Setting.TemplateArticle != "")
+				if (this.Controller.Setting.FixedPhrase != "")
 				{
-					this.LoadTemplateTextIntoEdit(this.Controller.Setting.TemplateArticle);
+					this.LoadTemplateTextIntoEdit(this.Controller.Setting.FixedPhrase);
 				}
 			}
 
@@ -402,7 +400,7 @@ namespace osciroi.gui
 
 				if (this._diary.GetDiaryItem(_editBelongingDate, _editListIndex) == null)
 				{
-					newitem.PostDate = DateTime.Now;
+					newitem.CreateDate = DateTime.Now;
 				}
 
 				try
@@ -432,7 +430,7 @@ namespace osciroi.gui
 				this.UpdateDiaryCategoryInfo();
 				this.SetUpCategoryFilter("");
 
-				if (this._htmlBuilder.VisibleTitle != null)
+				if (this._htmlBuilder.Pattern != null)
 				{
 					this.ViewDairies(this._editBelongingDate);
 				}
@@ -489,22 +487,21 @@ namespace osciroi.gui
 		/// <param name="days">表示する日の一覧</param>
 		private void DisplayDiaryInBrowser(DiaryDay[] days)
 		{
-			this._htmlBuilder.Styles = this._controller.Setting.View;
-			this._htmlBuilder.DataDirectory = Diary.GetDataDirectory(this._diary.Path);
-			this._htmlBuilder.RightMenuItem = "次の" + this._controller.Setting.Days + "日を表示";
-			this._htmlBuilder.LeftMenuItem = "前の" + this._controller.Setting.Days + "日を表示";
+			this._htmlBuilder.BasePath = Diary.GetDataDirectory(this._diary.CurrentDirPath);
+			this._htmlBuilder.NextTxt = "次の" + this._controller.Setting.Days + "日を表示";
+			this._htmlBuilder.PrevTxt = "前の" + this._controller.Setting.Days + "日を表示";
 
 			try
 			{
 				if (this.webBrowser1.Document != null)
 				{
 					this.webBrowser1.Document.OpenNew(true);
-					this.webBrowser1.Document.Write(this._htmlBuilder.ToString(days, this._diary.Title, this.Controller.Setting));
+					this.webBrowser1.Document.Write(this._htmlBuilder.GenerateContents(days, this._diary.Title, this.Controller.Setting));
 					this.webBrowser1.Document.ContextMenuShowing += new HtmlElementEventHandler(doc_ContextMenuShowing);
 				}
 				else
 				{
-					this.webBrowser1.DocumentText = this._htmlBuilder.ToString(days, this._diary.Title, this.Controller.Setting);
+					this.webBrowser1.DocumentText = this._htmlBuilder.GenerateContents(days, this._diary.Title, this.Controller.Setting);
 				}
 
 				this.webBrowser1.Document.InvokeScript("oscInit");
@@ -564,7 +561,7 @@ namespace osciroi.gui
 		/// <param name="date">表示する日付</param>
 		public void ViewDairies(DateTime date)
 		{
-			this._htmlBuilder.VisibleTitle = null;
+			this._htmlBuilder.Pattern = null;
 			this.htmlCalendar1.showMonth(date.Year, date.Month);
 			this.UpdateCalendarMark();
 			this.DisplayDiaryInBrowser(date);
@@ -579,9 +576,9 @@ namespace osciroi.gui
 		/// <param name="caseSensitive">大文字と小文字を区別するかどうか</param>
 		private void ViewDairies(DateTime date, string title, bool regex, bool caseSensitive)
 		{
-			this._htmlBuilder.VisibleTitle = title;
-			this._htmlBuilder.IsCaseSensitive = caseSensitive;
-			this._htmlBuilder.IsRegex = regex;
+			this._htmlBuilder.Pattern = title;
+			this._htmlBuilder.IgnoreCase = !caseSensitive;
+			this._htmlBuilder.UseRegex = regex;
 			this.UpdateCalendarMark();
 			this.DisplayDiaryInBrowser(date);
 		}
@@ -614,7 +611,7 @@ namespace osciroi.gui
 			this._diary.OpenMonthData(this.htmlCalendar1.VisibleYear, this.htmlCalendar1.VisibleMonth, false);
 			foreach (DiaryDay d in this._diary.GetVisibleDiaries(this._curFilter))
 			{
-				list.Add(d.Date);
+				list.Add(d.Raw);
 			}
 
 			this.htmlCalendar1.BoldedDates = list.ToArray();
@@ -630,7 +627,7 @@ namespace osciroi.gui
 				Ini ini1 = this._controller.Setting.ToIni();
 				Ini ini2 = this._controller.SML.ToIni();
 				Ini sum = Ini.Sum(ini1, ini2);
-				sum.Write(this._controller.GetPath("osciroi.ini"), Encoding.Default);
+				sum.Save(this._controller.GetPath("osciroi.ini"), Encoding.Default);
 			}
 			catch (UnauthorizedAccessException)
 			{
@@ -689,9 +686,9 @@ namespace osciroi.gui
 			{
 				int num_d = 0;
 				SelectItemDialog dia = new SelectItemDialog();
-				dia.SetList(overflows, true);
+				dia.SetItems(overflows, true);
 				dia.Text = "削除を推奨するファイルが " + overflows.Length + " 個見つかりました";
-				dia.ListCaption = "削除するファイルを選択 :";
+				dia.Comment = "削除するファイルを選択 :";
 
 				if (dia.ShowDialog() != DialogResult.OK)
 				{
@@ -700,7 +697,7 @@ namespace osciroi.gui
 
 				int now = 0;
 
-				foreach (bool b in dia.SelectedItems)
+				foreach (bool b in dia.Checked)
 				{
 					if (b)
 					{
@@ -732,18 +729,18 @@ namespace osciroi.gui
 			{
 				//保存しようとするドキュメントはまだ一度も保存されていないファイル名を持っている
 				SaveDiaryDialog dia = new SaveDiaryDialog();
-				dia.Settings = this._controller.DiaryDefaults;
+				dia.OsciroiDirectory = this._controller.CurrentPath;
 
 				if (dia.ShowDialog() == DialogResult.OK)
 				{
-					switch (dia.State)
+					switch (dia.CurrentState)
 					{
-						case SaveDiaryDialogState.NewDiary:
-							OpenHistoryFile(dia.SelectedPath);
+						case SaveDiaryDialogState.DoOpenError:
+							OpenHistoryFile(dia.SelectedDiaryFile);
 							break;
 
-						case SaveDiaryDialogState.UpdateVersion:
-							this._diary.Save(dia.SelectedPath);
+						case SaveDiaryDialogState.DoClose:
+							this._diary.SetFilePath(dia.SelectedDiaryFile);
 							this._diary.Initialize();
 							this._diary.Save();
 							break;
@@ -756,7 +753,7 @@ namespace osciroi.gui
 					return false;
 				}
 
-				this._controller.SML.AddHistoryList(dia.SelectedPath);
+				this._controller.SML.AddHistoryList(dia.SelectedDiaryFile);
 
 				this.InsertHistoryMenu();
 			}
@@ -845,13 +842,13 @@ namespace osciroi.gui
 					{
 						try
 						{
-							this._diary.Open(path, MD5Generator.Generate(dia.AnswerText, Encoding.Default));
+							this._diary.Open(path, MD5Generator.GenerateMD5(dia.ValueString, Encoding.Default));
 							break;
 						}
 						catch (InvalidPasswordException)
 						{
-							dia.MessageText = "正しいパスワードを入力してください";
-							dia.AnswerText = "";
+							dia.ValueLable = "正しいパスワードを入力してください";
+							dia.ValueString = "";
 						}
 					}
 
@@ -866,7 +863,7 @@ namespace osciroi.gui
 
 				try
 				{
-					this._style.Load(Path.Combine(DiaryStyle.StyleDir, this._diary.Style), OsciroiInfo.ENC);
+					this._style.Load(Path.Combine(DiaryStyle.CurrentDirectory, this._diary.Style), OsciroiInfo.ENC);
 				}
 				catch (Exception) { }
 
@@ -1038,7 +1035,7 @@ namespace osciroi.gui
 			totalitems = 0;
 			foreach (DiaryItem item in dis)
 			{
-				title = "\"" + (item.Title == "" ? this.Controller.Setting.ArticleTitle : item.Title) + "\" を編集";
+				title = "\"" + (item.Title == "" ? this.Controller.Setting.UntitledString : item.Title) + "\" を編集";
 				mi = new ToolStripMenuItem(title);
 				mi.Tag = totalitems;
 				mi.Click += new EventHandler(menuArticle_Click);
@@ -1078,14 +1075,14 @@ namespace osciroi.gui
 		{
 			try
 			{
-				this._htmlBuilder.SetStyle(this._style.ToCss());
+				this._htmlBuilder.SetBaseTemplate(this._style.GetTemplate());
 			}
 			catch (Exception)
 			{
 				try
 				{
-					this._style = DiaryStyle.LoadDefault(OsciroiInfo.ENC);
-					this._htmlBuilder.SetStyle(this._style.ToCss());
+					this._style = DiaryStyle.GetDefaultStyle(OsciroiInfo.ENC);
+					this._htmlBuilder.SetBaseTemplate(this._style.GetTemplate());
 				}
 				catch (Exception)
 				{
@@ -1113,7 +1110,7 @@ namespace osciroi.gui
 			}
 			catch (Exception) { }
 
-			day.AddItem(item, true);
+			day.PutDiaryItem(item, true);
 			this.DisplayDiaryInBrowser(new DiaryDay[] { day });
 		}
 
@@ -1123,7 +1120,7 @@ namespace osciroi.gui
 		public void ApplySetting()
 		{
 			this._controller.Selector.Days = this._controller.Setting.Days;
-			HelpFileLocator.BrowserPath = this._controller.Setting.BrowserPath;
+			HelpFileLocator.Viewer = this._controller.Setting.BrowserPath;
 		}
 
 		/// <summary>
@@ -1160,7 +1157,7 @@ namespace osciroi.gui
 			}
 			else
 			{
-				option = string.Format("{0}scl={1}", DiaryContentParser.OptionSeparators[0], scale);
+				option = string.Format("{0}scl={1}", DiaryContentParser.link_separator[0], scale);
 			}
 
 			if (inline)
@@ -1177,12 +1174,12 @@ namespace osciroi.gui
 		/// <returns>バックアップを行った場合は true</returns>
 		private bool BackupDiary()
 		{
-			if (this._diary.Path == "")
+			if (this._diary.CurrentDirPath == "")
 			{
 				return false;
 			}
 
-			if (Diary.CollectDiaryFiles(this._diary.Path).Length > 0)
+			if (Diary.CollectDiaryFiles(this._diary.CurrentDirPath).Length > 0)
 			{
 				FolderBrowserDialog dialog = new FolderBrowserDialog();
 				dialog.Description = "バックアップ先を選択してください。";
@@ -1195,7 +1192,7 @@ namespace osciroi.gui
 					}
 					else
 					{
-						DiaryRelocator.Relocate(new string[] { this._diary.Path }, Path.GetDirectoryName(this._diary.Path), dialog.SelectedPath);
+						DiaryRelocator.Relocate(new string[] { this._diary.CurrentDirPath }, Path.GetDirectoryName(this._diary.CurrentDirPath), dialog.SelectedPath);
 						this.SetStatusText("バックアップが完了しました。");
 						return true;
 					}
@@ -1219,7 +1216,7 @@ namespace osciroi.gui
 			{
 				switch (analyzer.Analyze(e.Url.ToString()))
 				{
-					case HRefType.EditToday:
+					case HRefType.Today:
 						this.toolStripButtonEdit_Click(DateTime.Now, analyzer.Index);
 						break;
 
@@ -1227,7 +1224,7 @@ namespace osciroi.gui
 						this.toolStripButtonEdit_Click(analyzer.Date, analyzer.Index);
 						break;
 
-					case HRefType.Previous:
+					case HRefType.Prev:
 						this.ShowPreviousPage();
 						break;
 
@@ -1235,7 +1232,7 @@ namespace osciroi.gui
 						this.ShowNextPage();
 						break;
 
-					case HRefType.Category:
+					case HRefType.SearchCategory:
 						this.SetUpCategoryFilter(analyzer.Value);
 						this.ViewDairies(DateTime.Now);
 						break;
@@ -1258,7 +1255,7 @@ namespace osciroi.gui
 						}
 						break;
 
-					case HRefType.Link:
+					case HRefType.Open:
 						if (analyzer.UseBrowser)
 						{
 							try
@@ -1287,7 +1284,7 @@ namespace osciroi.gui
 						}
 						break;
 
-					case HRefType.Navigate:
+					case HRefType.JavaScript:
 						e.Cancel = false;
 						return;
 
@@ -1438,7 +1435,7 @@ namespace osciroi.gui
 			}
 
 			//日記を保存する
-			if (this._diary.Path != "")
+			if (this._diary.CurrentDirPath != "")
 			{
 				this._diary.Save();
 			}
@@ -1462,7 +1459,7 @@ namespace osciroi.gui
 
 				if (sfd.ShowDialog() == DialogResult.OK)
 				{
-					dia.Exporter.Export(sfd.FileName, this._diary, OsciroiInfo.ENC);
+					dia.Export.Export(sfd.FileName, this._diary, OsciroiInfo.ENC);
 					this.SetStatusText("日記のエクスポートが完了しました。");
 				}
 			}
@@ -1474,8 +1471,8 @@ namespace osciroi.gui
 		private void menuAdvancedSetting_Click(Object sender, EventArgs e)
 		{
 			SettingDialog sd = new SettingDialog(this._controller.Setting);
-			sd.DateFormats = this._controller.GetDateFormats();
-			sd.Templates = this.GetTemplateNames();
+			sd.DatePattern = this._controller.GetDateFormats();
+			sd.FixedPhrase = this.GetTemplateNames();
 
 			if (sd.ShowDialog(this) == DialogResult.OK)
 			{
@@ -1537,7 +1534,7 @@ namespace osciroi.gui
 			}
 			else // メニューアイテムのショートカットキーへのイベント伝播処理
 			{
-				ToolStripMenuItem mnu = _msl.GetMenuItem(e.KeyData);
+				ToolStripMenuItem mnu = _msl.SearchMenuItem(e.KeyData);
 
 				if (null != mnu)
 				{
@@ -1577,7 +1574,7 @@ namespace osciroi.gui
 			InputDialog dia = new InputDialog("日記名を変更", "新しい名前", this._diary.Title);
 			if (dia.ShowDialog(this) == DialogResult.OK)
 			{
-				this._diary.Title = dia.AnswerText;
+				this._diary.Title = dia.ValueString;
 				this.ViewDairies(DateTime.Now);
 			}
 		}
@@ -1600,7 +1597,7 @@ namespace osciroi.gui
 				this.htmlCalendar1.Selection.ToString(DateFormat, DateTimeFormatInfo.InvariantInfo) +
 				") の日記をつける";
 
-			if (this._diary.Path == "")
+			if (this._diary.CurrentDirPath == "")
 			{
 				return;
 			}
@@ -1620,7 +1617,7 @@ namespace osciroi.gui
 		/// <param name="e">無視されます</param>
 		private void htmlCalendar1_DisplayedMonthChanged(object sender, EventArgs e)
 		{
-			if (this._diary.Path == "")
+			if (this._diary.CurrentDirPath == "")
 			{
 				return;
 			}
@@ -1644,7 +1641,7 @@ namespace osciroi.gui
 				if (mode.ShowDialog() == DialogResult.OK)
 				{
 					int index = 0;
-					string dir = Diary.GetDataDirectory(this._diary.Path);
+					string dir = Diary.GetDataDirectory(this._diary.CurrentDirPath);
 					string name;
 					string ext = Path.GetExtension(ofd.FileName);
 
@@ -1672,7 +1669,7 @@ namespace osciroi.gui
 			if (viewer.ShowDialog() == DialogResult.OK)
 			{
 				int index = 0;
-				string dir = Diary.GetDataDirectory(this._diary.Path);
+				string dir = Diary.GetDataDirectory(this._diary.CurrentDirPath);
 				string name;
 				string ext = viewer.Extension;
 
@@ -1694,12 +1691,12 @@ namespace osciroi.gui
 		/// </summary>
 		private void menuRepair_Click(object sender, EventArgs e)
 		{
-			if (this._diary.Path == "")
+			if (this._diary.CurrentDirPath == "")
 			{
 				return;
 			}
 
-			this._diary.Repair();
+			this._diary.FindMinmax();
 			this._diary.Save();
 			this.UpdateDiaryCategoryInfo();
 			this.SetStatusText("各種日記情報を修復しました。");
@@ -1710,7 +1707,7 @@ namespace osciroi.gui
 		/// </summary>
 		private void menuClean_Click(object sender, EventArgs e)
 		{
-			if (this._diary.Path == "")
+			if (this._diary.CurrentDirPath == "")
 			{
 				return;
 			}
@@ -1725,15 +1722,15 @@ namespace osciroi.gui
 
 			SelectItemDialog dia = new SelectItemDialog();
 			dia.Text = " 該当ファイル : " + files.Length + " 個";
-			dia.ListCaption = "削除するファイルを選択 :";
-			dia.SetList(files, true);
+			dia.Comment = "削除するファイルを選択 :";
+			dia.SetItems(files, true);
 
 			if (dia.ShowDialog() == DialogResult.OK)
 			{
 				int now = 0;
 				int num_d = 0;
 
-				foreach (bool b in dia.SelectedItems)
+				foreach (bool b in dia.Checked)
 				{
 					if (b)
 					{
@@ -1870,7 +1867,7 @@ namespace osciroi.gui
 		{
 			if (this._margExtender != null)
 			{
-				this._margExtender.Navigate(this, e.Url.ToString());
+				this._margExtender.PerformByClick(this, e.Url.ToString());
 			}
 		}
 
@@ -1969,18 +1966,18 @@ namespace osciroi.gui
 
 			if (this.textBoxContent.SelectedText.Trim() != "")
 			{
-				il.LinkText = this.textBoxContent.SelectedText;
+				il.AltText = this.textBoxContent.SelectedText;
 			}
 
 			if (il.ShowDialog() == DialogResult.OK)
 			{
-				if (il.LinkText != "")
+				if (il.AltText != "")
 				{
-					this.textBoxContent.SelectedText = "[[link:" + il.LinkText + "|" + il.LinkHRef + "]]";
+					this.textBoxContent.SelectedText = "[[link:" + il.AltText + "|" + il.Link + "]]";
 				}
 				else
 				{
-					this.textBoxContent.SelectedText = "[[link:" + il.LinkHRef + "]]";
+					this.textBoxContent.SelectedText = "[[link:" + il.Link + "]]";
 				}
 
 				this.textBoxContent.Focus();
@@ -2059,16 +2056,16 @@ namespace osciroi.gui
 				AllSelector AllSel = new AllSelector();
 				List<DiaryDay> days = new List<DiaryDay>();
 
-				days.AddRange(AllSel.GetTargetDays(this._diary, dia.Filter, this._diary.LastDate));
+				days.AddRange(AllSel.GetTargetDays(this._diary, dia.PrintFilter, this._diary.LastDate));
 
-				if (dia.OldestFirst == false)
+				if (dia.NewerFirst)
 				{
 					days.Reverse();
 				}
 
 				//DocumentCompleted イベントが発生したら、印刷プレビューを開始する
 				wb.DocumentCompleted += new WebBrowserDocumentCompletedEventHandler(_wb2_DocumentComleted);
-				wb.DocumentText = this._htmlBuilder.ToString(days.ToArray(), this._diary.Title, this.Controller.Setting);
+				wb.DocumentText = this._htmlBuilder.GenerateContents(days.ToArray(), this._diary.Title, this.Controller.Setting);
 			}
 		}
 
@@ -2085,7 +2082,7 @@ namespace osciroi.gui
 		/// <param name="e"></param>
 		private string GetCssMargs(object sender, EventArgs e)
 		{
-			return this._margExtender == null ? "" : this._margExtender.MargsString;
+			return this._margExtender == null ? "" : this._margExtender.Variable;
 		}
 
 		/// <summary>
@@ -2117,13 +2114,13 @@ namespace osciroi.gui
 		private void DisplaySetting_ButtonClick(object sender, EventArgs e)
 		{
 			SelectStyleDialog dia = new SelectStyleDialog();
-			dia.SetStyleDir(DiaryStyle.StyleDir);
+			dia.SetStyleDir(DiaryStyle.CurrentDirectory);
 
 			if (dia.ShowDialog() == DialogResult.OK)
 			{
 				this._style = dia.SelectedStyle;
 				this.ApplyDiaryStyle();
-				this._diary.Style = this._style.FileName;
+				this._diary.Style = this._style.DirectoryName;
 				this._diary.Save();
 				this.DisplayDiaryInBrowser(this.htmlCalendar1.Selection);
 			}
@@ -2135,10 +2132,10 @@ namespace osciroi.gui
 		private void editCategoryToolStripMenuItem_Click(object sender, EventArgs e)
 		{
 			EditCategoryDialog dia = new EditCategoryDialog(this._diary);
-			dia.SetCategoryItem(this._diary.GetCategoryList());
+			dia.SetCategoryList(this._diary.GetCategoryList());
 			dia.ShowDialog();
 
-			if (dia.Edited)
+			if (dia.Modified)
 			{
 				this.UpdateDiaryCategoryInfo();
 
@@ -2151,7 +2148,7 @@ namespace osciroi.gui
 		/// </summary>
 		private void removeUnusedCategoryToolStripMenuItem_Click(Object sender, EventArgs e)
 		{
-			if (this._diary.Path == "")
+			if (this._diary.CurrentDirPath == "")
 			{
 				return;
 			}
@@ -2181,7 +2178,7 @@ namespace osciroi.gui
 		/// <param name="e"></param>
 		private void menuOpenHelp_Click(Object sender, EventArgs e)
 		{
-			HelpFileLocator.ShowHelpInBrowser("index.html");
+			HelpFileLocator.Open("index.html");
 		}
 
 		/// <summary>
@@ -2189,12 +2186,12 @@ namespace osciroi.gui
 		/// </summary>
 		private void menuBackup_Click(object sender, EventArgs e)
 		{
-			if (this._diary.Path == "")
+			if (this._diary.CurrentDirPath == "")
 			{
 				return;
 			}
 
-			if (Diary.CollectDiaryFiles(this._diary.Path).Length > 0)
+			if (Diary.CollectDiaryFiles(this._diary.CurrentDirPath).Length > 0)
 			{
 				FolderBrowserDialog dialog = new FolderBrowserDialog();
 				dialog.Description = "バックアップ先を選択してください。";
@@ -2208,7 +2205,7 @@ namespace osciroi.gui
 					}
 					else
 					{
-						DiaryRelocator.Relocate(new string[] { this._diary.Path }, Path.GetDirectoryName(this._diary.Path), dialog.SelectedPath);
+						DiaryRelocator.Relocate(new string[] { this._diary.CurrentDirPath }, Path.GetDirectoryName(this._diary.CurrentDirPath), dialog.SelectedPath);
 						this.SetStatusText(Localizer.Localize("Backup completed."));
 						return;
 					}
@@ -2317,7 +2314,7 @@ namespace osciroi.gui
 
 			if (dia.ShowDialog() == DialogResult.OK)
 			{
-				Process.Start(this._controller.Setting.BrowserPath, this._controller.Config.BugReportUrl);
+				Process.Start(this._controller.Setting.BrowserPath, this._controller.Config.ResiSupportURL);
 			}
 		}
 
@@ -2384,7 +2381,7 @@ namespace osciroi.gui
 				this.Size = this._controller.Setting.WindowSize;
 			}
 
-			if (this._controller.Setting.OpenLastDiary)
+			if (this._controller.Setting.AutoOpenLastDiary)
 			{
 				try
 				{
@@ -2434,7 +2431,7 @@ namespace osciroi.gui
 		{
 			try
 			{
-				Process.Start("EXPLORER.EXE", "/e, \"" + Path.GetDirectoryName(this._diary.Path) + "\"");
+				Process.Start("EXPLORER.EXE", "/e, \"" + Path.GetDirectoryName(this._diary.CurrentDirPath) + "\"");
 			}
 			catch (Exception) { }
 		}
@@ -2455,7 +2452,7 @@ namespace osciroi.gui
 					DiaryEncodeConverter.Convert(this._diary, OsciroiInfo.ENC, Encoding.UTF8);
 					this._diary.LowEncoder = Encoding.UTF8;
 					this._diary.Save();
-					this.OpenHistoryFile(this._diary.Path);
+					this.OpenHistoryFile(this._diary.CurrentDirPath);
 					this.SetStatusText("日記の国際化が完了しました。");
 					return;
 				}

@@ -111,14 +111,14 @@ namespace osciroi.gui
 		/// <summary>
 		/// オンラインバージョンの情報を取得します。
 		/// </summary>
-		public OsciroiConfig NetSetting {
+		public OsciroiConfig Config {
 			get { return conf; }
 		}
 		
 		/// <summary>
 		/// 日付順の日記ファイル選択クラスを取得・設定します。
 		/// </summary>
-		public ChainSelector CSelector {
+		public ChainSelector Selector {
 			get { return cSelector; }
 			set { cSelector = value; }
 		}
@@ -126,14 +126,14 @@ namespace osciroi.gui
 		/// <summary>
 		/// 日記の最近開いたファイルを取得します。
 		/// </summary>
-		public FileHistory History {
+		public FileHistory SML {
 			get { return history; }
 		}
 		
 		/// <summary>
 		/// バージョン確認が選択された場合の情報更新かどうかを示します。
 		/// </summary>
-		public bool IsFromCheckVersionSelect {
+		public bool EnableUpdateChecking {
 			get { return isFromCheckVersionSelect; }
 			set { isFromCheckVersionSelect = value; }
 		}
@@ -141,7 +141,7 @@ namespace osciroi.gui
 		/// <summary>
 		/// Iniファイルが正常に読み込まれたかどうかを示します。
 		/// </summary>
-		public bool IsLoadedSuccessIni {
+		public bool IsFirstRun {
 			get { return isLoadedSuccessIni; }
 		}
 		#endregion
@@ -180,7 +180,7 @@ namespace osciroi.gui
 			}
 			
 			Start();
-			mainWindow.LoadDiaryAndSetting();
+			mainWindow.ApplySetting();
 		}
 		
 		/// <summary>
@@ -228,16 +228,16 @@ namespace osciroi.gui
 			}
 			
 			// 日記ファイル選択は常時使用
-			cSelector = new ChainSelector(setting.ChainRollMode);
+			cSelector = new ChainSelector(setting.Days);
 			
 			// メインウィンドウここまで
-			mainWindow.FirstProcess();
+			mainWindow.Initialize();
 		}
 		
 		/// <summary>
 		/// 祝日情報を取得します。
 		/// </summary>
-		public DateTime[] GetHolidayInfo()
+		public DateTime[] GetHolidays()
 		{
 			// Every file in the holiday folder is loaded and the dates are appended in file order,
 			// with no sorting or removal of duplicates. Nothing is caught, so a missing folder
@@ -246,7 +246,7 @@ namespace osciroi.gui
 			
 			foreach (string item in Directory.GetFiles(Path.Combine(currentPath, "holiday")))
 			{
-				Holiday[] holidays = HolidayVCSLoader.Load(item, OsciroiInfo.EncodingSjis);
+				Holiday[] holidays = HolidayVCSLoader.LoadFromFile(item, OsciroiInfo.ENC);
 				foreach (Holiday h in holidays)
 				{
 					info.Add(h.Date);
@@ -259,7 +259,7 @@ namespace osciroi.gui
 		/// <summary>
 		/// 日時表示テンプレートを取得します。
 		/// </summary>
-		public string[] GetDateTimeTemplate()
+		public string[] GetDateFormats()
 		{
 			List<string> temps = new List<string>();
 			
@@ -269,7 +269,7 @@ namespace osciroi.gui
 			{
 				using (StreamReader sr = new StreamReader(
 					PathConnector.Connect(currentPath, "template", "datetime.txt"),
-					OsciroiInfo.EncodingSjis))
+					OsciroiInfo.ENC))
 				{
 					string line;
 					while ((line = sr.ReadLine()) != null)
@@ -296,16 +296,16 @@ namespace osciroi.gui
 			try
 			{
 				using (StreamReader sr = new StreamReader(
-					GetPath("data", "emptypage.txt"), OsciroiInfo.EncodingSjis))
+					GetPath("data", "emptypage.txt"), OsciroiInfo.ENC))
 				{
 					item.Title = "<お知らせ>";
-					item.Text = sr.ReadToEnd();
+					item.Content = sr.ReadToEnd();
 				}
 			}
 			catch (Exception)
 			{
 				item.Title = "<お知らせ>";
-				item.Text = "開始ページが見つかりません。";
+				item.Content = "開始ページが見つかりません。";
 			}
 			
 			return item;
@@ -314,7 +314,7 @@ namespace osciroi.gui
 		/// <summary>
 		/// 新バージョンがあるかどうかをチェックします。
 		/// </summary>
-		public void CheckUpdateAvailable(bool fromCheckVersionSelect)
+		public void CheckForUpdate(bool fromCheckVersionSelect)
 		{
 			// ファイルの更新処理
 			string oldUpdaterPath = GetPath(UPDATER_FILE);
@@ -353,7 +353,7 @@ namespace osciroi.gui
 				{
 					if (mainWindow != null)
 					{
-						mainWindow.StatusVersionLabelStart(
+						mainWindow.SetStatusText(
 							Localizer.Localize("Checking for updates failed."));
 					}
 				}
@@ -402,23 +402,23 @@ namespace osciroi.gui
 			{
 				if (mainWindow != null)
 				{
-					mainWindow.StatusVersionLabelStart(Localizer.Localize(
+					mainWindow.SetStatusText(Localizer.Localize(
 						"Checking for updates finished."));
 				}
 				
 				// The timestamp is stored only after a successful download, so failed checks are
 				// retried.
-				setting.TimestampLastUpdateChecked = DateTime.Today;
+				setting.LastUpdateTime = DateTime.Today;
 				
 				// 新バージョンが見つかったかどうかをチェック
 				try
 				{
 					// doubleにparseして比較
-					if (double.Parse(vid.OnlineVersion) > double.Parse("0.463"))
+					if (double.Parse(vid.VersionInfoString) > double.Parse("0.463"))
 					{
 						// 新バージョンがみつかった
 						if (System.Windows.Forms.MessageBox.Show(mainWindow, "新しいバージョン(" +
-							vid.OnlineVersion + ")が見つかりました。" + Environment.NewLine +
+							vid.VersionInfoString + ")が見つかりました。" + Environment.NewLine +
 							"今すぐ更新しますか?", "Osciroiの更新",
 							System.Windows.Forms.MessageBoxButtons.YesNo,
 							System.Windows.Forms.MessageBoxIcon.Question) ==
@@ -449,7 +449,7 @@ namespace osciroi.gui
 			{
 				if (mainWindow != null)
 				{
-					mainWindow.StatusVersionLabelStart(
+					mainWindow.SetStatusText(
 						Localizer.Localize("Checking for updates failed."));
 				}
 				// Failure dialogs appear only for user-requested checks; automatic checks only set
@@ -472,7 +472,7 @@ namespace osciroi.gui
 		/// <summary>
 		/// 1.0→1.1の移行を行います。
 		/// </summary>
-		public void Migrate10To11()
+		public void ShowFirstRunGuide()
 		{
 			VersionUpDialog dlg = new VersionUpDialog();
 			try
@@ -491,36 +491,36 @@ namespace osciroi.gui
 				// DiaryPath is empty.
 				if (dlg.DiaryPath != "")
 				{
-					mainWindow.OpenDiary(dlg.DiaryPath);
+					mainWindow.OpenHistoryFile(dlg.DiaryPath);
 				}
-				else if (dlg.OsciroiConfigPath != "")
+				else if (dlg.SettingPath != "")
 				{
 					try
 					{
 						// 移行時に自動でcurrentpathを移動するやつ
-						string dir = System.IO.Path.GetDirectoryName(dlg.OsciroiConfigPath);
-						string[] diaryFiles = EasyDiaryFinder.Find(dir, SearchOption.AllDirectories);
+						string dir = System.IO.Path.GetDirectoryName(dlg.SettingPath);
+						string[] diaryFiles = EasyDiaryFinder.FilesByMask(dir, SearchOption.AllDirectories);
 						// Diaries are relocated before the ini is copied. File.Copy does not
 						// overwrite, so an existing osciroi.ini throws after relocation, and the
 						// migration is reported as failed.
 						DiaryRelocator.Relocate(diaryFiles, dir, currentPath);
 						
 						// 設定をコピー
-						File.Copy(dlg.OsciroiConfigPath, GetPath("osciroi.ini"));
+						File.Copy(dlg.SettingPath, GetPath("osciroi.ini"));
 						// Start reloads history and setting from the copied ini and rebuilds
 						// cSelector, so the checks below see the migrated values.
 						Start();
 						
 						// 最終閲覧開く設定がオンなら
-						if (setting.OpenLastViewAtFirstTime)
+						if (setting.AutoOpenLastDiary)
 						{
 							// 最終閲覧ファイルを開く
 							try
 							{
-								string[] filePath = history.GetFilePath(true);
+								string[] filePath = history.GetHistories(true);
 								if (filePath.Length > 0)
 								{
-									mainWindow.OpenDiary(filePath[0]);
+									mainWindow.OpenHistoryFile(filePath[0]);
 								}
 							}
 							catch (Exception e)

@@ -374,7 +374,7 @@ namespace osciroi.gui
 
 					// An empty header means no diary is at the target yet, so the dialog closes
 					// with OK and the chosen path.
-					if (Diary.ReadHeaderFromFile(path).Length == 0)
+					if (Diary.CollectDiaryFiles(path).Length == 0)
 					{
 						// The state is set directly, not through SetState, since no controls need
 						// to change when closing.
@@ -411,7 +411,7 @@ namespace osciroi.gui
 				case SaveDiaryDialogState.WaitExploringDiaryFile:
 					// Checked again after the user moved files by hand; if a diary is still there,
 					// the warning comes back.
-					if (Diary.ReadHeaderFromFile(path).Length == 0)
+					if (Diary.CollectDiaryFiles(path).Length == 0)
 					{
 						state = SaveDiaryDialogState.DoClose;
 						DialogResult = DialogResult.OK;

@@ -207,14 +207,14 @@ namespace osciroi.gui
             {
                 var d = new CreateFilterDialog();
                 d.Text = "印刷対象を設定";
-                d.OKButtonLabel = "決定(&O)";
-                d.AuthorNames = diary.Authors;
-                d.CategoryNames = diary.Categories;
-                d.SetTargetItem(diary.GetItems());
-                d.SetFilter(mFilter);
+                d.Submit = "決定(&O)";
+                d.SetupCategory(diary.GetCategoryList());
+                d.MinDate = diary.OldestDate;
+                d.MaxDate = diary.LastDate;
+                d.SetupTag(mFilter);
                 if (d.ShowDialog() == DialogResult.OK)
                 {
-                    mFilter = d.ReturnFilter();
+                    mFilter = d.GetFilter();
                 }
                 else
                 {

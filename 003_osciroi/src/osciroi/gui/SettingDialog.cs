@@ -386,11 +386,11 @@ namespace osciroi.gui
 		private void buttonOK_Click(object sender, EventArgs e)
 		{
 			setting.DateFormat = comboBoxDateFormat.Text;
-			setting.UntitledName = comboBoxUntitled.Text;
+			setting.UntitledString = comboBoxUntitled.Text;
 			setting.AutoOpenLastDiary = checkBoxAutoOpen.Checked;
 			setting.LinkURL = checkBoxEnableURL.Checked;
 			setting.BrowserPath = textBoxBrowserPath.Text;
-			setting.NumDisplays = (int)upDownNumDisplays.Value;
+			setting.Days = (int)upDownNumDisplays.Value;
 			// Index 0 "(なし)" and no selection (-1) both store an empty phrase.
 			if (comboBoxFixedPhrase.SelectedIndex <= 0)
 			{
@@ -441,14 +441,14 @@ namespace osciroi.gui
 		private void SettingDialog_Shown(object sender, EventArgs e)
 		{
 			comboBoxDateFormat.Text = setting.DateFormat;
-			comboBoxUntitled.Text = setting.UntitledName;
+			comboBoxUntitled.Text = setting.UntitledString;
 			try
 			{
 				SetComboBox();
 			}
 			catch (DirectoryNotFoundException)
 			{
-				MessageBox.Show(MultiLiner.Aggregate(
+				MessageBox.Show(MultiLiner.Join(
 				                                     "スタイル用のフォルダが見つかりません。",
 				                                     "Osciroiを再インストールしてください。"
 				                                    ), "Osciroi", MessageBoxButtons.OK, MessageBoxIcon.Error);
@@ -477,7 +477,7 @@ namespace osciroi.gui
 			}
 			try
 			{
-				upDownNumDisplays.Value = setting.NumDisplays;
+				upDownNumDisplays.Value = setting.Days;
 			}
 			catch (ArgumentOutOfRangeException)
 			{

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using landera.localization;
 using osciroi.diary;
-using landera.forms.lib;
 
 
 namespace osciroi.gui {

@@ -16,7 +16,7 @@ namespace osciroi.setting {
             /// The enum values are used as array indexes into fontsize, so they must stay 0 to
             /// fontSizeCount-1.
             /// </summary>
-            Samll = 0,
+            Small = 0,
             Medium = 1,
             Large = 2,
             XLarge = 3
@@ -33,7 +33,7 @@ namespace osciroi.setting {
 
         private string ResisupportURL;               //作者のレジサポURL
 
-        public string UpdateServerResource {
+        public string UpdateSiteUrl {
             get { return updateServerResource; }
         }
 
@@ -42,9 +42,9 @@ namespace osciroi.setting {
         }
 
         /// <summary>
-        /// Throws if LoadConfig has not run yet, because fontsize is created only there.
+        /// Throws if Load has not run yet, because fontsize is created only there.
         /// </summary>
-        public int FontSize(FontSizeIndex index) {
+        public int GetFontSize(FontSizeIndex index) {
             return fontsize[(int)index];
         }
 
@@ -52,7 +52,7 @@ namespace osciroi.setting {
         /// 引数のファイルからOsciroiの設定を読み込む
         /// </summary>
         /// <param name="file">.exeファイルと同じフォルダにある設定</param>
-        public void LoadConfig(string file, Encoding encode) {
+        public void Load(string file, Encoding encode) {
             Ini ini = new Ini();
             fontsize = new int[fontSizeCount];
 
@@ -64,7 +64,7 @@ namespace osciroi.setting {
             catch (FileNotFoundException) {
                 //文字サイズをデフォルト値から設定して終了
 
-                fontsize[(int)FontSizeIndex.Samll] = initSmallFontSize;
+                fontsize[(int)FontSizeIndex.Small] = initSmallFontSize;
                 fontsize[(int)FontSizeIndex.Medium] = initMediumFontSize;
                 fontsize[(int)FontSizeIndex.Large] = initLargeFontSize;
                 fontsize[(int)FontSizeIndex.XLarge] = initXLargeFontSize;
@@ -77,7 +77,7 @@ namespace osciroi.setting {
             // If one key throws, the remaining entries stay zero. The sizes read before the
             // failure are kept.
             try {
-                fontsize[(int)FontSizeIndex.Samll] = ini.GetValue("small", initSmallFontSize);
+                fontsize[(int)FontSizeIndex.Small] = ini.GetValue("small", initSmallFontSize);
                 fontsize[(int)FontSizeIndex.Medium] = ini.GetValue("medium", initMediumFontSize);
                 fontsize[(int)FontSizeIndex.Large] = ini.GetValue("large", initLargeFontSize);
                 fontsize[(int)FontSizeIndex.XLarge] = ini.GetValue("xlarge", initXLargeFontSize);

@@ -45,7 +45,7 @@ namespace osciroi.setting
     /// <summary>
     /// <see cref="hk.io.ini.Ini"/>インスタンスを作ります。
     /// </summary>
-    public landera.io.ini.Ini CreateIni()
+    public landera.io.ini.Ini ToIni()
     {
       landera.io.ini.Ini ini = new landera.io.ini.Ini();
       landera.io.ini.IniSection settings = ini.AddSection("settings");
@@ -68,11 +68,11 @@ namespace osciroi.setting
       return ini;
     }
 
-    public void StoreIni(landera.io.ini.Ini ini)
+    public void LoadFromIni(landera.io.ini.Ini ini)
     {
 
       // 現在のセクションを戻しておかないと、キーが存在しないというエラーが出てしまう
-      ini.SetCurrentSection("settings");
+      ini.SetSection("settings");
       string value = ini.GetValue("dateformat");
       if (value != null)
       {
@@ -141,7 +141,7 @@ namespace osciroi.setting
     /// 更新チェックが必要かどうかを調べます。
     /// </summary>
     /// <returns>必要なときtrue</returns>
-    public bool NeedUpdateCheck()
+    public bool IsUpdateCheckRequired()
     {
       DateTime today = DateTime.Today;
       switch (this.updateInterval)

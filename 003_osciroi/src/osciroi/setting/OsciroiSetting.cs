@@ -47,17 +47,17 @@ namespace osciroi.setting
       get { return this.untitledstring; }
       set { this.untitledstring = value; }
     }
-    public bool AutoOpen
+    public bool AutoOpenLastDiary
     {
       get { return this.autoopen; }
       set { this.autoopen = value; }
     }
-    public bool HTMLEncode
+    public bool LinkURL
     {
       get { return this.htmlencode; }
       set { this.htmlencode = value; }
     }
-    public string Browser
+    public string BrowserPath
     {
       get { return this.browser; }
       set { this.browser = value; }
@@ -66,7 +66,7 @@ namespace osciroi.setting
     /// <summary>
     /// メインウィンドウの場所
     /// </summary>
-    public Point MainWindowLocation
+    public Point WindowLocation
     {
       get { return this.mainwindowsize.Location; }
       set { this.mainwindowsize.Location = value; }
@@ -75,7 +75,7 @@ namespace osciroi.setting
     /// <summary>
     /// メインウィンドウの大きさ
     /// </summary>
-    public Size MainWindowSize
+    public Size WindowSize
     {
       get { return this.mainwindowsize.Size; }
       set { this.mainwindowsize.Size = value; }
@@ -84,7 +84,7 @@ namespace osciroi.setting
     /// <summary>
     /// メインウィンドウの最大化して表示するかどうか
     /// </summary>
-    public FormWindowState MainWindowState
+    public FormWindowState WindowState
     {
       get { return this.wndstate; }
       set { this.wndstate = value; }
@@ -102,7 +102,7 @@ namespace osciroi.setting
     /// <summary>
     /// 一覧表示に使用するリストビューの表示件数
     /// </summary>
-    public int Displays
+    public int Days
     {
       get { return this.ndisplays; }
       set { this.ndisplays = value; }

@@ -32,7 +32,7 @@ namespace landera.io.ini {
 		#endregion
 
 		#region methods
-		public void add(string key, string val)
+		public void AddString(string key, string val)
 		{
 			parameters[key] = val;
 		}
@@ -62,7 +62,7 @@ namespace landera.io.ini {
 		/// Returns the first section with this name, adding one when there is none, and makes it
 		/// current.
 		/// </summary>
-		public IniSection set_current_section(string section) {
+		public IniSection AddSection(string section) {
 			foreach (IniSection ini in sections) {
 				if (ini.name == section) {
 					cur_ini = ini;
@@ -74,7 +74,7 @@ namespace landera.io.ini {
 			return cur_ini;
 		}
 
-		public IniSection select_section(string tag) {
+		public IniSection SetSection(string tag) {
 			foreach (IniSection ini in sections) {
 				if (ini.name == tag) {
 					cur_ini = ini;
@@ -86,7 +86,7 @@ namespace landera.io.ini {
 			return cur_ini;
 		}
 
-		public string get_val(string key) {
+		public string GetValue(string key) {
 			try {
 				return cur_ini.of[key];
 			} catch (KeyNotFoundException e) {
@@ -94,7 +94,7 @@ namespace landera.io.ini {
 			}
 		}
 
-		public string get_val(string key, string default_val) {
+		public string GetValue(string key, string default_val) {
 			try {
 				return cur_ini.of[key];
 			} catch (KeyNotFoundException) {
@@ -105,7 +105,7 @@ namespace landera.io.ini {
 		/// <summary>
 		/// Any failure, including a missing section or a non-number, returns the default.
 		/// </summary>
-		public int get_val(string key, int default_val) {
+		public int GetValue(string key, int default_val) {
 			try {
 				return int.Parse(cur_ini.of[key]);
 			} catch (Exception) {
@@ -113,7 +113,7 @@ namespace landera.io.ini {
 			}
 		}
 
-		public void save_file(string file_path, Encoding encoding) {
+		public void Save(string file_path, Encoding encoding) {
 			using (StreamWriter writer = new StreamWriter(file_path, false, encoding)) {
 				foreach (IniSection current_section in sections) {
 					writer.WriteLine("[" + current_section.name + "]");
@@ -129,7 +129,7 @@ namespace landera.io.ini {
 		/// Lines shorter than two characters are skipped, and entries before the first header throw
 		/// because no section exists yet.
 		/// </summary>
-		public void load_file(string file_path, Encoding encoding) {
+		public void Load(string file_path, Encoding encoding) {
 			IniSection cur_sect = null;
 			sections.Clear();
 			using (StreamReader reader = new StreamReader(file_path, encoding)) {
@@ -143,7 +143,7 @@ namespace landera.io.ini {
 							sections.Add(cur_sect);
 						} else if (line.Contains("=")) {
 							string[] p = line.Split(key_value_separator, 2);
-							cur_sect.add(p[0], p[1]);
+							cur_sect.AddString(p[0], p[1]);
 						}
 					}
 				}
@@ -153,19 +153,19 @@ namespace landera.io.ini {
 		/// <summary>
 		/// Keys from merged win over those in layered, and layered's section order comes first.
 		/// </summary>
-		public static Ini merge(Ini layered, Ini merged) {
+		public static Ini Sum(Ini layered, Ini merged) {
 			Ini result = new Ini();
 			// merge old settings.
 			foreach (IniSection sect in layered.all_sections) {
-				IniSection res = result.set_current_section(sect.name);
+				IniSection res = result.AddSection(sect.name);
 				foreach (string key in sect.of.Keys) {
-					res.add(key, sect.of[key]);
+					res.AddString(key, sect.of[key]);
 				}
 			}
 			foreach (IniSection sect in merged.all_sections) {
-				IniSection res = result.set_current_section(sect.name);
+				IniSection res = result.AddSection(sect.name);
 				foreach (string key in sect.of.Keys) {
-					res.add(key, sect.of[key]);
+					res.AddString(key, sect.of[key]);
 				}
 			}
 			return result;

@@ -86,15 +86,15 @@ namespace osciroi.diary.content
 		{
 			// The builder is cleared each time, so one instance can build many segments.
 			buffer.Remove(0,buffer.Length);
-			Parse( input );
+			parse( input );
 
 			// Closes a list item left open at the end of the input, then resets the phase so the
 			// next call starts clean.
-			if( currentPhase == ParseMode.List )
+			if( cur_mode == ParseMode.LIST )
 			{
-				OnBlockEnd();
+				__handle_new_list_item();
 			}
-			Transit( ParseMode.None );
+			change_mode( ParseMode.NORMAL );
 
 			return buffer.ToString();
 		}
@@ -102,7 +102,7 @@ namespace osciroi.diary.content
 		/// <summary>
 		/// リストの開始
 		/// </summary>
-		protected override void OnBlockBegin()
+		protected override void __handle_list_item_start()
 		{
 			buffer.Append( "<li>" );
 		}
@@ -110,7 +110,7 @@ namespace osciroi.diary.content
 		/// <summary>
 		/// リストの終了
 		/// </summary>
-		protected override void OnBlockEnd()
+		protected override void __handle_new_list_item()
 		{
 			buffer.AppendLine( "</li>" );
 		}
@@ -118,7 +118,7 @@ namespace osciroi.diary.content
 		/// <summary>
 		/// リスト（ネスト用タグ）の開始
 		/// </summary>
-		protected override void OnInnerBlockBegin()
+		protected override void __change_mode_to_list()
 		{
 			buffer.AppendLine( "<ul>" );
 		}
@@ -126,7 +126,7 @@ namespace osciroi.diary.content
 		/// <summary>
 		/// リスト（ネスト用タグ）の終了
 		/// </summary>
-		protected override void OnInnerBlockEnd()
+		protected override void __change_mode_from_list()
 		{
 			buffer.AppendLine( "</ul>" );
 		}
@@ -134,7 +134,7 @@ namespace osciroi.diary.content
 		/// <summary>
 		/// 改行
 		/// </summary>
-		protected override void OnLineWrap()
+		protected override void __handle_block_change()
 		{
 			buffer.AppendLine( "<br>" );
 		}
@@ -143,7 +143,7 @@ namespace osciroi.diary.content
 		/// 本文の開始。
 		/// 本文と本文の間に空行が置かれた時に呼ばれる。
 		/// </summary>
-		protected override void OnParagraphBegin()
+		protected override void __change_mode_to_quote()
 		{
 			buffer.AppendLine( "<blockquote><p>" );
 		}
@@ -151,7 +151,7 @@ namespace osciroi.diary.content
 		/// <summary>
 		/// 本文の終了，次の本文の始まりを示すために呼ばれる。
 		/// </summary>
-		protected override void OnParagraphEnd()
+		protected override void __change_mode_from_quote()
 		{
 			buffer.AppendLine( "</p></blockquote>" );
 		}
@@ -166,17 +166,17 @@ namespace osciroi.diary.content
 			// Only nesting depth 2 closes the inner list. Other depths leave the phase as it is.
 			if( nest == 2 )
 			{
-				if( currentPhase == ParseMode.List )
+				if( cur_mode == ParseMode.LIST )
 				{
-					OnInnerBlockEnd();
+					__change_mode_from_list();
 				}
-				currentPhase = ParseMode.None;
+				cur_mode = ParseMode.NORMAL;
 			}
 		}
 
 		#region Parsing Callbacks
 
-		protected override void OnImage( int nest, string file, string position, bool isBlock )
+		protected override void __handle_img_or_link( int nest, string file, string position, bool isBlock )
 		{
 			LeaveInnerBlock( nest );
 			string img;
@@ -197,7 +197,7 @@ namespace osciroi.diary.content
 			}
 		}
 
-		protected override void OnLink( int nest, string name, string url )
+		protected override void __handle_schemed_url( int nest, string name, string url )
 		{
 			LeaveInnerBlock( nest );
 
@@ -206,7 +206,7 @@ namespace osciroi.diary.content
 			buffer.Append( "<a href=\"about:blank@open:" + url + "\">" + HighlightText(name) + "</a>" );
 		}
 
-		protected override void OnTokenBegin( DiaryToken type, int nest, string input )
+		protected override void __handle_text( DiaryToken type, int nest, string input )
 		{
 			// Highlighting happens before URL linking, so a URL that contains the search term
 			// picks up <strong> tags inside it.

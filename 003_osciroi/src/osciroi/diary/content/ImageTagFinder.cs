@@ -16,45 +16,45 @@ namespace osciroi.diary.content
 
 		#region implementation of DiaryContentParser
 
-		protected override void OnBlockBegin()
+		protected override void __handle_list_item_start()
 		{
 		}
 
-		protected override void OnBlockEnd()
+		protected override void __handle_new_list_item()
 		{
 		}
 
-		protected override void OnInnerBlockBegin()
+		protected override void __change_mode_to_list()
 		{
 		}
 
-		protected override void OnInnerBlockEnd()
+		protected override void __change_mode_from_list()
 		{
 		}
 
-		protected override void OnLineWrap()
+		protected override void __handle_block_change()
 		{
 		}
 
-		protected override void OnParagraphBegin()
+		protected override void __change_mode_to_quote()
 		{
 		}
 
-		protected override void OnParagraphEnd()
+		protected override void __change_mode_from_quote()
 		{
 		}
 
-		protected override void OnImage( int nest, string file, string position, bool isBlock )
+		protected override void __handle_img_or_link( int nest, string file, string position, bool isBlock )
 		{
 			// Repeated image tags add the same name more than once. Nothing here removes
 			// duplicates.
 			filelist.Add( file );
 		}
-		protected override void OnLink( int nest, string name, string url )
+		protected override void __handle_schemed_url( int nest, string name, string url )
 		{
 		}
 
-		protected override void OnTokenBegin( DiaryToken type, int nest, string input )
+		protected override void __handle_text( DiaryToken type, int nest, string input )
 		{
 		}
 
@@ -80,7 +80,7 @@ namespace osciroi.diary.content
 			// Parse reports images through OnImage, so the list has to be assigned before parsing
 			// starts.
 			this.filelist = outputfilelist;
-			Parse( input );
+			parse( input );
 		}
 	}
 }

@@ -136,12 +136,12 @@ namespace osciroi.diary.exporter
         {
           if (line.Contains("@ctime"))
           {
-            line = line.Replace("@ctime", item.TimeStamp.ToString(
+            line = line.Replace("@ctime", item.CreateDate.ToString(
               this.dateformat, DateTimeFormatInfo.InvariantInfo));
           }
           if (line.Contains("@date"))
           {
-            line = line.Replace("@date", item.CreatedDay.ToString(
+            line = line.Replace("@date", item.Raw.ToString(
               this.dateformat, DateTimeFormatInfo.InvariantInfo));
           }
           if (line.Contains("@title"))
@@ -182,12 +182,12 @@ namespace osciroi.diary.exporter
 
     public void Export(string file, Diary diary, Encoding encoding)
     {
-      diary.ReadDays(diary.Month.Year, diary.Month.Month, false);
+      diary.OpenMonthData(diary.OldestDate.Year, diary.OldestDate.Month, false);
       using (StreamWriter writer = new StreamWriter(file, false, encoding))
       {
         do
         {
-          foreach (DiaryDay day in diary.GetDays(null))
+          foreach (DiaryDay day in diary.GetVisibleDiaries(null))
           {
             foreach (DiaryItem item in day.GetItems())
             {
@@ -195,7 +195,7 @@ namespace osciroi.diary.exporter
             }
           }
         }
-        while (diary.AddMonth(false));
+        while (diary.Backward(false));
       }
     }
   }

@@ -15,17 +15,17 @@ namespace osciroi.diary.extender
 		{
 			StringBuilder sb = new StringBuilder();
 			sb.AppendLine(WrapTitle("過去の記事"));
-			// Lists one link per month from the diary's first month onward, while NextMonth
+			// Lists one link per month from the diary's first month onward, while Backward
 			// returns true.
-			diary.Rewind(diary.DiaryStartDate.Year, diary.DiaryStartDate.Month, false);
+			diary.OpenMonthData(diary.OldestDate.Year, diary.OldestDate.Month, false);
 			sb.AppendLine("<ul>");
 			do 
 			{
 				// Links look like "@show:200703" for March 2007, with the year padded to four
 				// digits and the month to two.
 				sb.AppendLine(string.Format("<li><a href=\"@show:{0:D4}{1:D2}\">{0:D4}年{1:D2}月</a></li>",
-					diary.Year, diary.Month));
-			} while (diary.NextMonth(false));
+					diary.DisplayedYear, diary.DisplayedMonth));
+			} while (diary.Backward(false));
 			sb.AppendLine("</ul>");
 			base.optionsVariable = sb.ToString();
 		}
@@ -54,7 +54,7 @@ namespace osciroi.diary.extender
 					endOfMonth = DateTime.MaxValue;
 				}
 
-				owner.SetSelectdDate(endOfMonth);				
+				owner.ViewDairies(endOfMonth);				
 			}
 		}
 	}

@@ -37,11 +37,11 @@ namespace osciroi.diary.importer {
 							cur_item = new DiaryItem(DateTime.Parse(line, DateTimeFormatInfo.InvariantInfo));
 						} else if (line == ">ctm") {
 							line = reader.ReadLine();
-							cur_item.created_date = DateTime.Parse(line, DateTimeFormatInfo.InvariantInfo);
+							cur_item.CreateDate = DateTime.Parse(line, DateTimeFormatInfo.InvariantInfo);
 						} else if (line == ">tit") {
-							cur_item.title = HttpUtility.HtmlDecode(reader.ReadLine());
+							cur_item.Title = HttpUtility.HtmlDecode(reader.ReadLine());
 						} else if (line == ">tag") {
-							cur_item.tags = HttpUtility.HtmlDecode(reader.ReadLine());
+							cur_item.Category = HttpUtility.HtmlDecode(reader.ReadLine());
 						} else if (line == ">con") {
 							sb.Remove(0, sb.Length);
 							while ((line = reader.ReadLine()) != null) {
@@ -54,7 +54,7 @@ namespace osciroi.diary.importer {
 									sb.Append(Environment.NewLine + line);
 								}
 							}
-							cur_item.content = HttpUtility.HtmlDecode(sb.ToString());
+							cur_item.Content = HttpUtility.HtmlDecode(sb.ToString());
 							// An item is stored only when its >con block ends, and a later >dat
 							// without one is discarded.
 							diary_items.Add(cur_item);
@@ -72,7 +72,7 @@ namespace osciroi.diary.importer {
 				}
 			}
 			// List.Sort is not stable, so items on the same date may change order.
-			diary_items.Sort((x, y) => x.date.CompareTo(y.date));
+			diary_items.Sort((x, y) => x.Raw.CompareTo(y.Raw));
 			return diary_items;
 		}
 
@@ -85,15 +85,15 @@ namespace osciroi.diary.importer {
 			string diary_title;
 			List<DiaryItem> old_diary_items = load_from_old_diary(file_path, encoding, out diary_title);
 			Diary new_diary = new Diary();
-			new_diary.set_diary_id(destination_diary_id);
-			new_diary.diary_title = diary_title;
+			new_diary.SetFilePath(destination_diary_id);
+			new_diary.Title = diary_title;
 			foreach (DiaryItem item in old_diary_items) {
-				new_diary.add_article(item, 0, true, false);
+				new_diary.AddDiaryItem(item, true, false);
 			}
-			new_diary.setup_calendar();
-			new_diary.reserve_cache();
-			new_diary.reserve_articles();
-			new_diary.reserve_data();
+			new_diary.FindMinmax();
+			new_diary.DistillCategoryData();
+			new_diary.SaveDiaries();
+			new_diary.Save();
 		}
 	}
 }

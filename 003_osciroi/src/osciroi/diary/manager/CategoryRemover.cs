@@ -3,8 +3,8 @@ using System.Collections.Generic;
 
 namespace osciroi.diary.manager {
 	/// <summary>
-	/// Removes one category from every item, starting at the current month and stepping back with
-	/// Prev until it returns false. Only months with a change are saved.
+	/// Removes one category from every item, starting at the newest month and stepping back with
+	/// Forward until it returns false. Only months with a change are saved.
 	/// </summary>
 	class CategoryRemover {
 		public void Exec( Diary diary, string target ) {
@@ -13,9 +13,9 @@ namespace osciroi.diary.manager {
 			string[] split = new string[] { ";" };
 			List<string> categoryList = new List<string>();
 			
-			diary.CreateCalendar( diary.CurrentCalendar.Year, diary.CurrentCalendar.Month, false );
+			diary.OpenMonthData( diary.LastDate.Year, diary.LastDate.Month, false );
 			do {
-				DiaryDay[] days = diary.GetDiaryDays( null );
+				DiaryDay[] days = diary.GetVisibleDiaries( null );
 				save = false;
 				foreach( DiaryDay day in days ) {
 					foreach( DiaryItem item in day.GetItems() ) {
@@ -33,10 +33,10 @@ namespace osciroi.diary.manager {
 					}
 				}
 				if( save ) {
-					diary.SaveDiaryDays( days );
+					diary.PostDiaryDay( days );
 				}
-			} while( diary.Prev( false ) );
-			diary.RemoveCategoryList( target );
+			} while( diary.Forward( false ) );
+			diary.RemoveCategory( target );
 			return;
 		}
 	}

@@ -10,7 +10,7 @@ namespace osciroi.diary.manager
 	/// </summary>
 	class CategoryRenamer
 	{
-		public static void Rename(Diary diary, string oldName, string newName)
+		public static void Exec(Diary diary, string oldName, string newName)
 		{
 			int index;
 			bool found;
@@ -20,19 +20,19 @@ namespace osciroi.diary.manager
 			DiaryDay[] rdays;
 
 			array = splitter;
-			// The walk starts at the last month and moves with Next, so every month is visited
+			// The walk starts at the last month and moves with Forward, so every month is visited
 			// once.
-			diary.Rewind(diary.DiaryLastDate.Year, diary.DiaryLastDate.Month, false);
+			diary.OpenMonthData(diary.LastDate.Year, diary.LastDate.Month, false);
 			do
 			{
-				rdays = diary.GetRecentDays(null);
+				rdays = diary.GetVisibleDiaries(null);
 				found = false;
 				foreach (DiaryDay day in rdays)
 				{
 					foreach (DiaryItem item in day.GetItems())
 					{
 						contents.Clear();
-						contents.AddRange(item.Content.Split(array, StringSplitOptions.RemoveEmptyEntries));
+						contents.AddRange(item.Category.Split(array, StringSplitOptions.RemoveEmptyEntries));
 						index = contents.IndexOf(oldName);
 						if (index >= 0)
 						{
@@ -47,7 +47,7 @@ namespace osciroi.diary.manager
 								contents[index] = newName;
 							}
 							// Empty pieces are dropped on split, so ";;a" comes back as "a".
-							item.Content = string.Join(array[0], contents.ToArray());
+							item.Category = string.Join(array[0], contents.ToArray());
 							found = true;
 						}
 					}
@@ -55,10 +55,10 @@ namespace osciroi.diary.manager
 				// Only months with a change are written back.
 				if (found)
 				{
-					diary.SetDays(rdays);
+					diary.PostDiaryDay(rdays);
 				}
-			} while (diary.Next(false));
-			diary.DelCategory(oldName);
+			} while (diary.Forward(false));
+			diary.RemoveCategory(oldName);
 			diary.AddCategory(newName);
 		}
 	}

@@ -32,7 +32,7 @@ namespace osciroi.diary.manager
 				
 				System.IO.File.Copy(file, destname, true);
 
-				contentname = Diary.GetContentDirPath(file);
+				contentname = Diary.GetTextDirPath(file);
 				destname = PathEx.Concatenate(to, PathEx.Range(from, contentname));
 				// The content and style folders are created even when empty, so the copied diary
 				// always finds them.
@@ -40,15 +40,15 @@ namespace osciroi.diary.manager
 				{
 					Directory.CreateDirectory(destname);
 				}
-				DirectoryEx.CopyTo(contentname, destname, true);
+				DirectoryEx.Copy(contentname, destname, true);
 
-				contentname = Diary.GetStyleDirPath(file);
+				contentname = Diary.GetDataDirectory(file);
 				destname = PathEx.Concatenate(to, PathEx.Range(from, contentname));
 				if (!Directory.Exists(destname))
 				{
 					Directory.CreateDirectory(destname);
 				}
-				DirectoryEx.CopyTo(contentname, destname, true);
+				DirectoryEx.Copy(contentname, destname, true);
 			}
 		}
 	}

@@ -30,13 +30,13 @@ namespace osciroi.diary.selector {
         /// <summary>
         /// 選択された日記のなかで最も日付が早い日
         /// </summary>
-        public DateTime MinDate {
+        public DateTime StartDate {
             get { return minDate; }
         }
         /// <summary>
         /// 選択された日記のなかで最も日付が遅い日
         /// </summary>
-        public DateTime MaxDate {
+        public DateTime EndDate {
             get { return maxDate; }
         }
 
@@ -44,18 +44,18 @@ namespace osciroi.diary.selector {
         /// 基準日の含まれる年月の日記ファイルがDiaryオブジェクトの量に含まれるならば
         /// その日記ファイル中で最初の日記の日付
         /// </summary>
-        public DateTime TargetDateInTheMonth {
+        public DateTime CurrentDate {
             get { return targetDateInTheMonth; }
         }
         /// <summary>
         /// trueならば基準日より後に続く日を返す。falseならば基準日より前に続く日を返す。
         /// </summary>
-        public bool IsBefore {
+        public bool IsForward {
             get { return isBefore; }
             set { isBefore = value; }
         }
 
-        public int Range {
+        public int Days {
             get { return rangeDays; }
             set { rangeDays = value; }
         }
@@ -77,7 +77,7 @@ namespace osciroi.diary.selector {
         /// The IsBefore flag picks the walk direction: true walks from the last entry of the month
         /// toward earlier months, false walks toward later months.
         /// </summary>
-        public DiaryDay[] Select(Diary diary, DiaryItemFilter filter, DateTime baseDate) {
+        public DiaryDay[] GetTargetDays(Diary diary, DiaryItemFilter filter, DateTime baseDate) {
             if (isBefore) {
                 return SelectForward(diary, filter, baseDate);
             }
@@ -94,9 +94,9 @@ namespace osciroi.diary.selector {
             List<DiaryDay> resultList = new List<DiaryDay>();
             // Loads the base date's month into the Diary object; every later GetItems call reads
             // whichever month is selected at that moment.
-            diary.SelectItems(baseDate.Year, baseDate.Month, false);
+            diary.OpenMonthData(baseDate.Year, baseDate.Month, false);
             //今月分を取得
-            DiaryDay[] days = diary.GetItems(filter);
+            DiaryDay[] days = diary.GetVisibleDiaries(filter);
 
             // Resetting to the base date means MinDate and MaxDate always include the base date,
             // even when no entry is picked.
@@ -105,8 +105,8 @@ namespace osciroi.diary.selector {
 
             //基準日に合致する日記を探す
             for (i = days.Length - 1; i >= 0; i--) {
-                if (days[i].Date >= baseDate) {
-                    targetDateInTheMonth = days[i].Date;
+                if (days[i].Raw >= baseDate) {
+                    targetDateInTheMonth = days[i].Raw;
                     break;
                 }
             }
@@ -115,21 +115,21 @@ namespace osciroi.diary.selector {
                 // Once the current month runs out, step to the previous month; i is reset to its
                 // last entry. An empty month just loops again and steps once more.
                 if (i < 0) {
-                    if (!diary.SelectItemsPrevMonth(false)) {
+                    if (!diary.Backward(false)) {
                         break;
                     }
-                    days = diary.GetItems(filter);
+                    days = diary.GetVisibleDiaries(filter);
                     i = days.Length - 1;
                 }
                 else {
                     // Inserting at the front keeps the result in the same order as the month
                     // arrays while walking backward through them.
                     resultList.Insert(0, days[i]);
-                    if (maxDate < days[i].Date) {
-                        maxDate = days[i].Date;
+                    if (maxDate < days[i].Raw) {
+                        maxDate = days[i].Raw;
                     }
-                    if (minDate > days[i].Date) {
-                        minDate = days[i].Date;
+                    if (minDate > days[i].Raw) {
+                        minDate = days[i].Raw;
                     }
                     i--;
                     remainingDays--;
@@ -138,7 +138,7 @@ namespace osciroi.diary.selector {
             // The previous-month flag is set only when the full range was filled. This call also
             // leaves the diary on the month before the last one read.
             if (remainingDays == 0) {
-                isContinuePreviousDiary = diary.SelectItemsPrevMonth(false);
+                isContinuePreviousDiary = diary.Backward(false);
             }
             return resultList.ToArray();
         }
@@ -152,17 +152,17 @@ namespace osciroi.diary.selector {
             int i = 0;
 
             List<DiaryDay> resultList = new List<DiaryDay>();
-            diary.SelectItems(baseDate.Year, baseDate.Month, false);
+            diary.OpenMonthData(baseDate.Year, baseDate.Month, false);
             //今月分を取得
-            DiaryDay[] days = diary.GetItems(filter);
+            DiaryDay[] days = diary.GetVisibleDiaries(filter);
 
             minDate = maxDate = baseDate;
             isContinuePreviousDiary = true;
 
             //基準日に合致する日記を探す
             foreach (DiaryDay day in days) {
-                if (day.Date <= baseDate) {
-                    targetDateInTheMonth = day.Date;
+                if (day.Raw <= baseDate) {
+                    targetDateInTheMonth = day.Raw;
                     break;
                 }
                 i++;
@@ -170,19 +170,19 @@ namespace osciroi.diary.selector {
             remainingDays = rangeDays;
             while (remainingDays > 0) {
                 if (i >= days.Length) {
-                    if (!diary.SelectItemsNextMonth(false)) {
+                    if (!diary.Forward(false)) {
                         break;
                     }
-                    days = diary.GetItems(filter);
+                    days = diary.GetVisibleDiaries(filter);
                     i = 0;
                 }
                 else {
                     resultList.Add(days[i]);
-                    if (maxDate < days[i].Date) {
-                        maxDate = days[i].Date;
+                    if (maxDate < days[i].Raw) {
+                        maxDate = days[i].Raw;
                     }
-                    if (minDate > days[i].Date) {
-                        minDate = days[i].Date;
+                    if (minDate > days[i].Raw) {
+                        minDate = days[i].Raw;
                     }
                     i++;
                     remainingDays--;
@@ -191,7 +191,7 @@ namespace osciroi.diary.selector {
             // When the range is not filled, isContinueNextDiary keeps the value of an earlier
             // call. Only the previous-month flag is reset here.
             if (remainingDays == 0) {
-                isContinueNextDiary = diary.SelectItemsNextMonth(false);
+                isContinueNextDiary = diary.Forward(false);
             }
             return resultList.ToArray();
         }

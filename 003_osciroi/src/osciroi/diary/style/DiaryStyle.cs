@@ -142,10 +142,10 @@ namespace osciroi.diary.style
 			// read with the caller's encoding.
 			ini.Load(Path.Combine(dir,StyleConfigFileName), enc);
 
-			ini.Switch("style");
-			name = ini.Get("name");
-			author = ini.Get("author");
-			overview = ini.Get("overview");
+			ini.SetSection("style");
+			name = ini.GetValue("name");
+			author = ini.GetValue("author");
+			overview = ini.GetValue("overview");
 		}
 
 		/// <summary>

@@ -1,0 +1,12 @@
+namespace osciroi.gui {
+    /// <summary>
+    /// 移行ガイドのページ
+    /// </summary>
+    public enum VersionUpDialogState {
+        First,
+        Next,
+        Finder,
+        Ready,
+        End
+    }
+}
