@@ -504,8 +504,11 @@ namespace osciroi.gui
 					this.webBrowser1.DocumentText = this._htmlBuilder.GenerateContents(days, this._diary.Title, this.Controller.Setting);
 				}
 
-				this.webBrowser1.Document.InvokeScript("oscInit");
-				this.webBrowser1.Document.InvokeScript("oscInit2");
+				if (this.webBrowser1.Document != null)
+				{
+					this.webBrowser1.Document.InvokeScript("oscInit");
+					this.webBrowser1.Document.InvokeScript("oscInit2");
+				}
 
 				this.SetFontSizeOfBrowser(this._controller.Setting.FontSize);
 
@@ -975,7 +978,10 @@ namespace osciroi.gui
 		private void SetFontSizeOfBrowser(int size)
 		{
 			object[] argv = { size };
-			this.webBrowser1.Document.InvokeScript("oscChangeFontSize", argv);
+			if (this.webBrowser1.Document != null)
+			{
+				this.webBrowser1.Document.InvokeScript("oscChangeFontSize", argv);
+			}
 			this._controller.Setting.FontSize = size;
 			this.textBoxContent.Font = new Font(this.textBoxContent.Font.FontFamily, size - 2);
 		}
