@@ -137,6 +137,7 @@ namespace osciroi.gui {
 						}
 					}
 				}
+				modified = modified || resultOK;
 			}
 			return;
 		}

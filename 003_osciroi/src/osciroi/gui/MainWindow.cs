@@ -254,6 +254,7 @@ namespace osciroi.gui
 			//  HTML 文字列を出力するオブジェクトの初期化
 			///////////////////////////////////////////////////////
 			this._htmlBuilder = new DiaryHtmlBuilder();
+			this._htmlBuilder.CurrentItem = this._controller.GetEmptyPageData();
 
 			//  HTML と css の初期化
 			//////////////////////////////////////////////////
@@ -875,6 +876,8 @@ namespace osciroi.gui
 				this.UpdatePasswordMenu();
 				this.SetStatusText("日記を読み込みました。");
 				this.UpdateDiaryCategoryInfo();
+				this._margExtender = new ByMonthExtender();
+				this._margExtender.Initialize(this._diary, this._controller.Setting);
 				this.Controller.SML.AddHistoryList(path);
 				this.InsertHistoryMenu();
 			}
@@ -943,7 +946,7 @@ namespace osciroi.gui
 		/// </summary>
 		private void UpdatePasswordMenu()
 		{
-			if (this._diary.Password == "")
+			if (String.IsNullOrEmpty(this._diary.Password))
 			{
 				this.menuPassword.Text = "簡易パスワードを設定(&L)...";
 			}
@@ -1882,7 +1885,7 @@ namespace osciroi.gui
 		/// </summary>
 		private void menuPassword_Click(object sender, EventArgs e)
 		{
-			if (this._diary.Password == "")
+			if (String.IsNullOrEmpty(this._diary.Password))
 			{
 				PasswordDialog dia = new PasswordDialog();
 
