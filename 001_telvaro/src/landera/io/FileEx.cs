@@ -20,11 +20,12 @@ namespace landera.io
 
 			if (p_wc.Contains("*") || p_wc.Contains("?"))
 			{
-				// ディレクトリを作成
+				// ディレクトリを作成（コピー先もワイルドカードを含むので、その親ディレクトリ）
+				dest = Path.GetDirectoryName(dest);
 				Directory.CreateDirectory(dest);
 
 				// コピーに含む文字を抜き出す
-				foreach (string s in Directory.GetFiles(m_src, p_wc, SearchOption.TopDirectoryOnly))
+				foreach (string s in Directory.GetFiles(m_src.Length == 0 ? "." : m_src, p_wc, SearchOption.TopDirectoryOnly))
 				{
 					File.Copy(s, Path.Combine(dest, Path.GetFileName(s)), overwrite);
 				}

@@ -172,7 +172,11 @@ namespace telvaro.update.gui
 			try
 			{
 				Process parentProc = Process.GetProcessById(_parentPid);
-				parentProc.WaitForExit();
+				// Mono では子でないプロセスの WaitForExit がすぐに戻るので、終了を見に行く
+				while (!parentProc.HasExited)
+				{
+					System.Threading.Thread.Sleep(100);
+				}
 			}
 			catch (ArgumentException)
 			{
