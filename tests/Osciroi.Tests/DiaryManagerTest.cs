@@ -1,0 +1,90 @@
+using System;
+using System.IO;
+using System.Text;
+using osciroi.diary;
+using osciroi.diary.exporter;
+using osciroi.diary.manager;
+using Xunit;
+
+namespace osciroi.tests
+{
+	public class DiaryManagerTest
+	{
+		/// <summary>
+		/// 三つの月にまたがる日記を作り、真ん中の月を開いておく（画面に出ている月のつもり）
+		/// </summary>
+		static Diary ThreeMonths()
+		{
+			Diary diary = TestDiary.Create(
+				TestDiary.Item(2026, 1, 10, "一月", "旅;本", "旅 の本文"),
+				TestDiary.Item(2026, 2, 10, "二月", "旅", "二月の本文"),
+				TestDiary.Item(2026, 3, 10, "三月", "本;旅", "三月の本文"));
+			diary.OpenMonthData(2026, 2, false);
+			return diary;
+		}
+
+		static DiaryItem At(Diary diary, int month)
+		{
+			return diary.GetDiaryItem(new DateTime(2026, month, 10), 0);
+		}
+
+		[Fact]
+		public void RenamingACategoryReachesEveryMonthAndKeepsTheText()
+		{
+			Diary diary = ThreeMonths();
+			CategoryRenamer.Exec(diary, "旅", "旅行");
+
+			Assert.Equal("旅行;本", At(diary, 1).Category);
+			Assert.Equal("旅 の本文", At(diary, 1).Content);
+			Assert.Equal("旅行", At(diary, 2).Category);
+			Assert.Equal("本;旅行", At(diary, 3).Category);
+			Assert.Equal(new string[] { "旅行", "本" }, diary.GetCategoryList());
+
+			// 既にある名前へ変えると統合される
+			CategoryRenamer.Exec(diary, "旅行", "本");
+			Assert.Equal("本", At(diary, 1).Category);
+		}
+
+		[Fact]
+		public void RemovingACategoryReachesEveryMonth()
+		{
+			Diary diary = ThreeMonths();
+			new CategoryRemover().Exec(diary, "旅");
+
+			Assert.Equal("本", At(diary, 1).Category);
+			Assert.Equal("", At(diary, 2).Category);
+			Assert.Equal("本", At(diary, 3).Category);
+			Assert.Equal(new string[] { "本" }, diary.GetCategoryList());
+		}
+
+		[Fact]
+		public void ExportWritesEveryMonth()
+		{
+			Diary diary = ThreeMonths();
+			DiaryTextExpoter exporter = new DiaryTextExpoter();
+			exporter.Format = "@date @title" + Environment.NewLine + "  @content";
+			string file = Path.Combine(TestDiary.NewFolder(), "out.txt");
+			exporter.Export(file, diary, OsciroiInfo.ENC);
+
+			string text = File.ReadAllText(file, OsciroiInfo.ENC);
+			Assert.Contains("2026/01/10 一月" + Environment.NewLine + "  旅 の本文", text);
+			Assert.True(text.IndexOf("二月") > text.IndexOf("一月"));
+			Assert.True(text.IndexOf("三月") > text.IndexOf("二月"));
+		}
+
+		[Fact]
+		public void UnusedImagesAreTheOnesNoArticleNames()
+		{
+			Diary diary = TestDiary.Create(
+				TestDiary.Item(2026, 1, 10, "", "", "[[img:20260110_0.png]]"),
+				TestDiary.Item(2026, 3, 10, "", "", "text [[img:20260310_0.jpg|scl=50]]"));
+			string images = Diary.GetDataDirectory(diary.CurrentDirPath);
+			foreach (string name in new string[] { "20260110_0.png", "20260310_0.jpg", "20260310_1.png", "note.txt" })
+			{
+				File.WriteAllText(Path.Combine(images, name), "x");
+			}
+
+			Assert.Equal(new string[] { Path.Combine(images, "20260310_1.png") }, UnusedImageFinder.Find(diary));
+		}
+	}
+}
