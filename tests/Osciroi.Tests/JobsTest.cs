@@ -1,0 +1,150 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Text;
+using System.Windows.Forms;
+using landera.io.ini;
+using landera.windows.forms;
+using osciroi.diary;
+using osciroi.gui;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace osciroi.tests
+{
+	/// <summary>
+	/// 本体の窓と制御を、表示せずに組み立てて仕事を試す
+	/// </summary>
+	public class JobsTest
+	{
+		static object Call(object target, string name, params object[] args)
+		{
+			return target.GetType().GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public).Invoke(target, args);
+		}
+
+		static T Field<T>(object target, string name)
+		{
+			return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+		}
+
+		/// <summary>
+		/// 次に開くメッセージボックスに answer で答える
+		/// </summary>
+		static void Answer(DialogResult answer)
+		{
+			Timer timer = new Timer();
+			timer.Interval = 100;
+			timer.Tick += delegate
+			{
+				foreach (Form form in Application.OpenForms)
+				{
+					if (form.Modal && !(form is MainWindow))
+					{
+						timer.Stop();
+						form.DialogResult = answer;
+						return;
+					}
+				}
+			};
+			timer.Start();
+		}
+
+		static string IniPath(MainWindowController controller)
+		{
+			return controller.GetPath("osciroi.ini");
+		}
+
+		[Fact]
+		public void StartIsAFirstRunWithHolidaysAndDateFormats()
+		{
+			MainWindowController controller = new MainWindowController();
+			Assert.True(controller.IsFirstRun);
+			Assert.Contains(new DateTime(2026, 11, 3), Field<HtmlCalendar>(controller.MainWindow, "htmlCalendar1").Holidays);
+			Assert.Contains("yyyy/MM/dd(ddd)", controller.GetDateFormats());
+			Assert.Equal("<お知らせ>", controller.GetEmptyPageData().Title);
+		}
+
+		[Fact]
+		public void WriteEditCancelAndDeleteArticles()
+		{
+			MainWindowController controller = new MainWindowController();
+			MainWindow window = controller.MainWindow;
+			Diary empty = TestDiary.Create();
+			window.OpenHistoryFile(empty.CurrentDirPath);
+			DateTime day = new DateTime(2026, 7, 7);
+
+			// 新しい記事を確定すると月のファイルに書かれる
+			Call(window, "toolStripButtonEdit_Click", day, -1);
+			Field<TextBox>(window, "textBoxTitle").Text = "七夕";
+			Field<TextBox>(window, "textBoxCtg").Text = "行事;夜";
+			Field<TextBox>(window, "textBoxContent").Text = "晴れた";
+			Call(window, "DecideEdit", true);
+			Assert.True(File.Exists(Path.Combine(Diary.GetTextDirPath(empty.CurrentDirPath), "202607.txt")));
+
+			// 編集して確定
+			Call(window, "toolStripButtonEdit_Click", day, 0);
+			Assert.Equal("晴れた", Field<TextBox>(window, "textBoxContent").Text);
+			Field<TextBox>(window, "textBoxTitle").Text = "星";
+			Call(window, "DecideEdit", true);
+
+			// 変更を取り消す: 確かめに「キャンセル」なら編集に残り、「OK」なら戻る
+			Call(window, "toolStripButtonEdit_Click", day, 0);
+			Field<TextBox>(window, "textBoxTitle").Text = "取り消す";
+			Answer(DialogResult.Cancel);
+			Call(window, "DecideEdit", false);
+			ToolStripStatusLabel status = Field<ToolStripStatusLabel>(window, "statusLabel");
+			Assert.Contains("編集しています", status.Text);
+			Answer(DialogResult.OK);
+			Call(window, "DecideEdit", false);
+			Assert.StartsWith("記事の編集を取り消しました。", status.Text);
+
+			Diary reread = new Diary();
+			reread.Open(empty.CurrentDirPath, "");
+			DiaryItem item = reread.GetDiaryItem(day, 0);
+			Assert.Equal("星", item.Title);
+			Assert.Equal("行事;夜", item.Category);
+			Assert.Equal(new string[] { "夜", "行事" }, reread.GetCategoryList());
+
+			// @del のリンクは確かめてから記事を消す
+			Answer(DialogResult.OK);
+			Call(window, "webBrowser1_Navigating", null, new WebBrowserNavigatingEventArgs(new Uri("about:blank@del:20260707_0"), ""));
+			reread.Open(empty.CurrentDirPath, "");
+			Assert.Null(reread.GetDiaryItem(day, 0));
+		}
+
+		[Fact]
+		public void OpenedDiaryFillsHistoryAndCalendarMarginAndSettingsAreKept()
+		{
+			MainWindowController controller = new MainWindowController();
+			MainWindow window = controller.MainWindow;
+			Diary diary = TestDiary.Create(
+				TestDiary.Item(2026, 1, 10, "一月", "", ""),
+				TestDiary.Item(2026, 3, 10, "三月", "", ""));
+			window.OpenHistoryFile(diary.CurrentDirPath);
+			Assert.Equal(diary.CurrentDirPath, controller.SML.GetHistories(true)[0]);
+
+			// カレンダーの余白には月ごとのリンクが並び、押すとその月の末日までの記事を表示する
+			string margin = (string)Call(window, "GetCssMargs", null, EventArgs.Empty);
+			Assert.Contains("@show:202601", margin);
+			Assert.Contains("@show:202603", margin);
+			Call(window, "htmlCalendar1_Navigating", null, new WebBrowserNavigatingEventArgs(new Uri("about:blank@show:202603"), ""));
+			Assert.Equal(new DateTime(2026, 3, 10), Field<HtmlCalendar>(window, "htmlCalendar1").Selection);
+
+			// 閉じるときに設定と履歴が osciroi.ini に残り、次の起動で読まれる
+			controller.Setting.Days = 5;
+			try
+			{
+				Call(window, "form_FormClosing", null, new FormClosingEventArgs(CloseReason.UserClosing, false));
+				MainWindowController next = new MainWindowController();
+				Assert.False(next.IsFirstRun);
+				Assert.Equal(5, next.Setting.Days);
+				Assert.Equal(diary.CurrentDirPath, next.SML.GetHistories(true)[0]);
+			}
+			finally
+			{
+				File.Delete(IniPath(controller));
+			}
+		}
+	}
+}
