@@ -86,5 +86,33 @@ namespace osciroi.tests
 
 			Assert.Equal(new string[] { Path.Combine(images, "20260310_1.png") }, UnusedImageFinder.Find(diary));
 		}
+	
+		[Fact]
+		public void BackupCopiesTheDiaryAndInternationalizingKeepsTheText()
+		{
+			Diary diary = new Diary();
+			diary.SetFilePath(Path.Combine(TestDiary.NewFolder(), "sjis.osc"));
+			diary.Initialize();
+			diary.LowEncoder = OsciroiInfo.ENC;
+			diary.AddDiaryItem(TestDiary.Item(2026, 1, 10, "題", "", "日本語の本文"), true, true);
+			diary.Save();
+			File.WriteAllText(Path.Combine(Diary.GetDataDirectory(diary.CurrentDirPath), "20260110_0.png"), "x");
+
+			// MainWindow.BackupDiary と同じ呼び方
+			string backup = TestDiary.NewFolder();
+			DiaryRelocator.Relocate(new string[] { diary.CurrentDirPath }, Path.GetDirectoryName(diary.CurrentDirPath), backup);
+			Assert.True(File.Exists(Path.Combine(backup, "sjis.osc")));
+			Assert.True(File.Exists(Path.Combine(backup, "osc_text", "202601.txt")));
+			Assert.True(File.Exists(Path.Combine(backup, "osc_img", "20260110_0.png")));
+
+			// MainWindow.menuI18n_Click と同じ手順
+			DiaryEncodeConverter.Convert(diary, OsciroiInfo.ENC, Encoding.UTF8);
+			diary.LowEncoder = Encoding.UTF8;
+			diary.Save();
+			Diary reopened = new Diary();
+			reopened.Open(diary.CurrentDirPath, "");
+			Assert.Equal(Encoding.UTF8.WebName, reopened.LowEncoder.WebName);
+			Assert.Equal("日本語の本文", reopened.GetDiaryItem(new DateTime(2026, 1, 10), 0).Content);
+		}
 	}
 }

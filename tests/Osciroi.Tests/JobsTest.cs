@@ -33,6 +33,14 @@ namespace osciroi.tests
 		/// </summary>
 		static void Answer(DialogResult answer)
 		{
+			Answer(answer, delegate { });
+		}
+
+		/// <summary>
+		/// 次に開くダイアログに fill で書き込んでから answer で答える
+		/// </summary>
+		static void Answer(DialogResult answer, Action<Form> fill)
+		{
 			Timer timer = new Timer();
 			timer.Interval = 100;
 			timer.Tick += delegate
@@ -42,6 +50,7 @@ namespace osciroi.tests
 					if (form.Modal && !(form is MainWindow))
 					{
 						timer.Stop();
+						fill(form);
 						form.DialogResult = answer;
 						return;
 					}
@@ -145,6 +154,38 @@ namespace osciroi.tests
 			{
 				File.Delete(IniPath(controller));
 			}
+		}
+	
+		[Fact]
+		public void InsertPhraseDateLinkAndQuoteWhileEditing()
+		{
+			MainWindowController controller = new MainWindowController();
+			MainWindow window = controller.MainWindow;
+			window.OpenHistoryFile(TestDiary.Create().CurrentDirPath);
+			Call(window, "toolStripButtonEdit_Click", DateTime.Today, -1);
+			TextBox content = Field<TextBox>(window, "textBoxContent");
+
+			ToolStripDropDownButton phrases = Field<ToolStripDropDownButton>(window, "menuInsertFixedPhrase");
+			Call(window, "menuInsertFixedPhrase_DropDownOpening", phrases, EventArgs.Empty);
+			Call(window, "menuInsertFixedPhrase_DropDownItemClicked", phrases, new ToolStripItemClickedEventArgs(phrases.DropDownItems[0]));
+			Assert.Contains("今日の出来事:", content.Text);
+
+			ToolStripDropDownButton dates = Field<ToolStripDropDownButton>(window, "menuInsertDateTime");
+			Call(window, "menuInsertDateTime_DropDownOpening", dates, EventArgs.Empty);
+			Call(window, "menuInsertDateTime_DropDownItemClicked", dates, new ToolStripItemClickedEventArgs(dates.DropDownItems[2]));
+			Assert.Contains(DateTime.Now.ToString("yyyy年M月d日", System.Globalization.DateTimeFormatInfo.InvariantInfo), content.Text);
+
+			Answer(DialogResult.OK, delegate(Form f)
+			{
+				f.Controls.Find("textBoxAddress", true)[0].Text = "http://example.com/";
+				f.Controls.Find("textBoxAltText", true)[0].Text = "例";
+			});
+			Call(window, "toolStripButtonLink_Click", null, EventArgs.Empty);
+			Assert.Contains("[[link:例|http://example.com/]]", content.Text);
+
+			Answer(DialogResult.OK, delegate(Form f) { f.Controls.Find("textBoxQuote", true)[0].Text = "引用文"; });
+			Call(window, "toolStripButtonQuote_Click", null, EventArgs.Empty);
+			Assert.Contains(">引用文", content.Text);
 		}
 	}
 }
