@@ -460,8 +460,7 @@ namespace osciroi.diary
 			else
 			{
 				// The invariant format matches the format SaveDiaries and Save write with
-				// DATETIME_FORMAT. If the fixer branch runs, dateTimeFormat stays unset at this
-				// point.
+				// DATETIME_FORMAT. On the fixer branch, Fixer046187.Fix sets the same format.
 				this.dateTimeFormat = DateTimeFormatInfo.InvariantInfo;
 				newest = DateTime.Parse(
 					iniReader.GetValue("newest"), dateTimeFormat );

@@ -139,7 +139,7 @@ namespace osciroi.gui
 		}
 		
 		/// <summary>
-		/// Iniファイルが正常に読み込まれたかどうかを示します。
+		/// Iniファイルを読み込めなかった（初めての起動）ときに true を示します。
 		/// </summary>
 		public bool IsFirstRun {
 			get { return isLoadedSuccessIni; }
