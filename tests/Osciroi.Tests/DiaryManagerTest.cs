@@ -3,7 +3,9 @@ using System.IO;
 using System.Text;
 using osciroi.diary;
 using osciroi.diary.exporter;
+using osciroi.diary.filter;
 using osciroi.diary.manager;
+using osciroi.diary.selector;
 using Xunit;
 
 namespace osciroi.tests
@@ -113,6 +115,28 @@ namespace osciroi.tests
 			reopened.Open(diary.CurrentDirPath, "");
 			Assert.Equal(Encoding.UTF8.WebName, reopened.LowEncoder.WebName);
 			Assert.Equal("日本語の本文", reopened.GetDiaryItem(new DateTime(2026, 1, 10), 0).Content);
+		}
+	
+		[Fact]
+		public void SelectorsWalkAcrossMonths()
+		{
+			Diary diary = ThreeMonths();
+
+			// 印刷: フィルタを通る日を古い順にすべて
+			DiaryDay[] all = new AllSelector().GetTargetDays(diary, new CategoryFilter("旅"), diary.LastDate);
+			Assert.Equal(new DateTime[] { new DateTime(2026, 1, 10), new DateTime(2026, 2, 10), new DateTime(2026, 3, 10) },
+				Array.ConvertAll(all, d => d.Raw));
+			Assert.Equal(2, new AllSelector().GetTargetDays(diary, new CategoryFilter("本"), diary.LastDate).Length);
+
+			// 表示: 基準日から前へ、または後へ指定した日数（どちらも新しい日が先）
+			ChainSelector chain = new ChainSelector(2);
+			Assert.Equal(new DateTime[] { new DateTime(2026, 2, 10), new DateTime(2026, 1, 10) },
+				Array.ConvertAll(chain.GetTargetDays(diary, null, new DateTime(2026, 2, 20)), d => d.Raw));
+			Assert.Equal(new DateTime(2026, 2, 10), chain.CurrentDate);
+			chain.IsForward = true;
+			Assert.Equal(new DateTime[] { new DateTime(2026, 3, 10), new DateTime(2026, 2, 10) },
+				Array.ConvertAll(chain.GetTargetDays(diary, null, new DateTime(2026, 2, 1)), d => d.Raw));
+			Assert.Equal(new DateTime(2026, 3, 10), chain.EndDate);
 		}
 	}
 }
