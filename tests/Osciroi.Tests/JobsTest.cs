@@ -130,8 +130,11 @@ namespace osciroi.tests
 			Diary diary = TestDiary.Create(
 				TestDiary.Item(2026, 1, 10, "一月", "", ""),
 				TestDiary.Item(2026, 3, 10, "三月", "", ""));
+			// パスワードの行がない日記には「設定」を出す
+			File.WriteAllLines(diary.CurrentDirPath, Array.FindAll(File.ReadAllLines(diary.CurrentDirPath), l => !l.StartsWith("password=")));
 			window.OpenHistoryFile(diary.CurrentDirPath);
 			Assert.Equal(diary.CurrentDirPath, controller.SML.GetHistories(true)[0]);
+			Assert.StartsWith("簡易パスワードを設定", Field<ToolStripMenuItem>(window, "menuPassword").Text);
 
 			// カレンダーの余白には月ごとのリンクが並び、押すとその月の末日までの記事を表示する
 			string margin = (string)Call(window, "GetCssMargs", null, EventArgs.Empty);
