@@ -190,5 +190,37 @@ namespace osciroi.tests
 			Call(window, "toolStripButtonQuote_Click", null, EventArgs.Empty);
 			Assert.Contains(">引用文", content.Text);
 		}
+	
+		[Fact]
+		public void CalendarToolbarAndPageLinksBrowseTheDiary()
+		{
+			MainWindowController controller = new MainWindowController();
+			MainWindow window = controller.MainWindow;
+			controller.Setting.Days = 1;
+			window.ApplySetting();
+			Diary diary = TestDiary.Create(
+				TestDiary.Item(2025, 11, 3, "十一月", "", ""),
+				TestDiary.Item(2026, 1, 10, "一月", "", ""),
+				TestDiary.Item(2026, 1, 20, "一月二", "", ""));
+			window.OpenHistoryFile(diary.CurrentDirPath);
+			HtmlCalendar calendar = Field<HtmlCalendar>(window, "htmlCalendar1");
+
+			Call(window, "toolStripButtonShowOldest_Click", null, EventArgs.Empty);
+			Assert.Equal(new DateTime(2025, 11, 3), calendar.Selection);
+			Assert.Contains(new DateTime(2025, 11, 3), calendar.BoldedDates);
+			Call(window, "toolStripButtonShowNextYear_Click", null, EventArgs.Empty);
+			Assert.Equal(2026, calendar.VisibleYear);
+			Call(window, "toolStripButtonShowNewest_Click", null, EventArgs.Empty);
+			Assert.Equal(new DateTime(2026, 1, 20), calendar.Selection);
+			Assert.Contains(new DateTime(2026, 1, 10), calendar.BoldedDates);
+
+			// 前のページへ、次のページへ（一度に一日）
+			Call(window, "webBrowser1_Navigating", null, new WebBrowserNavigatingEventArgs(new Uri("about:blank@prev"), ""));
+			Assert.Equal(new DateTime(2026, 1, 10), controller.Selector.StartDate);
+			Call(window, "webBrowser1_Navigating", null, new WebBrowserNavigatingEventArgs(new Uri("about:blank@next"), ""));
+			Assert.Equal(new DateTime(2026, 1, 20), controller.Selector.EndDate);
+			Call(window, "toolStripButtonShowToday_Click", null, EventArgs.Empty);
+			Assert.Equal(DateTime.Today, calendar.Selection);
+		}
 	}
 }
