@@ -568,7 +568,7 @@ namespace landera.windows.forms
                 return;
             }
             try {
-                Stream fstream = new FileStream(fpath, FileMode.Open);
+                Stream fstream = new FileStream(fpath, FileMode.Open, FileAccess.Read);
                 // The path is recorded only after the file has opened. Any failure to open or read
                 // replaces the page with a short message.
                 this.srcpath_  = fpath;
@@ -643,7 +643,7 @@ namespace landera.windows.forms
         /// <param name="year">年</param>
         /// <param name="month">月</param>
         public void showMonth(int year, int month) {
-            // Year and month are stored as given. The page is not redrawn here.
+            // Year and month are stored as given. The page is redrawn like showNextMonth.
             bool changed = false;
             if (this.year_ != year) {
                 changed    = true;
@@ -654,6 +654,9 @@ namespace landera.windows.forms
                 this.month_ = month;
             }
             if (changed) {
+                if (this.updatewhendatechanged_) {
+                    this.updateHTML();
+                }
                 this.onDisplayedMonthChanged(new EventArgs());
             }
         }

@@ -66,6 +66,13 @@ namespace landera.tests
 			Assert.Equal(2026, cal.VisibleYear);
 			Assert.Equal(11, cal.VisibleMonth);
 			Assert.Equal(3, raised);
+
+			// 年月を指定したときもページを描き直す (描くたびに Extending が呼ばれる)
+			int drawn = 0;
+			cal.Extending += delegate { drawn++; return ""; };
+			cal.showMonth(2027, 3);
+			Assert.Equal(1, drawn);
+			Assert.Equal(4, raised);
 		}
 
 		[Fact]
