@@ -1,5 +1,8 @@
 using System;
+using System.Globalization;
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using System.Text;
 using System.Threading;
@@ -45,7 +48,12 @@ namespace telvaro.tests
 				script.BeginUpdate();
 			};
 			script.BeginCheck();
-			Assert.True(done.WaitOne(30000));
+			bool ended = done.WaitOne(30000);
+			if (!ended)
+			{
+				script.Cancel(false);	// 待ち続けるなら中止して、テストを終わらせる
+			}
+			Assert.True(ended);
 			Directory.SetCurrentDirectory(cwd);
 			return script.UpdateStatus;
 		}
@@ -98,6 +106,75 @@ namespace telvaro.tests
 				Assert.Equal(UpdateStatus.Aborted, RunUpdate(site, folder));
 				Assert.Equal("old", File.ReadAllText(Path.Combine(folder, "keep.txt")));
 				Assert.Equal("old", File.ReadAllText(Path.Combine(folder, "obsolete.txt")));
+			}
+		}
+
+		[Fact]
+		public void ThreePartVersionLineUpdatesUnderCommaDecimalCulture()
+		{
+			CultureInfo culture = CultureInfo.DefaultThreadCurrentCulture;
+			CultureInfo.DefaultThreadCurrentCulture = new CultureInfo("fr-FR");
+			try
+			{
+				using (TestSite site = new TestSite())
+				{
+					site.Files["update"] = Encoding.UTF8.GetBytes("ver 0.4.6.4\nupd keep.txt\n");
+					site.Files["0464.zip"] = Zip("0464/keep.txt", "new");
+					string folder = NewFolder();
+
+					Assert.Equal(UpdateStatus.Scheduled, RunUpdate(site, folder));
+					Assert.Equal("new", File.ReadAllText(Path.Combine(folder, "keep.txt")));
+				}
+			}
+			finally
+			{
+				CultureInfo.DefaultThreadCurrentCulture = culture;
+			}
+		}
+
+		[Fact]
+		public void MissingZipAbortsAndRestores()
+		{
+			using (TestSite site = new TestSite())
+			{
+				site.Files["update"] = Encoding.UTF8.GetBytes("ver 0.464\nupd keep.txt\n");
+				string folder = NewFolder();
+
+				Assert.Equal(UpdateStatus.Aborted, RunUpdate(site, folder));
+				Assert.Equal("old", File.ReadAllText(Path.Combine(folder, "keep.txt")));
+				Assert.False(Directory.Exists(Path.Combine(Path.GetTempPath(), "telvaro")));
+			}
+		}
+
+		[Fact]
+		public void CancelWhileTheScriptDownloads()
+		{
+			// 応答しないサーバーから更新スクリプトを取る途中で中止する
+			TcpListener server = new TcpListener(IPAddress.Loopback, 0);
+			server.Start();
+			string cwd = Directory.GetCurrentDirectory();
+			try
+			{
+				UpdateScript script = new UpdateScript();
+				script.UpdateScriptURI = new Uri("http://127.0.0.1:" + ((IPEndPoint)server.LocalEndpoint).Port + "/");
+				script.UpdatedDirectory = NewFolder();
+				ManualResetEvent called = new ManualResetEvent(false);
+				script.ProgressChanged += delegate(object sender, string state, int percentage)
+				{
+					if (state.Contains("ダウンロードに失敗")) called.Set();
+				};
+				script.BeginCheck();
+				TcpClient client = server.AcceptTcpClient();
+				script.Cancel(false);
+				// 中止のあとに来る完了通知も、例外を出さずに最後まで走る
+				Assert.True(called.WaitOne(10000));
+				Assert.Equal(UpdateStatus.Aborted, script.UpdateStatus);
+				client.Close();
+			}
+			finally
+			{
+				server.Stop();
+				Directory.SetCurrentDirectory(cwd);
 			}
 		}
 

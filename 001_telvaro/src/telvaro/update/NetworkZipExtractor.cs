@@ -131,7 +131,14 @@ namespace telvaro.update
 		{
 			if (e.Error != null)
 			{
-				return;	// エラー
+				// エラー。中止で_webClientがnullになっていても送信元は破棄する
+				((WebClient)sender).Dispose();
+				_webClient = null;
+				if (AsyncCompleted != null)
+				{
+					AsyncCompleted(sender, e);
+				}
+				return;
 			}
 
 			if (AsyncCompleted != null)
@@ -139,7 +146,7 @@ namespace telvaro.update
 				AsyncCompleted(sender, e);
 			}
 
-			_webClient.Dispose();
+			((WebClient)sender).Dispose();
 			_webClient = null;
 			ExtractFile();
 		}

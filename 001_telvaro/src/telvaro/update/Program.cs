@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Net;
 using System.Windows.Forms;
 using telvaro.update.gui;
@@ -37,7 +38,7 @@ namespace telvaro.update
 			{
 				verup.ParentPID = Int32.Parse(args[0]);
 				verup.ExecuteFile = args[1];
-				verup.CurrentVersion = Double.Parse(args[2]);
+				verup.CurrentVersion = Double.Parse(args[2], CultureInfo.InvariantCulture);
 				verup.UpdateScriptURI = new Uri(args[3]);
 			}
 			catch (Exception)

@@ -358,6 +358,8 @@ namespace telvaro.update
 				WebClientDownloadProgressChanged;
 			_networkZipExtractor.Completed +=
 				Extractor_DownloadFileCompleted;
+			_networkZipExtractor.AsyncCompleted +=
+				Extractor_AsyncCompleted;
 			_networkZipExtractor.DownloadAndExtract(fileURI);
 		}
 
@@ -478,6 +480,10 @@ namespace telvaro.update
 						new Uri(_updateURI + path + ".zip"));	// 非同期
 
 					WaitForUpdate();	// 更新ファイルのDL/展開は自動で待つ
+					if (_checkFinished)
+					{
+						return;	// 中止された時は一時ディレクトリが削除済み
+					}
 
 					// 展開したと仮定して次のコマンド実行
 					Directory.SetCurrentDirectory(
@@ -540,7 +546,8 @@ namespace telvaro.update
 		/// <param name="e"></param>
 		private void DownloadUpdateScriptCompleted(object sender, AsyncCompletedEventArgs e)
 		{
-			_webClient.Dispose();
+			// 中止した時は_webClientがnullなので、送信元を破棄する
+			((WebClient)sender).Dispose();
 			_webClient = null;
 
 			if (e.Error != null)
@@ -580,6 +587,21 @@ namespace telvaro.update
 			SetStatus(UpdateStatus.Scheduled);
 			ProgressChanged(sender, "更新ファイルのダウンロードが完了しました。", 100);
 			_destfileRefreshed = true;
+		}
+
+
+		/// <summary>
+		/// 更新ファイルのダウンロードが失敗した時に実行
+		/// </summary>
+		/// <param name="sender"></param>
+		/// <param name="e"></param>
+		private void Extractor_AsyncCompleted(object sender, AsyncCompletedEventArgs e)
+		{
+			if (e.Error != null)
+			{
+				ProgressChanged(this, "更新ファイルのダウンロードに失敗しました。", 100);
+				Cancel(true);
+			}
 		}
 
 

@@ -70,10 +70,11 @@ namespace telvaro.update
 			else
 			{
 				ReadVersionFile();
-				try { File.Delete(_tmpPath); }
-				catch (Exception) { }
 			}
+			try { File.Delete(_tmpPath); }
+			catch (Exception) { }
 			DownloadCompleted(sender, e);
+			_webClient.Dispose();
 			_webClient = null;
 		}
 	}

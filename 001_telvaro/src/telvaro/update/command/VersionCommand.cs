@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 
 namespace telvaro.update.command
 {
@@ -28,7 +29,10 @@ namespace telvaro.update.command
 		public VersionCommand(string version)
 		{
 			_stringVersion = version;
-			_doubleVersion = Double.Parse(_stringVersion);
+			// 1.2.3の場合は1.23（二つ目以降の区切りは数字に詰める）
+			string[] parts = _stringVersion.Split(separator, 2);
+			_doubleVersion = Double.Parse(parts.Length == 1 ? parts[0] : parts[0] + "." + parts[1].Replace(".", ""),
+				CultureInfo.InvariantCulture);
 		}
 
 

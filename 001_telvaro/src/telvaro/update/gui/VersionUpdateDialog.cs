@@ -141,7 +141,10 @@ namespace telvaro.update.gui
 			{
 				UpdateProgress("", 100);
 				buttonAction.Text = "終了(&X)";
-				new LogDialog(Logger.Log()).ShowDialog();	// ログを表示
+				using (LogDialog log = new LogDialog(Logger.Log()))
+				{
+					log.ShowDialog();	// ログを表示
+				}
 			}));
 		}
 
@@ -177,6 +180,7 @@ namespace telvaro.update.gui
 				{
 					System.Threading.Thread.Sleep(100);
 				}
+				parentProc.Dispose();
 			}
 			catch (ArgumentException)
 			{

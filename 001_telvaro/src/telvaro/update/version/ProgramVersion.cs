@@ -91,7 +91,11 @@ namespace telvaro.update.version
 
         public override int GetHashCode()
         {
-            return version.GetHashCode();
+            // Equals と同じく末尾の 0 の部分は数えない
+            int hash = 0, len = numbers.Length;
+            while (len > 0 && numbers[len - 1] == 0) len--;
+            for (int i = 0; i < len; i++) hash = hash * 31 + numbers[i];
+            return hash;
         }
 
         public override bool Equals(Object obj)
