@@ -1,14 +1,17 @@
 using System;
 using System.IO;
+using System.Reflection;
 using System.Text;
 using System.Web;
 using System.Windows.Forms;
 using landera.security;
+using landera.windows.forms;
 using osciroi.diary;
 using osciroi.diary.content;
 using osciroi.diary.filter;
 using osciroi.exception;
 using osciroi.gui;
+using osciroi.setting;
 using Xunit;
 
 namespace osciroi.tests
@@ -67,6 +70,27 @@ namespace osciroi.tests
 			Assert.Throws<InvalidPasswordException>(() => opened.Open(diary.CurrentDirPath, MD5Generator.GenerateMD5("ちがう", Encoding.Default)));
 			opened.Open(diary.CurrentDirPath, MD5Generator.GenerateMD5("ひみつ", Encoding.Default));
 			Assert.Equal("秘密", opened.GetDiaryItem(new DateTime(2026, 4, 1), 0).Title);
+		}
+
+		[Fact]
+		public void SettingDialogOpensWithoutPhrases()
+		{
+			SettingDialog dialog = new SettingDialog(new OsciroiSetting());
+			typeof(SettingDialog).GetMethod("SettingDialog_Shown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dialog, new object[] { null, EventArgs.Empty });
+			Assert.Equal("(なし)", Find<ComboBox>(dialog, "comboBoxFixedPhrase").Text);
+		}
+
+		[Fact]
+		public void MenuShortcutsSkipTopLevelSeparators()
+		{
+			MenuStrip strip = new MenuStrip();
+			strip.Items.Add(new ToolStripSeparator());
+			ToolStripMenuItem item = new ToolStripMenuItem("x");
+			item.ShortcutKeys = Keys.Control | Keys.N;
+			strip.Items.Add(item);
+			MenuShortcutList shortcuts = new MenuShortcutList();
+			shortcuts.BaseMenu = strip;
+			Assert.Same(item, shortcuts.SearchMenuItem(Keys.Control | Keys.N));
 		}
 
 		[Fact]

@@ -6,6 +6,7 @@ using osciroi.diary.exporter;
 using osciroi.diary.filter;
 using osciroi.diary.manager;
 using osciroi.diary.selector;
+using landera.io;
 using Xunit;
 
 namespace osciroi.tests
@@ -45,6 +46,9 @@ namespace osciroi.tests
 			// 既にある名前へ変えると統合される
 			CategoryRenamer.Exec(diary, "旅行", "本");
 			Assert.Equal("本", At(diary, 1).Category);
+			// 同じ名前へ変えても消えない
+			CategoryRenamer.Exec(diary, "本", "本");
+			Assert.Equal("本", At(diary, 1).Category);
 		}
 
 		[Fact]
@@ -72,6 +76,13 @@ namespace osciroi.tests
 			Assert.Contains("2026/01/10 一月" + Environment.NewLine + "  旅 の本文", text);
 			Assert.True(text.IndexOf("二月") > text.IndexOf("一月"));
 			Assert.True(text.IndexOf("三月") > text.IndexOf("二月"));
+
+			// 折り返しても空行は残り、@content の後ろの文字も付く
+			exporter.Wrap = true;
+			exporter.Format = "@content。";
+			StringWriter writer = new StringWriter();
+			exporter.Export(writer, TestDiary.Item(2026, 4, 1, "", "", "一" + Environment.NewLine + Environment.NewLine + "二"));
+			Assert.Equal(string.Join(Environment.NewLine, "一。", "。", "二。", ""), writer.ToString());
 		}
 
 		[Fact]
@@ -106,6 +117,9 @@ namespace osciroi.tests
 			Assert.True(File.Exists(Path.Combine(backup, "sjis.osc")));
 			Assert.True(File.Exists(Path.Combine(backup, "osc_text", "202601.txt")));
 			Assert.True(File.Exists(Path.Combine(backup, "osc_img", "20260110_0.png")));
+			// 区切りで終わる基準パスでも「..」は一つ上へ戻る
+			string sep = Path.DirectorySeparatorChar.ToString();
+			Assert.Equal(Path.Combine(backup, "c"), PathEx.Concatenate(Path.Combine(backup, "b") + sep, ".." + sep + "c"));
 
 			// MainWindow.menuI18n_Click と同じ手順
 			DiaryEncodeConverter.Convert(diary, OsciroiInfo.ENC, Encoding.UTF8);
@@ -121,6 +135,9 @@ namespace osciroi.tests
 		public void SelectorsWalkAcrossMonths()
 		{
 			Diary diary = ThreeMonths();
+			// 月を読む前の日記では、前後の月へ移れない
+			Assert.False(new Diary().Backward(false));
+			Assert.False(new Diary().Forward(false));
 
 			// 印刷: フィルタを通る日を古い順にすべて
 			DiaryDay[] all = new AllSelector().GetTargetDays(diary, new CategoryFilter("旅"), diary.LastDate);

@@ -8,6 +8,7 @@ using osciroi.diary;
 using osciroi.diary.content;
 using osciroi.diary.filter;
 using osciroi.setting;
+using Microsoft.Win32;
 using Xunit;
 
 namespace osciroi.tests
@@ -34,6 +35,33 @@ namespace osciroi.tests
 			Assert.Equal(new DateTime(2026, 3, 14, 12, 0, 0), march.CreateDate);
 			Assert.Equal("五月", diary.GetDiaryItem(new DateTime(2026, 5, 2), 0).Title);
 			Assert.Null(diary.GetDiaryItems(new DateTime(2026, 4, 1)));
+
+			// 書庫の文字コードは、日本語が後半にあっても見分ける
+			Assert.Equal(Encoding.UTF8.WebName, Sgry.EncodingAnalyzer.Judge(Encoding.UTF8.GetBytes(new string('a', 40) + "日本語の日記")).WebName);
+		}
+
+		[Fact]
+		public void SettingsKeepDefaultsForMissingOrBadKeys()
+		{
+			Ini ini = new Ini();
+			ini.AddSection("settings").AddString("fontsize", "big");
+			OsciroiSetting setting = new OsciroiSetting();
+			setting.LoadFromIni(ini);
+			Assert.Equal(12, setting.FontSize);
+			Assert.Equal(10, setting.Days);
+
+			// レジストリのブラウザが引数のないコマンドでも読める
+			RegistryKey key = Registry.ClassesRoot.CreateSubKey(@"http\shell\open\command");
+			try
+			{
+				key.SetValue("", "/usr/bin/browser");
+				key.Close();
+				Assert.Equal("/usr/bin/browser", new OsciroiSetting().BrowserPath);
+			}
+			finally
+			{
+				Registry.ClassesRoot.DeleteSubKey(@"http\shell\open\command");
+			}
 		}
 
 		[Fact]
@@ -130,6 +158,8 @@ namespace osciroi.tests
 
 			List<string> files = new List<string>();
 			new ImageTagFinder().Find("a [[img:20260101_0.png]] b [[img:20260102_1.jpg|scl=30]]", files);
+			// 名前のない [[img]] はそのまま文字として出る
+			Assert.StartsWith("[[img", builder.BuildSegment("[[img]] x"));
 			Assert.Equal(new string[] { "20260101_0.png", "20260102_1.jpg" }, files.ToArray());
 		}
 	}

@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using landera.io.ini;
 using landera.windows.forms;
 using osciroi.diary;
+using osciroi.diary.filter;
 using osciroi.gui;
 using Xunit;
 
@@ -72,6 +73,15 @@ namespace osciroi.tests
 			Assert.Contains(new DateTime(2026, 11, 3), Field<HtmlCalendar>(controller.MainWindow, "htmlCalendar1").Holidays);
 			Assert.Contains("yyyy/MM/dd(ddd)", controller.GetDateFormats());
 			Assert.Equal("<お知らせ>", controller.GetEmptyPageData().Title);
+
+			// 移行ガイドで旧版の場所にルートだけを入れても、見つからないと知らせて続く
+			VersionUpDialog guide = new VersionUpDialog();
+			Call(guide, "InitializePanel", VersionUpDialogState.Next);
+			guide.Controls.Find("textBoxFilePath", true)[0].Text = "/";
+			Answer(DialogResult.OK);
+			Call(guide, "buttonNext_Click", null, EventArgs.Empty);
+			Assert.Equal("", guide.SettingPath);
+			Assert.True(Field<RadioButton>(guide, "radioButtonChooseDiaryYourself").Checked);
 		}
 
 		[Fact]
@@ -159,6 +169,29 @@ namespace osciroi.tests
 			}
 		}
 	
+		[Fact]
+		public void RenamingInTheCategoryEditorReportsAChange()
+		{
+			Diary diary = TestDiary.Create(TestDiary.Item(2026, 6, 1, "梅雨", "雨;外", ""));
+			EditCategoryDialog edit = new EditCategoryDialog(diary);
+			edit.SetCategoryList(diary.GetCategoryList());
+			Field<ListBox>(edit, "listBoxCategory").SelectedItem = "外";
+			Answer(DialogResult.OK, delegate(Form f) { f.Controls.Find("textBoxValue", true)[0].Text = "屋外"; });
+			Call(edit, "buttonRename_Click", null, EventArgs.Empty);
+			Assert.True(edit.Modified);
+			Assert.Contains("屋外", diary.GetCategoryList());
+		}
+
+		[Fact]
+		public void PrintTargetStartsFromTheShownFilter()
+		{
+			Diary diary = TestDiary.Create(TestDiary.Item(2026, 6, 1, "梅雨", "雨;外", ""));
+			SetPrintTargetDialog print = new SetPrintTargetDialog(new CategoryFilter("雨"), diary);
+			Answer(DialogResult.OK);
+			Field<RadioButton>(print, "radioButtonCustom").Checked = true;
+			Assert.Equal("雨", ((CategoryFilter)Assert.Single(((CompositeFilter)print.PrintFilter).GetElementList())).Category);
+		}
+
 		[Fact]
 		public void InsertPhraseDateLinkAndQuoteWhileEditing()
 		{

@@ -66,6 +66,12 @@ namespace osciroi.tests
 			Holiday found = Array.Find(holidays, h => h.Date == new DateTime(2026, 5, 5));
 			Assert.Equal("こどもの日", found.Text);
 			Assert.Equal(35, holidays.Length);
+
+			// 終わりの日付が読めない祝日は、その後の SUMMARY ごと捨てられ、ほかは読まれる
+			holidays = HolidayVCSLoader.LoadFromTextReader(new StringReader(
+				"BEGIN:VCALENDAR\nBEGIN:VEVENT\nDTEND:bad\nSUMMARY:x\nEND:VEVENT\n" +
+				"BEGIN:VEVENT\nSUMMARY:元日\nDTEND:20270101T000000\nEND:VEVENT\nEND:VCALENDAR\n"));
+			Assert.Equal("元日", Assert.Single(holidays).Text);
 		}
 	}
 }

@@ -1,4 +1,6 @@
 using System;
+using System.Globalization;
+using System.IO;
 using System.Reflection;
 using System.Text;
 using System.Threading;
@@ -64,8 +66,18 @@ namespace osciroi.tests
 				Assert.StartsWith(Localizer("Checking for updates finished."), status);
 				Assert.Equal(DateTime.Today, controller.Setting.LastUpdateTime);
 
+				// 小数点がコンマの地域でも新しい版を見つける
 				site.Files["version"] = Encoding.ASCII.GetBytes("0.465\n");
-				Assert.Equal("Osciroiの更新", Check(controller, site.Url, out status));
+				CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+				Thread.CurrentThread.CurrentCulture = new CultureInfo("fr-FR");
+				try
+				{
+					Assert.Equal("Osciroiの更新", Check(controller, site.Url, out status));
+				}
+				finally
+				{
+					Thread.CurrentThread.CurrentCulture = culture;
+				}
 			}
 			using (TestSite gone = new TestSite())
 			{
@@ -73,6 +85,23 @@ namespace osciroi.tests
 				gone.Dispose();
 				Assert.Null(Check(controller, url, out status));
 				Assert.StartsWith(Localizer("Checking for updates failed."), status);
+			}
+		}
+
+		[Fact]
+		public void LanguageFileTurnsEveryEscapedNewlineIntoANewline()
+		{
+			string dir = TestDiary.NewFolder();
+			File.WriteAllText(Path.Combine(dir, CultureInfo.CurrentUICulture.Name + ".txt"), "key\t一\\n\\n二\\\\n\n", Encoding.UTF8);
+			try
+			{
+				landera.localization.Localizer.Initialize(dir);
+				string nl = Environment.NewLine;
+				Assert.Equal("一" + nl + nl + "二\\\\n", Localizer("key"));
+			}
+			finally
+			{
+				landera.localization.Localizer.Initialize(Path.Combine(Path.GetDirectoryName(typeof(MainWindowController).Assembly.Location), "data", "language"));
 			}
 		}
 

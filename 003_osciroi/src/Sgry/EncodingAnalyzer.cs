@@ -102,8 +102,10 @@ namespace Sgry
 
 			// Buffers the stream from its current position to its end. Length needs a seekable
 			// stream.
-			byte[] buf = new byte[stream.Length];
-			stream.Read(buf, 0, buf.Length);
+			byte[] buf = new byte[stream.Length - stream.Position];
+			int len = 0, n;
+			while( len < buf.Length && 0 < (n = stream.Read(buf, len, buf.Length - len)) )
+				len += n;
 
 			return Judge(buf, out gottenFromSig, out thereAreUsedDefaultCP);
 		}
@@ -165,17 +167,20 @@ namespace Sgry
 			// ASCII, UTF-16LE, UTF-16BE, UTF-8, ISO-2022-JP, EUC-JP, SHIFT_JIS
 			try
 			{
-				// The loop never tests the length. When any reader runs past the data it throws
-				// IndexOutOfRangeException, and that ends detection for all candidates at once.
-				while( true )
+				// A candidate that has read all the data is no longer advanced, so a fast reader
+				// such as UTF-16 does not end detection while the others are still reading. Every
+				// reader takes at least one byte per round, so text.Length rounds read everything.
+				// A character cut off at the end throws IndexOutOfRangeException, and that ends
+				// detection for all candidates at once.
+				for( int round=0; round<text.Length; round++ )
 				{
-					if( 0 < scr[0] )	Ascii(text, ref pnt[0], ref scr[0]);
-					if( 0 < scr[1] )	Unicode(text, ref pnt[1], ref scr[1]);
-					if( 0 < scr[2] )	UnicodeBE(text, ref pnt[2], ref scr[2]);
-					if( 0 < scr[3] )	Utf8(text, ref pnt[3], ref scr[3]);
-					if( 0 < scr[4] )	Jis(text, ref pnt[4], ref scr[4]);
-					if( 0 < scr[5] )	EucJp(text, ref pnt[5], ref scr[5]);
-					if( 0 < scr[6] )	Sjis(text, ref pnt[6], ref scr[6]);
+					if( 0 < scr[0] && pnt[0] < text.Length )	Ascii(text, ref pnt[0], ref scr[0]);
+					if( 0 < scr[1] && pnt[1]+1 < text.Length )	Unicode(text, ref pnt[1], ref scr[1]);
+					if( 0 < scr[2] && pnt[2]+1 < text.Length )	UnicodeBE(text, ref pnt[2], ref scr[2]);
+					if( 0 < scr[3] && pnt[3] < text.Length )	Utf8(text, ref pnt[3], ref scr[3]);
+					if( 0 < scr[4] && pnt[4] < text.Length )	Jis(text, ref pnt[4], ref scr[4]);
+					if( 0 < scr[5] && pnt[5] < text.Length )	EucJp(text, ref pnt[5], ref scr[5]);
+					if( 0 < scr[6] && pnt[6] < text.Length )	Sjis(text, ref pnt[6], ref scr[6]);
 					GetScores(scr, out first, out second);
 					// When ASCII alone holds the top score, GetScores returns second equal to
 					// first. The loop then runs until ASCII itself drops or the data ends.
@@ -187,11 +192,11 @@ namespace Sgry
 			{
 			}
 
-			// If an exception occurred before scoring, first is not determined yet.
-			if( first < 0 )
-				GetScores(scr, out first, out second);
+			// An exception can cut a round short after some scores changed, so the scores are
+			// read again.
+			GetScores(scr, out first, out second);
 
-			// Empty input throws on the first read, so all scores are still 100. The tie then goes
+			// Empty input is never read, so all scores are still 100. The tie then goes
 			// to index 6, Shift_JIS, and thereAreUsedDefaultCP is false.
 			thereAreUsedDefaultCP = scr[first] < INITIAL_SCORE;
 			gottenFromSig = false;
@@ -419,8 +424,7 @@ namespace Sgry
 		}
 
 		/// <summary>
-		/// Reads little-endian 16-bit units. An odd byte count makes the second read throw, which
-		/// ends detection.
+		/// Reads little-endian 16-bit units. Judge does not call it for a lone last byte.
 		/// </summary>
 		private static void Unicode( byte[] text, ref int pnt, ref int s )
 		{

@@ -42,6 +42,8 @@ namespace osciroi
 					Application.Run(controller.MainWindow);
 				}
 			}
+			// 終了するまでミューテックスを回収させない
+			GC.KeepAlive(mutex);
 		}
 	}
 }

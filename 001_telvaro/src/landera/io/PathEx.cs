@@ -23,7 +23,7 @@ namespace landera.io
 			int i, count;
 			string[] parts = relativePath.Split(Separators);
 			List<string> result = new List<string>();
-			result.AddRange(basePath.Split(Separators));
+			result.AddRange(basePath.TrimEnd(Separators).Split(Separators));
 
 			for (count = parts.Length, i = 0; i < count; i++)
 			{

@@ -29,7 +29,9 @@ namespace landera.io
 			string[] parts = relative.Split(DirectorySeparators);
 			List<string> results = new List<string>();
 
-			results.AddRange(basePath.Split(DirectorySeparators));
+			// A trailing separator is dropped first, so ".." removes the last folder and not an
+			// empty part.
+			results.AddRange(basePath.TrimEnd(DirectorySeparators).Split(DirectorySeparators));
 			for (count = parts.Length, i = 0; i < count; i++)
 			{
 				if (parts[i] == ".")

@@ -13,17 +13,17 @@ namespace landera.localization {
     public class Localizer {
         private static readonly char[] splitTable = new char[] { '\t' };
         /// <summary>
-        /// Matches a backslash-n that is not preceded by another backslash. The captured previous
-        /// character is put back in RestoreLine. A line such as "a\\nb" with the backslash doubled
-        /// stays unchanged.
+        /// Matches a backslash-n that is not preceded by another backslash, without consuming the
+        /// previous character, so "\n\n" gives two newlines. A line such as "a\\nb" with the
+        /// backslash doubled stays unchanged.
         /// </summary>
-        private static readonly Regex esc = new Regex(@"(^|[^\\])\\n");
+        private static readonly Regex esc = new Regex(@"(?<!\\)\\n");
         private static Dictionary<string, string> localize;
         /// <summary>
         /// 改行のエスケープシーケンスを真の改行に変換する
         /// </summary>
         private static string RestoreLine(Match match) {
-            return match.Groups[1].Value + Environment.NewLine;
+            return Environment.NewLine;
         }
         /// <summary>
         /// ディレクトリからのパスを引数に与えCurrentUICultureに合うテキストを

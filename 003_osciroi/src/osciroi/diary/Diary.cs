@@ -1002,15 +1002,16 @@ namespace osciroi.diary
 		{
 			bool			succeeded = false;
 			String			fileName;
-			// This throws ArgumentOutOfRangeException while year and month are still -1. The catch
-			// below turns that into a false return.
-			DateTime		current = new DateTime( currentYear, currentMonth, 1 );
+			DateTime		current;
 			DateTime		date;
 			DateTime		near    = DateTime.MaxValue;
 			TimeSpan		difmin  = TimeSpan.MaxValue;
 
 			try
 			{
+				// This throws ArgumentOutOfRangeException while year and month are still -1. The
+				// catch below turns that into a false return.
+				current = new DateTime( currentYear, currentMonth, 1 );
 				foreach( string file in Directory.GetFiles(GetTextDirPath(diaryFile)) )
 				{
 					fileName = Path.GetFileName(file);
@@ -1056,15 +1057,16 @@ namespace osciroi.diary
 		{
 			bool			succeeded = false;
 			String			fileName;
-			// The same -1 guard applies as in Backward. An ArgumentException here also covers
-			// month values above 12 in a file name.
-			DateTime		current = new DateTime( currentYear, currentMonth, 1 );
+			DateTime		current;
 			DateTime		date;
 			DateTime		near = DateTime.MinValue;
 			TimeSpan		difmin = TimeSpan.MaxValue;
 
 			try
 			{
+				// The same -1 guard applies as in Backward. An ArgumentException here also covers
+				// month values above 12 in a file name.
+				current = new DateTime( currentYear, currentMonth, 1 );
 				foreach( string file in Directory.GetFiles(GetTextDirPath(diaryFile)) )
 				{
 					fileName = Path.GetFileName(file);

@@ -73,13 +73,13 @@ namespace osciroi.diary {
 
 		protected void __parse_option_tag() {
 			// Split limited to 2 keeps any further colons inside the content, as in URLs; with no
-			// colon sp has one element.
+			// colon sp has one element, and the name counts as an unknown option.
 			string[] sp = cur_parsing_context.cur_loaded_token.Split(option_separator, 2);
-			if (sp[0] == "img") {
+			if (sp.Length == 2 && sp[0] == "img") {
 				// [[img:XXX]]
 				cur_parsing_context.consume_token();
 				parse_img_or_link(sp[1]);
-			} else if (sp[0] == "link") {
+			} else if (sp.Length == 2 && sp[0] == "link") {
 				// [[link:XXX|YYY]]
 				cur_parsing_context.consume_token();
 				parse_url_schemed(sp[1]);

@@ -255,7 +255,9 @@ namespace osciroi.diary
 						{
 							resultOfTitle = HttpUtility.HtmlEncode(item.Title);
 						}
-						line = line.Replace( "@title", resultOfTitle );
+						// "@" is written as a character reference, so a title holding a later marker
+						// such as @day is not expanded.
+						line = line.Replace( "@title", resultOfTitle.Replace( "@", "&#64;" ) );
 					}
 					if( line.Contains("@itemid") )
 					{

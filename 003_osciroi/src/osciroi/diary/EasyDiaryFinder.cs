@@ -64,12 +64,11 @@ namespace osciroi.diary
 				string line;
 				while ((line = sr.ReadLine()) != null)
 				{
-					// A line without '=' gives a one-element array, so only element 0 is checked
-					// before element 1 is read on a match.
+					// A line without '=' gives a one-element array and is skipped.
 					string[] array= line.Split(defaultSplitChar, 2);
 					// The first "name" line wins; later ones are ignored, and a file with none is
 					// left out of the results.
-					if (array[0] == "name")
+					if (array.Length == 2 && array[0] == "name")
 					{
 						result = array[1];
 						break;

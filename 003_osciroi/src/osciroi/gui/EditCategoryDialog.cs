@@ -9,7 +9,7 @@ using osciroi.diary.manager;
 namespace osciroi.gui {
 	/// <summary>
 	/// Lists the diary's categories for adding, renaming (merging when the new name already exists)
-	/// and deleting. Modified tells the caller whether categories were added or deleted.
+	/// and deleting. Modified tells the caller whether categories were added, renamed or deleted.
 	/// </summary>
 	public class EditCategoryDialog : Form {
 		bool modified;
@@ -138,6 +138,7 @@ namespace osciroi.gui {
 					}
 				}
 				modified = modified || resultOK;
+				dialog.Dispose();
 			}
 			return;
 		}
@@ -148,10 +149,12 @@ namespace osciroi.gui {
 			InputDialog dialog = new InputDialog();
 			do {
 				if( dialog.ShowDialog() != DialogResult.OK ) {
+					dialog.Dispose();
 					return;
 				}
 				newName = dialog.ValueString;
 			} while( !CheckCategoryName( newName ) );
+			dialog.Dispose();
 			
 			// A name that already exists just selects that entry and marks nothing as modified.
 			if( ( selIndex = SearchCategory( newName ) ) >= 0 ) {

@@ -152,6 +152,7 @@ namespace osciroi.gui
 			{
 				textBoxAddress.Text = ofd.FileName;
 			}
+			ofd.Dispose();
 		}
 
 		private void textBoxAddress_DragEnter(object sender, DragEventArgs e)

@@ -1503,6 +1503,8 @@ namespace osciroi.gui
 				dia.Image = Image.FromFile(this._controller.GetPath("data", "about.png"));
 				dia.Message = message;
 				dia.ShowDialog();
+				dia.Image.Dispose();
+				dia.Dispose();
 			}
 			catch (Exception)
 			{

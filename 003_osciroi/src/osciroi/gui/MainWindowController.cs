@@ -17,6 +17,7 @@ using System.Diagnostics;
 using System.ComponentModel;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Globalization;
 
 using landera.localization;
 
@@ -142,7 +143,7 @@ namespace osciroi.gui
 		/// Iniファイルを読み込めなかった（初めての起動）ときに true を示します。
 		/// </summary>
 		public bool IsFirstRun {
-			get { return isLoadedSuccessIni; }
+			get { return !isLoadedSuccessIni; }
 		}
 		#endregion
 
@@ -219,12 +220,12 @@ namespace osciroi.gui
 				history.LoadFromIni(ini);
 				setting.LoadFromIni(ini);
 				
-				isLoadedSuccessIni = false;
+				isLoadedSuccessIni = true;
 			}
 			catch (Exception)
 			{
 				// Iniの読み込みに失敗した場合
-				isLoadedSuccessIni = true;
+				isLoadedSuccessIni = false;
 			}
 			
 			// 日記ファイル選択は常時使用
@@ -414,7 +415,7 @@ namespace osciroi.gui
 				try
 				{
 					// doubleにparseして比較
-					if (double.Parse(vid.VersionInfoString) > double.Parse("0.463"))
+					if (double.Parse(vid.VersionInfoString, CultureInfo.InvariantCulture) > double.Parse("0.463", CultureInfo.InvariantCulture))
 					{
 						// 新バージョンがみつかった
 						if (System.Windows.Forms.MessageBox.Show(mainWindow, "新しいバージョン(" +
@@ -475,9 +476,10 @@ namespace osciroi.gui
 		public void ShowFirstRunGuide()
 		{
 			VersionUpDialog dlg = new VersionUpDialog();
+			System.Drawing.Image image = null;
 			try
 			{
-				dlg.Image = System.Drawing.Image.FromFile(GetPath("data", "verup.png"));
+				dlg.Image = image = System.Drawing.Image.FromFile(GetPath("data", "verup.png"));
 			}
 			catch (Exception)
 			{
@@ -539,6 +541,11 @@ namespace osciroi.gui
 							System.Windows.Forms.MessageBoxIcon.Warning);
 					}
 				}
+			}
+			dlg.Dispose();
+			if (image != null)
+			{
+				image.Dispose();
 			}
 		}
 		#endregion

@@ -23,8 +23,8 @@ namespace osciroi.gui
         private Diary diary;
         private DiaryItemFilter filter;
         /// <summary>
-        /// The filter built in CreateFilterDialog; it is kept when the user switches back to all
-        /// entries, and passed back in as the starting filter next time.
+        /// The filter built in CreateFilterDialog, starting as the caller's filter; it is kept when
+        /// the user switches back to all entries, and passed back in as the starting filter next time.
         /// </summary>
         private CompositeFilter mFilter;
 
@@ -167,6 +167,13 @@ namespace osciroi.gui
             InitializeComponent();
             this.filter = filter;
             this.diary = diary;
+            // 呼び出し元の表示条件を、条件を設定するときの初期値にする
+            mFilter = filter as CompositeFilter;
+            if (mFilter == null && filter != null)
+            {
+                mFilter = new CompositeFilter();
+                mFilter.Add(filter);
+            }
         }
 
         /// <summary>
@@ -222,6 +229,7 @@ namespace osciroi.gui
                     // is never left checked with no filter chosen.
                     radioButtonAll.Checked = true;
                 }
+                d.Dispose();
             }
         }
     }

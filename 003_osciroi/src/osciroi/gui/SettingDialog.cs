@@ -377,6 +377,8 @@ namespace osciroi.gui
 		{
 			InitializeComponent();
 			this.setting = setting;
+			// FixedPhrase が渡されなくても「(なし)」は選べる
+			SetComboBoxF();
 		}
 
 		/// <summary>
@@ -432,6 +434,7 @@ namespace osciroi.gui
 			{
 				textBoxBrowserPath.Text = ofd.FileName;
 			}
+			ofd.Dispose();
 		}
 
 		/// <summary>

@@ -392,8 +392,9 @@ namespace osciroi.gui {
                     buttonBack.Enabled = true;
                     // Checking this raises radioButtonVersionUp_CheckedChanged only when it was
                     // not already checked. On returning to this state, the path box keeps its old
-                    // text.
+                    // text, and Next follows it.
                     radioButtonVersionUp.Checked = true;
+                    buttonNext.Enabled = textBoxFilePath.Text != "";
                     radioButtonChooseDiaryAuto.Enabled = true;
                     label1.Text = "バージョンアップ方法を選択し、「次へ」を押してください。";
                     break;
@@ -437,9 +438,14 @@ namespace osciroi.gui {
                 case VersionUpDialogState.Next:
                     if (radioButtonVersionUp.Checked) {
                         // The text box holds the old exe path; osciroi.ini is looked for next to
-                        // it. The Next button stays disabled while the box is empty, so
-                        // GetDirectoryName receives a non-empty path here.
-                        settingFilePath = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(textBoxFilePath.Text), "osciroi.ini");
+                        // it. A root-only path or one with invalid characters has no folder, and
+                        // counts as not found.
+                        try {
+                            settingFilePath = System.IO.Path.Combine(System.IO.Path.GetDirectoryName(textBoxFilePath.Text), "osciroi.ini");
+                        }
+                        catch (ArgumentException) {
+                            settingFilePath = "";
+                        }
                         if (System.IO.File.Exists(settingFilePath)) {
                             InitializePanel(VersionUpDialogState.Ready);
                         }
@@ -572,6 +578,7 @@ namespace osciroi.gui {
             if (ofd.ShowDialog() == DialogResult.OK) {
                 textBoxFilePath.Text = ofd.FileName;
             }
+            ofd.Dispose();
         }
 
         private void radioButtonVersionUp_CheckedChanged(object sender, EventArgs e) {

@@ -30,13 +30,16 @@ namespace osciroi.setting
       if (key != null)
       {
         string command = (string)key.GetValue("");
+        key.Close();
         if (command[0] == '"')
         {
           this.browser = command.Substring(1, command.IndexOf('"', 1) - 1);
         }
         else
         {
-          this.browser = command.Substring(0, command.IndexOf(' '));
+          // 引数のないコマンドはそのままブラウザのパス
+          int space = command.IndexOf(' ');
+          this.browser = space < 0 ? command : command.Substring(0, space);
         }
       }
 
@@ -73,28 +76,29 @@ namespace osciroi.setting
 
       // 現在のセクションを戻しておかないと、キーが存在しないというエラーが出てしまう
       ini.SetSection("settings");
-      string value = ini.GetValue("dateformat");
+      string value = ini.GetValue("dateformat", null);
       if (value != null)
       {
         this.dateformat = value;
       }
-      value = ini.GetValue("untitledstring");
+      value = ini.GetValue("untitledstring", null);
       if (value != null)
       {
         this.untitledstring = value;
       }
-      value = ini.GetValue("browser");
+      value = ini.GetValue("browser", null);
       if (value != null)
       {
         this.browser = value;
       }
-      value = ini.GetValue("fixedphrase");
+      value = ini.GetValue("fixedphrase", null);
       if (value != null)
       {
         this.fixedphrase = value;
       }
-      Int32.TryParse(ini.GetValue("fontsize"), out this.fontsize);
-      Int32.TryParse(ini.GetValue("ndisplays"), out this.ndisplays);
+      // キーがないか数でないときは既定値のまま
+      this.fontsize = ini.GetValue("fontsize", this.fontsize);
+      this.ndisplays = ini.GetValue("ndisplays", this.ndisplays);
       try
       {
         this.mainwindowsize.X = int.Parse(ini.GetValue("wndleft"));
@@ -133,8 +137,15 @@ namespace osciroi.setting
           DateTimeFormatInfo.InvariantInfo);
       }
       catch (Exception) { }
-      Boolean.TryParse(ini.GetValue("autoopen"), out this.autoopen);
-      Boolean.TryParse(ini.GetValue("enableurl"), out this.htmlencode);
+      bool flag;
+      if (Boolean.TryParse(ini.GetValue("autoopen", null), out flag))
+      {
+        this.autoopen = flag;
+      }
+      if (Boolean.TryParse(ini.GetValue("enableurl", null), out flag))
+      {
+        this.htmlencode = flag;
+      }
     }
 
     /// <summary>

@@ -82,7 +82,7 @@ namespace telvaro.update
 		/// <param name="e">ダウンロードの結果</param>
 		private void DownloadComplted( object sender, AsyncCompletedEventArgs e )
 		{
-			// When the download fails, dataString is null and the temporary file stays in place.
+			// When the download fails, dataString is null. The temporary file is deleted either way.
 			if( e.Error != null )
 			{
 				this.dataString = null;
@@ -90,13 +90,13 @@ namespace telvaro.update
 			else
 			{
 				this.ReadVersionFile();
-				try
-				{
-					File.Delete( this.file );
-				}
-				catch( Exception )
-				{
-				}
+			}
+			try
+			{
+				File.Delete( this.file );
+			}
+			catch( Exception )
+			{
 			}
 			// This throws if no handler has subscribed. wc is cleared only afterwards, so a new
 			// download started inside the handler is ignored.

@@ -30,8 +30,11 @@ namespace landera.windows.forms {
 			Stack<ToolStripMenuItem> itemStack = new Stack<ToolStripMenuItem>();
 			
 			this.menuItemDictionary.Clear();
-			foreach( ToolStripMenuItem menu in baseMenu.Items ) {
-				itemStack.Push( menu );
+			// Separators and other non-menu items at the top level are skipped, as in the drop-downs.
+			foreach( ToolStripItem menu in baseMenu.Items ) {
+				if( ( item = menu as ToolStripMenuItem ) != null ) {
+					itemStack.Push( item );
+				}
 			}
 			while( itemStack.Count > 0 ) {
 				item = itemStack.Pop();

@@ -94,6 +94,10 @@ namespace osciroi.diary.exporter
         {
           linelength = line.Length;
           pos = 0;
+          if (linelength == 0)
+          {
+            builder.AppendLine(); // 空行も残す
+          }
           while (pos < linelength)
           {
             if (pos + this.wrapCount < linelength)
@@ -114,7 +118,7 @@ namespace osciroi.diary.exporter
 
     public string AddIndent(string source, string front, string tail)
     {
-      if (front.Length == 0) { return source; }
+      if (front.Length == 0 && tail.Length == 0) { return source; }
       string line;
       StringBuilder builder = new StringBuilder();
       using (StringReader reader = new StringReader(source))

@@ -37,8 +37,8 @@ namespace osciroi.diary.manager
 						if (index >= 0)
 						{
 							// If an entry already has newName, oldName is dropped instead of
-							// renamed, so the category never appears twice.
-							if (contents.Contains(newName))
+							// renamed, so the category never appears twice. The same name is kept.
+							if (newName != oldName && contents.Contains(newName))
 							{
 								contents.RemoveAt(index);
 							}

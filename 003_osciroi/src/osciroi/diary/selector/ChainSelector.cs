@@ -135,10 +135,13 @@ namespace osciroi.diary.selector {
                     remainingDays--;
                 }
             }
-            // The previous-month flag is set only when the full range was filled. This call also
-            // leaves the diary on the month before the last one read.
+            // The previous-month flag is true only when the full range was filled and an earlier
+            // month exists. This call also leaves the diary on the month before the last one read.
             if (remainingDays == 0) {
                 isContinuePreviousDiary = diary.Backward(false);
+            }
+            else {
+                isContinuePreviousDiary = false;
             }
             return resultList.ToArray();
         }
@@ -188,10 +191,12 @@ namespace osciroi.diary.selector {
                     remainingDays--;
                 }
             }
-            // When the range is not filled, isContinueNextDiary keeps the value of an earlier
-            // call. Only the previous-month flag is reset here.
+            // When the range is not filled, no later entries remain.
             if (remainingDays == 0) {
                 isContinueNextDiary = diary.Forward(false);
+            }
+            else {
+                isContinueNextDiary = false;
             }
             return resultList.ToArray();
         }

@@ -44,7 +44,7 @@ namespace osciroi.holiday.loader {
                 }
                 else {
                     //split by ":"
-                    string[] pair = GetIt.Split(splitTable);
+                    string[] pair = GetIt.Split(splitTable, 2);
                     // Only the property name is uppercased, so values such as VEVENT must already
                     // be uppercase to match.
                     pair[0] = pair[0].ToUpper();//大文字にして判定する
@@ -65,9 +65,11 @@ namespace osciroi.holiday.loader {
                         }
                     }
                     else if (pair[0] == "SUMMARY") {
-                        // SUMMARY or DTEND outside a VEVENT, or after an invalid DTEND in the same
-                        // event, makes holiday null and throws.
-                        holiday.Text = pair[1];
+                        // SUMMARY outside a VEVENT, or after an invalid DTEND in the same event,
+                        // is skipped; DTEND there still throws.
+                        if (holiday != null) {
+                            holiday.Text = pair[1];
+                        }
                     }
                     else if (pair[0] == "DTEND") {
                         try {
