@@ -19,7 +19,7 @@ namespace telvaro.update
 	public sealed class UpdateScript
 	{
 		#region 任意数
-		/// <summary>任意数</summary>
+		/// <summary>進捗の完了を表すパーセンテージ</summary>
 		public const int Percentage100 = 100;
 		#endregion
 
@@ -199,7 +199,7 @@ namespace telvaro.update
 		/// <summary>
 		/// アップデートスクリプトを読み込み
 		/// </summary>
-		void LoadUpdataScript()
+		void LoadUpdateScript()
 		{
 			using (
 				StreamReader sr = new StreamReader(
@@ -384,7 +384,7 @@ namespace telvaro.update
 				_checkFinished = true;
 				if (! success)
 				{
-					ProgressChanged(this, "更新が中止されました。", 100);
+					ProgressChanged(this, "更新が中止されました。", Percentage100);
 				}
 
 				if (_webClient != null)
@@ -456,7 +456,7 @@ namespace telvaro.update
 			{
 				command = _commands[i];
 				if (command.GetType() == typeof(VersionCommand) &&
-					((VersionCommand)command).VersionUpToDate > _currentVersion)
+					((VersionCommand)command).Version > _currentVersion)
 				{
 					break;
 				}
@@ -467,7 +467,7 @@ namespace telvaro.update
 				command = _commands[i];
 				if (ProgressChanged != null)
 				{
-					ProgressChanged(this, command.ToString(), 100 * i / count);
+					ProgressChanged(this, command.ToString(), Percentage100 * i / count);
 				}
 
 				if (command.GetType() == typeof(VersionCommand))
@@ -510,7 +510,7 @@ namespace telvaro.update
 				}
 			}
 
-			ProgressChanged(this, "一時ファイルを削除しています...", 100);
+			ProgressChanged(this, "一時ファイルを削除しています...", Percentage100);
 			FinalizeUpdateFile();
 			SetStatus(UpdateStatus.Scheduled);
 			if (Completed != null)
@@ -552,12 +552,12 @@ namespace telvaro.update
 
 			if (e.Error != null)
 			{
-				ProgressChanged(this, "更新スクリプトのダウンロードに失敗しました。", 100);
+				ProgressChanged(this, "更新スクリプトのダウンロードに失敗しました。", Percentage100);
 				Cancel(true);
 				return;
 			}
 
-			LoadUpdataScript();
+			LoadUpdateScript();
 
 			SetStatus(UpdateStatus.VersionChecked);
 			InstallScheduled(sender, new EventArgs());
@@ -585,7 +585,7 @@ namespace telvaro.update
 		private void Extractor_DownloadFileCompleted(object sender, EventArgs e)
 		{
 			SetStatus(UpdateStatus.Scheduled);
-			ProgressChanged(sender, "更新ファイルのダウンロードが完了しました。", 100);
+			ProgressChanged(sender, "更新ファイルのダウンロードが完了しました。", Percentage100);
 			_destfileRefreshed = true;
 		}
 
@@ -599,7 +599,7 @@ namespace telvaro.update
 		{
 			if (e.Error != null)
 			{
-				ProgressChanged(this, "更新ファイルのダウンロードに失敗しました。", 100);
+				ProgressChanged(this, "更新ファイルのダウンロードに失敗しました。", Percentage100);
 				Cancel(true);
 			}
 		}
@@ -624,7 +624,7 @@ namespace telvaro.update
 						Assembly.GetExecutingAssembly().Location)
 					));
 
-				ProgressChanged(this, "バックアップが完了しました。", 100);
+				ProgressChanged(this, "バックアップが完了しました。", Percentage100);
 			}
 		}
 
@@ -642,7 +642,7 @@ namespace telvaro.update
 					Path.Combine(_tempFilePath, BackupName),
 					_targetPath, true, true);
 
-				ProgressChanged(this, "バックアップの復元が完了しました。", 100);
+				ProgressChanged(this, "バックアップの復元が完了しました。", Percentage100);
 			}
 		}
 		#endregion

@@ -8,12 +8,12 @@ namespace telvaro.update.command
 		static readonly char[] separator = new char[] {'.'};
 
 
-		private bool _versionUpToDate;
+		private bool _installScheduled;
 		private double _doubleVersion;
 		private string _stringVersion;
 
 
-		public double VersionUpToDate
+		public double Version
 		{
 			get { return _doubleVersion; }
 		}
@@ -21,8 +21,8 @@ namespace telvaro.update.command
 
 		public bool InstallScheduled
 		{
-			get { return _versionUpToDate; }
-			set { _versionUpToDate = value; }
+			get { return _installScheduled; }
+			set { _installScheduled = value; }
 		}
 
 

@@ -19,7 +19,7 @@ namespace telvaro.update.gui
 		private UpdateResult _resultCode;
 
 		private IContainer components;
-		private Label label1;
+		private Label labelProgress;
 		private Button buttonAction;
 		private ProgressBar progressBar1;
 
@@ -84,8 +84,8 @@ namespace telvaro.update.gui
 
 		void UpdateProgress(string state, int percentage)
 		{
-			label1.Text = state;
-			label1.Refresh();
+			labelProgress.Text = state;
+			labelProgress.Refresh();
 			progressBar1.Value = percentage;
 			Logger.Message(String.Format("[{0:D3}%] {1}", percentage, state));
 		}
@@ -118,7 +118,7 @@ namespace telvaro.update.gui
 		{
 			Invoke(new MethodInvoker(delegate
 				{
-					UpdateProgress("", 100);
+					UpdateProgress("", UpdateScript.Percentage100);
 					buttonAction.Text = "再起動(&R)";
 				}));
 		}
@@ -128,7 +128,7 @@ namespace telvaro.update.gui
 		{
 			Invoke(new MethodInvoker(delegate
 			{
-				UpdateProgress("", 100);
+				UpdateProgress("", UpdateScript.Percentage100);
 			}));
 			_updateScript.Completed += WhenUpdateComplete;
 			_updateScript.BeginUpdate();
@@ -139,7 +139,7 @@ namespace telvaro.update.gui
 		{
 			Invoke(new MethodInvoker(delegate
 			{
-				UpdateProgress("", 100);
+				UpdateProgress("", UpdateScript.Percentage100);
 				buttonAction.Text = "終了(&X)";
 				using (LogDialog log = new LogDialog(Logger.Log()))
 				{
@@ -169,7 +169,7 @@ namespace telvaro.update.gui
 		void VersionUpdateDialogShown(object sender, EventArgs e)
 		{
 			buttonAction.Text = "中止(&C)";
-			label1.Text = "更新対象の終了を待機しています...";
+			labelProgress.Text = "更新対象の終了を待機しています...";
 			progressBar1.Value = 0;
 
 			try
@@ -216,20 +216,20 @@ namespace telvaro.update.gui
 		/// </summary>
 		private void InitializeComponent()
 		{
-			label1 = new Label();
+			labelProgress = new Label();
 			buttonAction = new Button();
 			progressBar1 = new ProgressBar();
 			this.SuspendLayout();
 			// 
-			// label1
+			// labelProgress
 			// 
-			label1.Anchor = ((AnchorStyles)((AnchorStyles.Top | AnchorStyles.Left) | AnchorStyles.Right));
-			label1.AutoEllipsis = true;
-			label1.Location = new System.Drawing.Point(12, 9);
-			label1.Name = "labelProgress";
-			label1.Size = new System.Drawing.Size(290, 12);
-			label1.TabIndex = 1;
-			label1.Text = "label1";
+			labelProgress.Anchor = ((AnchorStyles)((AnchorStyles.Top | AnchorStyles.Left) | AnchorStyles.Right));
+			labelProgress.AutoEllipsis = true;
+			labelProgress.Location = new System.Drawing.Point(12, 9);
+			labelProgress.Name = "labelProgress";
+			labelProgress.Size = new System.Drawing.Size(290, 12);
+			labelProgress.TabIndex = 1;
+			labelProgress.Text = "label1";
 			// 
 			// buttonAction
 			// 
@@ -259,7 +259,7 @@ namespace telvaro.update.gui
 			ClientSize = new System.Drawing.Size(314, 95);
 			ControlBox = false;
 			Controls.Add(progressBar1);
-			Controls.Add(label1);
+			Controls.Add(labelProgress);
 			Controls.Add(buttonAction);
 			FormBorderStyle = FormBorderStyle.FixedToolWindow;
 			MaximizeBox = false;
