@@ -15,17 +15,17 @@ namespace landera.io
 		/// コピー元にファイルが見つからない場合。</exception>
 		public static void Copy(string src, string dest, bool overwrite)
 		{
-			string m_src = Path.GetDirectoryName(src);
-			string p_wc = Path.GetFileName(src);
+			string srcDir = Path.GetDirectoryName(src);
+			string srcName = Path.GetFileName(src);
 
-			if (p_wc.Contains("*") || p_wc.Contains("?"))
+			if (srcName.Contains("*") || srcName.Contains("?"))
 			{
 				// ディレクトリを作成（コピー先もワイルドカードを含むので、その親ディレクトリ）
 				dest = Path.GetDirectoryName(dest);
 				Directory.CreateDirectory(dest);
 
 				// コピーに含む文字を抜き出す
-				foreach (string s in Directory.GetFiles(m_src.Length == 0 ? "." : m_src, p_wc, SearchOption.TopDirectoryOnly))
+				foreach (string s in Directory.GetFiles(srcDir.Length == 0 ? "." : srcDir, srcName, SearchOption.TopDirectoryOnly))
 				{
 					File.Copy(s, Path.Combine(dest, Path.GetFileName(s)), overwrite);
 				}
@@ -46,7 +46,7 @@ namespace landera.io
 				else if (Directory.Exists(dest))
 				{
 					//出力先にはパスのみを含んでいる
-					File.Copy(src, Path.Combine(dest, p_wc), overwrite);
+					File.Copy(src, Path.Combine(dest, srcName), overwrite);
 				}
 				else if (Path.GetFileName(dest).Contains("."))
 				{
@@ -59,7 +59,7 @@ namespace landera.io
 					// 拡張子のないディレクトリを含んでいるので
 					// 拡張子がないものは、ディレクトリと解釈がして処理する
 					Directory.CreateDirectory(dest);
-					File.Copy(src, Path.Combine(dest, p_wc), overwrite);
+					File.Copy(src, Path.Combine(dest, srcName), overwrite);
 				}
 			}
 			else

@@ -79,7 +79,7 @@ namespace telvaro.update
 				_cancel = false;
 				_zippath = Path.Combine(_srcpath, _target);
 				
-				_webClient.DownloadProgressChanged += DownloadProgressedChanged;
+				_webClient.DownloadProgressChanged += DownloadProgressChanged;
 				_webClient.DownloadFileCompleted += DownloadFileCompleted;
 				_webClient.DownloadFileAsync(uri, _zippath);
 			}
@@ -121,7 +121,7 @@ namespace telvaro.update
 		}
 
 
-		private void DownloadProgressedChanged(object sender, DownloadProgressChangedEventArgs e)
+		private void DownloadProgressChanged(object sender, DownloadProgressChangedEventArgs e)
 		{
 			ProgressChanged(sender, e);
 		}

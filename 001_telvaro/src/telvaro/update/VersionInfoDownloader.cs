@@ -49,9 +49,9 @@ namespace telvaro.update
 		{
 			try
 			{
-				using (StreamReader sw = new StreamReader(_tmpPath))
+				using (StreamReader sr = new StreamReader(_tmpPath))
 				{
-					_versionString = sw.ReadToEnd().Trim();
+					_versionString = sr.ReadToEnd().Trim();
 				}
 			}
 			catch (Exception)

@@ -27,7 +27,7 @@ namespace telvaro.update.command
 
 		public void Exec(bool updated)
 		{
-			if (! _checkupdated || _checkupdated && updated != false)
+			if (! _checkupdated || updated)
 			{
 				DoWork();
 			}
