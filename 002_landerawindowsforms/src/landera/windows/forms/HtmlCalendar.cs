@@ -89,7 +89,7 @@ namespace landera.windows.forms
         /// </summary>
         protected string	srcpath_;
 
-        protected bool		updatewhendatechanged_ = true;
+        protected bool		updatewhenmonthchanged_ = true;
 
         /// <summary>
         ///   表示するのに使う文字コード
@@ -350,8 +350,8 @@ namespace landera.windows.forms
         ///   表示月日が変化したときに HTML キャッシュを更新するかどうか指定する
         /// </summary>
         public bool UpdateWhenMonthChanged {
-            get { return this.updatewhendatechanged_; }
-            set { this.updatewhendatechanged_ = value; }
+            get { return this.updatewhenmonthchanged_; }
+            set { this.updatewhenmonthchanged_ = value; }
         }
 
         #endregion
@@ -445,7 +445,7 @@ namespace landera.windows.forms
                         } else if (shifted == this.seldate_) {
                             // seldate_ is always stored as a date with no time part, so this
                             // equality matches exactly one cell.
-                            builder.Append(string.Format(" class=\"sel\" onclick=\"location.href='@sel'\">"));
+                            builder.Append(" class=\"sel\" onclick=\"location.href='@sel'\">");
                             btd = false;
                         } else if (this.holidays_ != null && this.holidays_.Contains(shifted)) {
                             // The day is written with two digits (@day05) because the navigation
@@ -606,7 +606,7 @@ namespace landera.windows.forms
             }
             // When UpdateWhenMonthChanged is false, only the fields and the event change and the
             // page keeps showing the old month.
-            if (this.updatewhendatechanged_) {
+            if (this.updatewhenmonthchanged_) {
                 this.updateHTML();
             }
             this.onDisplayedMonthChanged(new EventArgs());
@@ -626,7 +626,7 @@ namespace landera.windows.forms
             } else {
                 this.month_--;
             }
-            if (this.updatewhendatechanged_) {
+            if (this.updatewhenmonthchanged_) {
                 this.updateHTML();
             }
             this.onDisplayedMonthChanged(new EventArgs());
@@ -654,7 +654,7 @@ namespace landera.windows.forms
                 this.month_ = month;
             }
             if (changed) {
-                if (this.updatewhendatechanged_) {
+                if (this.updatewhenmonthchanged_) {
                     this.updateHTML();
                 }
                 this.onDisplayedMonthChanged(new EventArgs());
