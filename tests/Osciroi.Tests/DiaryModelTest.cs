@@ -99,7 +99,7 @@ namespace osciroi.tests
 			history.AddHistoryList("a.osc");
 
 			string file = Path.Combine(TestDiary.NewFolder(), "osciroi.ini");
-			Ini.Sum(new OsciroiSetting().ToIni(), history.ToIni()).Save(file, Encoding.Default);
+			Ini.Merge(new OsciroiSetting().ToIni(), history.ToIni()).Save(file, Encoding.Default);
 			Ini ini = new Ini();
 			ini.Load(file, Encoding.Default);
 			FileHistory loaded = new FileHistory();

@@ -59,7 +59,7 @@ namespace landera.io
 		/// <param name="from">基準となるパス</param>
 		/// <param name="to">対象のパス</param>
 		/// <returns>相対パス</returns>
-		public static string Range(string from, string to)
+		public static string RelativePath(string from, string to)
 		{
 			int common = 0;
 			StringBuilder sb = new StringBuilder();
@@ -103,7 +103,7 @@ namespace landera.io
 		/// </summary>
 		/// <param name="path">対象のパス</param>
 		/// <returns>ディレクトリの名前</returns>
-		public static string Filename(string path)
+		public static string LastDirectoryName(string path)
 		{
 			int index;
 

@@ -630,8 +630,8 @@ namespace osciroi.gui
 			{
 				Ini ini1 = this._controller.Setting.ToIni();
 				Ini ini2 = this._controller.SML.ToIni();
-				Ini sum = Ini.Sum(ini1, ini2);
-				sum.Save(this._controller.GetPath("osciroi.ini"), Encoding.Default);
+				Ini merged = Ini.Merge(ini1, ini2);
+				merged.Save(this._controller.GetPath("osciroi.ini"), Encoding.Default);
 			}
 			catch (UnauthorizedAccessException)
 			{

@@ -25,7 +25,7 @@ namespace landera.io.ini {
 			set { section_name = value; }
 		}
 
-		public Dictionary<string, string> of {
+		public Dictionary<string, string> values {
 			get { return parameters; }
 		}
 
@@ -81,14 +81,14 @@ namespace landera.io.ini {
 					return cur_ini;
 				}
 			}
-			// With no match the current section becomes null, so later get_val calls fail.
+			// With no match the current section becomes null, so later GetValue calls fail.
 			cur_ini = null;
 			return cur_ini;
 		}
 
 		public string GetValue(string key) {
 			try {
-				return cur_ini.of[key];
+				return cur_ini.values[key];
 			} catch (KeyNotFoundException e) {
 				throw e;
 			}
@@ -96,7 +96,7 @@ namespace landera.io.ini {
 
 		public string GetValue(string key, string default_val) {
 			try {
-				return cur_ini.of[key];
+				return cur_ini.values[key];
 			} catch (KeyNotFoundException) {
 				return default_val;
 			}
@@ -107,7 +107,7 @@ namespace landera.io.ini {
 		/// </summary>
 		public int GetValue(string key, int default_val) {
 			try {
-				return int.Parse(cur_ini.of[key]);
+				return int.Parse(cur_ini.values[key]);
 			} catch (Exception) {
 				return default_val;
 			}
@@ -117,8 +117,8 @@ namespace landera.io.ini {
 			using (StreamWriter writer = new StreamWriter(file_path, false, encoding)) {
 				foreach (IniSection current_section in sections) {
 					writer.WriteLine("[" + current_section.name + "]");
-					foreach (string key in current_section.of.Keys) {
-						writer.WriteLine(key + "=" + current_section.of[key]);
+					foreach (string key in current_section.values.Keys) {
+						writer.WriteLine(key + "=" + current_section.values[key]);
 					}
 					writer.WriteLine("");
 				}
@@ -153,19 +153,19 @@ namespace landera.io.ini {
 		/// <summary>
 		/// Keys from merged win over those in layered, and layered's section order comes first.
 		/// </summary>
-		public static Ini Sum(Ini layered, Ini merged) {
+		public static Ini Merge(Ini layered, Ini merged) {
 			Ini result = new Ini();
 			// merge old settings.
 			foreach (IniSection sect in layered.all_sections) {
 				IniSection res = result.AddSection(sect.name);
-				foreach (string key in sect.of.Keys) {
-					res.AddString(key, sect.of[key]);
+				foreach (string key in sect.values.Keys) {
+					res.AddString(key, sect.values[key]);
 				}
 			}
 			foreach (IniSection sect in merged.all_sections) {
 				IniSection res = result.AddSection(sect.name);
-				foreach (string key in sect.of.Keys) {
-					res.AddString(key, sect.of[key]);
+				foreach (string key in sect.values.Keys) {
+					res.AddString(key, sect.values[key]);
 				}
 			}
 			return result;

@@ -27,13 +27,13 @@ namespace osciroi.diary.manager
 			{
 				// The file's path relative to from is rebuilt under to, so the folder layout is
 				// kept.
-				destname = PathEx.Concatenate(to, PathEx.Range(from, file));
+				destname = PathEx.Concatenate(to, PathEx.RelativePath(from, file));
 				System.IO.Directory.CreateDirectory(System.IO.Path.GetDirectoryName(destname));
 				
 				System.IO.File.Copy(file, destname, true);
 
 				contentname = Diary.GetTextDirPath(file);
-				destname = PathEx.Concatenate(to, PathEx.Range(from, contentname));
+				destname = PathEx.Concatenate(to, PathEx.RelativePath(from, contentname));
 				// The content and style folders are created even when empty, so the copied diary
 				// always finds them.
 				if (!Directory.Exists(destname))
@@ -43,7 +43,7 @@ namespace osciroi.diary.manager
 				DirectoryEx.Copy(contentname, destname, true);
 
 				contentname = Diary.GetDataDirectory(file);
-				destname = PathEx.Concatenate(to, PathEx.Range(from, contentname));
+				destname = PathEx.Concatenate(to, PathEx.RelativePath(from, contentname));
 				if (!Directory.Exists(destname))
 				{
 					Directory.CreateDirectory(destname);

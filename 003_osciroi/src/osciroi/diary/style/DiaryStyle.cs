@@ -136,7 +136,7 @@ namespace osciroi.diary.style
 		{
 			Ini ini = new Ini();
 			dir = path;
-			sname = PathEx.Filename(dir);
+			sname = PathEx.LastDirectoryName(dir);
 
 			// The style's name, author and overview come from the "style" section of style.ini,
 			// read with the caller's encoding.
