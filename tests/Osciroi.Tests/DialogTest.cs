@@ -66,9 +66,9 @@ namespace osciroi.tests
 			diary.Save();
 
 			Diary opened = new Diary();
-			Assert.Throws<InvalidPasswordException>(() => opened.Open(diary.CurrentDirPath, ""));
-			Assert.Throws<InvalidPasswordException>(() => opened.Open(diary.CurrentDirPath, MD5Generator.GenerateMD5("ちがう", Encoding.Default)));
-			opened.Open(diary.CurrentDirPath, MD5Generator.GenerateMD5("ひみつ", Encoding.Default));
+			Assert.Throws<InvalidPasswordException>(() => opened.Open(diary.FilePath, ""));
+			Assert.Throws<InvalidPasswordException>(() => opened.Open(diary.FilePath, MD5Generator.GenerateMD5("ちがう", Encoding.Default)));
+			opened.Open(diary.FilePath, MD5Generator.GenerateMD5("ひみつ", Encoding.Default));
 			Assert.Equal("秘密", opened.GetDiaryItem(new DateTime(2026, 4, 1), 0).Title);
 		}
 

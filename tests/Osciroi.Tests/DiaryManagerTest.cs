@@ -91,7 +91,7 @@ namespace osciroi.tests
 			Diary diary = TestDiary.Create(
 				TestDiary.Item(2026, 1, 10, "", "", "[[img:20260110_0.png]]"),
 				TestDiary.Item(2026, 3, 10, "", "", "text [[img:20260310_0.jpg|scl=50]]"));
-			string images = Diary.GetDataDirectory(diary.CurrentDirPath);
+			string images = Diary.GetDataDirectory(diary.FilePath);
 			foreach (string name in new string[] { "20260110_0.png", "20260310_0.jpg", "20260310_1.png", "note.txt" })
 			{
 				File.WriteAllText(Path.Combine(images, name), "x");
@@ -106,14 +106,14 @@ namespace osciroi.tests
 			Diary diary = new Diary();
 			diary.SetFilePath(Path.Combine(TestDiary.NewFolder(), "sjis.osc"));
 			diary.Initialize();
-			diary.LowEncoder = OsciroiInfo.ENC;
+			diary.Encoding = OsciroiInfo.ENC;
 			diary.AddDiaryItem(TestDiary.Item(2026, 1, 10, "題", "", "日本語の本文"), true, true);
 			diary.Save();
-			File.WriteAllText(Path.Combine(Diary.GetDataDirectory(diary.CurrentDirPath), "20260110_0.png"), "x");
+			File.WriteAllText(Path.Combine(Diary.GetDataDirectory(diary.FilePath), "20260110_0.png"), "x");
 
 			// MainWindow.BackupDiary と同じ呼び方
 			string backup = TestDiary.NewFolder();
-			DiaryRelocator.Relocate(new string[] { diary.CurrentDirPath }, Path.GetDirectoryName(diary.CurrentDirPath), backup);
+			DiaryRelocator.Relocate(new string[] { diary.FilePath }, Path.GetDirectoryName(diary.FilePath), backup);
 			Assert.True(File.Exists(Path.Combine(backup, "sjis.osc")));
 			Assert.True(File.Exists(Path.Combine(backup, "osc_text", "202601.txt")));
 			Assert.True(File.Exists(Path.Combine(backup, "osc_img", "20260110_0.png")));
@@ -123,11 +123,11 @@ namespace osciroi.tests
 
 			// MainWindow.menuI18n_Click と同じ手順
 			DiaryEncodeConverter.Convert(diary, OsciroiInfo.ENC, Encoding.UTF8);
-			diary.LowEncoder = Encoding.UTF8;
+			diary.Encoding = Encoding.UTF8;
 			diary.Save();
 			Diary reopened = new Diary();
-			reopened.Open(diary.CurrentDirPath, "");
-			Assert.Equal(Encoding.UTF8.WebName, reopened.LowEncoder.WebName);
+			reopened.Open(diary.FilePath, "");
+			Assert.Equal(Encoding.UTF8.WebName, reopened.Encoding.WebName);
 			Assert.Equal("日本語の本文", reopened.GetDiaryItem(new DateTime(2026, 1, 10), 0).Content);
 		}
 	
@@ -142,17 +142,17 @@ namespace osciroi.tests
 			// 印刷: フィルタを通る日を古い順にすべて
 			DiaryDay[] all = new AllSelector().GetTargetDays(diary, new CategoryFilter("旅"), diary.LastDate);
 			Assert.Equal(new DateTime[] { new DateTime(2026, 1, 10), new DateTime(2026, 2, 10), new DateTime(2026, 3, 10) },
-				Array.ConvertAll(all, d => d.Raw));
+				Array.ConvertAll(all, d => d.Date));
 			Assert.Equal(2, new AllSelector().GetTargetDays(diary, new CategoryFilter("本"), diary.LastDate).Length);
 
 			// 表示: 基準日から前へ、または後へ指定した日数（どちらも新しい日が先）
 			ChainSelector chain = new ChainSelector(2);
 			Assert.Equal(new DateTime[] { new DateTime(2026, 2, 10), new DateTime(2026, 1, 10) },
-				Array.ConvertAll(chain.GetTargetDays(diary, null, new DateTime(2026, 2, 20)), d => d.Raw));
+				Array.ConvertAll(chain.GetTargetDays(diary, null, new DateTime(2026, 2, 20)), d => d.Date));
 			Assert.Equal(new DateTime(2026, 2, 10), chain.CurrentDate);
 			chain.IsForward = true;
 			Assert.Equal(new DateTime[] { new DateTime(2026, 3, 10), new DateTime(2026, 2, 10) },
-				Array.ConvertAll(chain.GetTargetDays(diary, null, new DateTime(2026, 2, 1)), d => d.Raw));
+				Array.ConvertAll(chain.GetTargetDays(diary, null, new DateTime(2026, 2, 1)), d => d.Date));
 			Assert.Equal(new DateTime(2026, 3, 10), chain.EndDate);
 		}
 	}

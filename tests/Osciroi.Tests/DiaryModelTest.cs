@@ -23,7 +23,7 @@ namespace osciroi.tests
 				TestDiary.Item(2026, 5, 2, "五月", "", "本文"));
 
 			Diary diary = new Diary();
-			diary.Open(saved.CurrentDirPath, "");
+			diary.Open(saved.FilePath, "");
 			Assert.Equal(new DateTime(2026, 3, 14), diary.OldestDate);
 			Assert.Equal(new DateTime(2026, 5, 2), diary.LastDate);
 			Assert.Equal(new string[] { "旅", "食事" }, diary.GetCategoryList());

@@ -90,7 +90,7 @@ namespace osciroi.tests
 			MainWindowController controller = new MainWindowController();
 			MainWindow window = controller.MainWindow;
 			Diary empty = TestDiary.Create();
-			window.OpenHistoryFile(empty.CurrentDirPath);
+			window.OpenHistoryFile(empty.FilePath);
 			DateTime day = new DateTime(2026, 7, 7);
 
 			// 新しい記事を確定すると月のファイルに書かれる
@@ -99,7 +99,7 @@ namespace osciroi.tests
 			Field<TextBox>(window, "textBoxCtg").Text = "行事;夜";
 			Field<TextBox>(window, "textBoxContent").Text = "晴れた";
 			Call(window, "DecideEdit", true);
-			Assert.True(File.Exists(Path.Combine(Diary.GetTextDirPath(empty.CurrentDirPath), "202607.txt")));
+			Assert.True(File.Exists(Path.Combine(Diary.GetTextDirPath(empty.FilePath), "202607.txt")));
 
 			// 編集して確定
 			Call(window, "toolStripButtonEdit_Click", day, 0);
@@ -119,7 +119,7 @@ namespace osciroi.tests
 			Assert.StartsWith("記事の編集を取り消しました。", status.Text);
 
 			Diary reread = new Diary();
-			reread.Open(empty.CurrentDirPath, "");
+			reread.Open(empty.FilePath, "");
 			DiaryItem item = reread.GetDiaryItem(day, 0);
 			Assert.Equal("星", item.Title);
 			Assert.Equal("行事;夜", item.Category);
@@ -128,7 +128,7 @@ namespace osciroi.tests
 			// @del のリンクは確かめてから記事を消す
 			Answer(DialogResult.OK);
 			Call(window, "webBrowser1_Navigating", null, new WebBrowserNavigatingEventArgs(new Uri("about:blank@del:20260707_0"), ""));
-			reread.Open(empty.CurrentDirPath, "");
+			reread.Open(empty.FilePath, "");
 			Assert.Null(reread.GetDiaryItem(day, 0));
 		}
 
@@ -141,9 +141,9 @@ namespace osciroi.tests
 				TestDiary.Item(2026, 1, 10, "一月", "", ""),
 				TestDiary.Item(2026, 3, 10, "三月", "", ""));
 			// パスワードの行がない日記には「設定」を出す
-			File.WriteAllLines(diary.CurrentDirPath, Array.FindAll(File.ReadAllLines(diary.CurrentDirPath), l => !l.StartsWith("password=")));
-			window.OpenHistoryFile(diary.CurrentDirPath);
-			Assert.Equal(diary.CurrentDirPath, controller.SML.GetHistories(true)[0]);
+			File.WriteAllLines(diary.FilePath, Array.FindAll(File.ReadAllLines(diary.FilePath), l => !l.StartsWith("password=")));
+			window.OpenHistoryFile(diary.FilePath);
+			Assert.Equal(diary.FilePath, controller.SML.GetHistories(true)[0]);
 			Assert.StartsWith("簡易パスワードを設定", Field<ToolStripMenuItem>(window, "menuPassword").Text);
 
 			// カレンダーの余白には月ごとのリンクが並び、押すとその月の末日までの記事を表示する
@@ -161,7 +161,7 @@ namespace osciroi.tests
 				MainWindowController next = new MainWindowController();
 				Assert.False(next.IsFirstRun);
 				Assert.Equal(5, next.Setting.Days);
-				Assert.Equal(diary.CurrentDirPath, next.SML.GetHistories(true)[0]);
+				Assert.Equal(diary.FilePath, next.SML.GetHistories(true)[0]);
 			}
 			finally
 			{
@@ -197,7 +197,7 @@ namespace osciroi.tests
 		{
 			MainWindowController controller = new MainWindowController();
 			MainWindow window = controller.MainWindow;
-			window.OpenHistoryFile(TestDiary.Create().CurrentDirPath);
+			window.OpenHistoryFile(TestDiary.Create().FilePath);
 			Call(window, "toolStripButtonEdit_Click", DateTime.Today, -1);
 			TextBox content = Field<TextBox>(window, "textBoxContent");
 
@@ -235,7 +235,7 @@ namespace osciroi.tests
 				TestDiary.Item(2025, 11, 3, "十一月", "", ""),
 				TestDiary.Item(2026, 1, 10, "一月", "", ""),
 				TestDiary.Item(2026, 1, 20, "一月二", "", ""));
-			window.OpenHistoryFile(diary.CurrentDirPath);
+			window.OpenHistoryFile(diary.FilePath);
 			HtmlCalendar calendar = Field<HtmlCalendar>(window, "htmlCalendar1");
 
 			Call(window, "toolStripButtonShowOldest_Click", null, EventArgs.Empty);

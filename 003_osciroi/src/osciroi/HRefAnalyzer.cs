@@ -10,7 +10,7 @@ namespace osciroi {
 	/// </summary>
 	public sealed class HRefAnalyzer {
 		int index;
-		bool logflg;
+		bool useBrowser;
 		string option;
 		DateTime date;
 		
@@ -32,7 +32,7 @@ namespace osciroi {
 			}
 			if( ( m = Regex.Match( href, @"@open:(.+)$" ) ).Success ) {
 				option = m.Groups[ 1 ].Value;
-				logflg = DiaryHtmlBuilder.URLPATTERN.IsMatch( m.Groups[ 1 ].Value );
+				useBrowser = DiaryHtmlBuilder.URLPATTERN.IsMatch( m.Groups[ 1 ].Value );
 				return HRefType.Open;
 			}
 			if( Regex.IsMatch( href, @"@today$" ) ) {
@@ -47,7 +47,7 @@ namespace osciroi {
 			if( Regex.IsMatch( href, @"@back$" ) ) {
 				return HRefType.Back;
 			}
-			// "@edit:" followed by eight date digits and "_3" gives ItemIndex 3. A very long index
+			// "@edit:" followed by eight date digits and "_3" gives Index 3. A very long index
 			// makes int.Parse throw OverflowException.
 			if( ( m = Regex.Match( href, @"@edit:([0-9]{8})_([0-9]+)$" ) ).Success ) {
 				date = this.ConvertFormatDate( m.Groups[ 1 ].Value );
@@ -86,7 +86,7 @@ namespace osciroi {
 		}
 		
 		public bool UseBrowser {
-			get { return logflg; }
+			get { return useBrowser; }
 		}
 	}
 }

@@ -126,7 +126,7 @@ namespace osciroi.diary
 		/// </summary>
 		public Diary()
 		{
-			// Starts with the same cleared state that Reset produces, so the year and month are -1
+			// Starts with the same cleared state that CleanUp produces, so the year and month are -1
 			// and SaveDiaries does nothing until a month has been loaded.
 			CleanUp();
 		}
@@ -177,7 +177,7 @@ namespace osciroi.diary
 		/// <summary>
 		/// 現在読み込んでいる日記書庫ファイルのパスを取得する。
 		/// </summary>
-		public string CurrentDirPath
+		public string FilePath
 		{
 			get{ return diaryFile; }
 		}
@@ -203,7 +203,7 @@ namespace osciroi.diary
 		/// <summary>
 		/// この日記に使われているエンコーディングを取得する。
 		/// </summary>
-		public Encoding LowEncoder
+		public Encoding Encoding
 		{
 			get{ return encoding; }
 			set{ encoding = value; }
@@ -227,14 +227,14 @@ namespace osciroi.diary
 		/// </summary>
 		public void CleanUp()
 		{
-			// Every field that LoadArchive reads is restored here. The encoding, style and date
-			// format are left alone and are overwritten later in LoadArchive.
+			// Every field that Open reads is restored here. The encoding, style and date
+			// format are left alone and are overwritten later in Open.
 			archiveTitle = DEFAULT_DIARY_NAME;
 			dayList.Clear();
 			ctgList.Clear();
 			diaryFile = "";
 			password = "";
-			// Setting -1 makes the next LoadDiaries call always read from disk, because no real
+			// Setting -1 makes the next OpenMonthData call always read from disk, because no real
 			// year or month matches it. It also stops SaveDiaries from overwriting a file.
 			currentYear = currentMonth = -1;
 			// These are inverted sentinels, so the first real date compared against them replaces
@@ -309,7 +309,7 @@ namespace osciroi.diary
 			{
 				// Builds a new day with the same date, so the stored day never loses the items
 				// that fail the filter.
-				day = new DiaryDay(d0.Raw);
+				day = new DiaryDay(d0.Date);
 				foreach( DiaryItem item in d0.GetItems() )
 				{
 					if( filter.Accept(item) )
@@ -342,7 +342,7 @@ namespace osciroi.diary
 			// and the time of day is ignored.
 			foreach( DiaryDay day in dayList )
 			{
-				if( day.Raw == date.Date )
+				if( day.Date == date.Date )
 				{
 					return day;
 				}
@@ -414,7 +414,7 @@ namespace osciroi.diary
 			Ini			iniReader = new Ini();
 			iniReader.Load( filePath, fileEncoding );
 
-			// Reset runs after Ini.Load, so a header that cannot be read throws before the state
+			// CleanUp runs after Ini.Load, so a header that cannot be read throws before the state
 			// is cleared and the current diary remains intact.
 			CleanUp();
 			this.diaryFile = filePath;
@@ -619,7 +619,7 @@ namespace osciroi.diary
 		}
 
 		/// <summary>
-		/// 現在の日記を保存する。保存先はSetFilePathもしくはLoadArchiveで
+		/// 現在の日記を保存する。保存先はSetFilePathもしくはOpenで
 		/// 指定したもの。
 		/// </summary>
 		public void SaveDiaries()
@@ -639,7 +639,7 @@ namespace osciroi.diary
 					foreach( DiaryItem item in day.GetItems() )
 					{
 						writer.WriteLine( TAG_DATE );
-						writer.WriteLine( item.Raw.ToString(DATETIME_FORMAT,dateTimeFormat) );
+						writer.WriteLine( item.Date.ToString(DATETIME_FORMAT,dateTimeFormat) );
 						writer.WriteLine( TAG_CREATED );
 						writer.WriteLine( item.CreateDate.ToString(DATETIME_FORMAT,dateTimeFormat) );
 						writer.WriteLine( TAG_TITLE );
@@ -661,29 +661,29 @@ namespace osciroi.diary
 		/// </summary>
 		/// <param name="newItem">登録する日記。</param>
 		/// <param name="index">同じ日にちの日記が登録されている場合の、上書きするインデックス。</param>
-		/// <param name="countup">trueを指定すると、読み込み前に現在の日記を保存する。</param>
+		/// <param name="reload">trueを指定すると、読み込み前に現在の日記を保存する。</param>
 		/// <param name="fileWriting">trueを指定すると、登録時にファイルに保存が実行される。</param>
-		public void ModifyDiaryItem( DiaryItem newItem, int index, bool countup, bool fileWriting )
+		public void ModifyDiaryItem( DiaryItem newItem, int index, bool reload, bool fileWriting )
 		{
-			// Switching months here may save the previous month first, depending on countup.
-			this.OpenMonthData( newItem.Raw.Year, newItem.Raw.Month, countup );
-			DiaryDay		existingDay = GetDiaryDay(newItem.Raw.Date);
+			// Switching months here may save the previous month first, depending on reload.
+			this.OpenMonthData( newItem.Date.Year, newItem.Date.Month, reload );
+			DiaryDay		existingDay = GetDiaryDay(newItem.Date.Date);
 			DiaryItem		existingItem;
 
 			// This is a new day. It is inserted in sorted position and widens the oldest/newest
 			// range only. Save writes that range later.
 			if( existingDay == null )
 			{
-				existingDay = new DiaryDay( newItem.Raw );
+				existingDay = new DiaryDay( newItem.Date );
 				dayList.Add( existingDay );
 				dayList.Sort( this );
-				if( newItem.Raw < oldest )
+				if( newItem.Date < oldest )
 				{
-					oldest = newItem.Raw;
+					oldest = newItem.Date;
 				}
-				if( newItem.Raw > newest )
+				if( newItem.Date > newest )
 				{
-					newest = newItem.Raw;
+					newest = newItem.Date;
 				}
 			}
 			// If index is past the end of the day's items, the entry is added as new. Otherwise
@@ -730,42 +730,42 @@ namespace osciroi.diary
 		/// 現在表示している日記群に指定された日記を加える。
 		/// </summary>
 		/// <param name="newItem">表示する日記</param>
-		/// <param name="countup">trueを指定すると、読み込み前に現在の日記を保存する。</param>
+		/// <param name="reload">trueを指定すると、読み込み前に現在の日記を保存する。</param>
 		/// <param name="fileWriting">trueを指定すると、日記追加後すぐにファイルをディスク上に保存する。</param>
-		public void InsertItem( DiaryItem newItem, bool countup, bool fileWriting )
+		public void InsertItem( DiaryItem newItem, bool reload, bool fileWriting )
 		{
-			DiaryDay	existingDay = GetDiaryDay(newItem.Raw.Date);
+			DiaryDay	existingDay = GetDiaryDay(newItem.Date.Date);
 
 			if( existingDay == null )
 			{
-				ModifyDiaryItem( newItem, 0, countup, fileWriting );
+				ModifyDiaryItem( newItem, 0, reload, fileWriting );
 				return;
 			}
-			// A blank placeholder goes in first, and PostDiaryItem at index 0 then fills it with
+			// A blank placeholder goes in first, and ModifyDiaryItem at index 0 then fills it with
 			// the new text.
-			existingDay.PutDiaryItem( new DiaryItem(newItem.Raw), true );
-			ModifyDiaryItem( newItem, 0, countup, fileWriting );
+			existingDay.PutDiaryItem( new DiaryItem(newItem.Date), true );
+			ModifyDiaryItem( newItem, 0, reload, fileWriting );
 		}
 
 		/// <summary>
 		/// 現在表示している日記群に指定された日記を加える。
 		/// </summary>
 		/// <param name="newItem">表示する日記</param>
-		/// <param name="countup">trueを指定すると、読み込み前に現在の日記を保存する。</param>
+		/// <param name="reload">trueを指定すると、読み込み前に現在の日記を保存する。</param>
 		/// <param name="fileWriting">trueを指定すると、日記追加後すぐにファイルをディスク上に保存する。</param>
-		public void AddDiaryItem( DiaryItem newItem, bool countup, bool fileWriting )
+		public void AddDiaryItem( DiaryItem newItem, bool reload, bool fileWriting )
 		{
-			DiaryDay	existingDay = GetDiaryDay(newItem.Raw.Date);
+			DiaryDay	existingDay = GetDiaryDay(newItem.Date.Date);
 
 			if( existingDay == null )
 			{
-				ModifyDiaryItem( newItem, 0, countup, fileWriting );
+				ModifyDiaryItem( newItem, 0, reload, fileWriting );
 				return;
 			}
 			// Appends a blank placeholder, then overwrites the last slot (Count - 1) with the new
 			// text.
-			existingDay.AddDiaryItem( new DiaryItem(newItem.Raw), true );
-			ModifyDiaryItem( newItem, existingDay.Count - 1, countup, fileWriting );
+			existingDay.AddDiaryItem( new DiaryItem(newItem.Date), true );
+			ModifyDiaryItem( newItem, existingDay.Count - 1, reload, fileWriting );
 		}
 		
 		/// <summary>
@@ -784,7 +784,7 @@ namespace osciroi.diary
 				section.AddString( "ctgs",		String.Join(";",ctgList.ToArray()) );
 				// This version string is what Fixer046187.NeedFix checks on the next load to
 				// choose between the repair path and the stored dates.
-				section.AddString( "version",	"0.463" );
+				section.AddString( "version",	OsciroiInfo.VERSION );
 				section.AddString( "password",	password );
 				if( styleFile != null )
 				{
@@ -813,8 +813,8 @@ namespace osciroi.diary
 				// The range only needs a rescan when the removed day was one of its two ends.
 				if( day.Count == 0 )
 				{
-					if( day.Raw == oldest.Date ||
-						day.Raw == newest.Date )
+					if( day.Date == oldest.Date ||
+						day.Date == newest.Date )
 					{
 						FindMinmax();
 					}
@@ -895,13 +895,13 @@ namespace osciroi.diary
 					{
 						// dayList is sorted newest first, so the last element is the oldest day in
 						// that month and the first is the newest.
-						if( oldest > dayList[dayList.Count-1].Raw )
+						if( oldest > dayList[dayList.Count-1].Date )
 						{
-							oldest = dayList[dayList.Count-1].Raw;
+							oldest = dayList[dayList.Count-1].Date;
 						}
-						if( newest < dayList[0].Raw )
+						if( newest < dayList[0].Date )
 						{
-							newest = dayList[0].Raw;
+							newest = dayList[0].Date;
 						}
 					}
 				}
@@ -1138,7 +1138,7 @@ namespace osciroi.diary
 		{
 			// The arguments are reversed to sort in descending order, so the newest day comes
 			// first.
-			return y.Raw.CompareTo( x.Raw );
+			return y.Date.CompareTo( x.Date );
 		}
 		#endregion
 	}

@@ -39,7 +39,7 @@ namespace osciroi.diary
     /// <summary>
     /// 日付
     /// </summary>
-    public DateTime Raw
+    public DateTime Date
     {
       get { return this.createdday; }
       set { this.createdday = value.Date; }

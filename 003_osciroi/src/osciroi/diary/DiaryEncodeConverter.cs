@@ -10,7 +10,7 @@ namespace osciroi.diary {
 		public static void Convert(
 			Diary diary, Encoding targetEnc, Encoding saveEnc
 		) {
-			string[] files = Directory.GetFiles( Diary.GetTextDirPath( diary.CurrentDirPath ) );
+			string[] files = Directory.GetFiles( Diary.GetTextDirPath( diary.FilePath ) );
 			string text, file;
 			TextReader reader;
 			TextWriter writer;

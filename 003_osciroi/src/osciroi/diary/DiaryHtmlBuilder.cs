@@ -222,7 +222,7 @@ namespace osciroi.diary
 				string resultOfTitle;
 				string[] ctgs;
 				StringBuilder categoryTags;
-				DateTime datetime = item.Raw;
+				DateTime datetime = item.Date;
 				// The ID has the form yyyyMMdd_index, for example "20200315_2". It is what the
 				// @edit and @del links carry.
 				resultOfIdformat = 
@@ -242,7 +242,7 @@ namespace osciroi.diary
 
 					if( line.Contains("@date") )
 					{
-						line = line.Replace( "@date", item.Raw.ToString( setting.DateFormat, DateTimeFormatInfo.InvariantInfo ) );
+						line = line.Replace( "@date", item.Date.ToString( setting.DateFormat, DateTimeFormatInfo.InvariantInfo ) );
 					}
 					if( line.Contains("@title") )
 					{
@@ -289,11 +289,11 @@ namespace osciroi.diary
 					}
 					if( line.Contains("@month") )
 					{
-						line = line.Replace( "@month", item.Raw.Month.ToString() );
+						line = line.Replace( "@month", item.Date.Month.ToString() );
 					}
 					if( line.Contains("@day") )
 					{
-						line = line.Replace( "@day", item.Raw.Day.ToString() );
+						line = line.Replace( "@day", item.Date.Day.ToString() );
 					}
 					if( line.Contains("@category") )
 					{

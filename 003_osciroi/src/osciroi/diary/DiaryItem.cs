@@ -33,7 +33,7 @@ namespace osciroi.diary {
 		}
 
 		#region open properties
-		public DateTime Raw {
+		public DateTime Date {
 			get { return this.item_date; }
 		}
 		public string Content {

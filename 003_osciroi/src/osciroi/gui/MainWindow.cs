@@ -307,13 +307,13 @@ namespace osciroi.gui
 		/// </summary>
 		private void UpdateTitleBar()
 		{
-			if (this._diary.CurrentDirPath == "")
+			if (this._diary.FilePath == "")
 			{
 				this.Text = string.Format("新規 - Osciroi 0.463", new object[] { });
 			}
 			else
 			{
-				this.Text = this._diary.CurrentDirPath + " - Osciroi 0.463";
+				this.Text = this._diary.FilePath + " - Osciroi 0.463";
 			}
 		}
 
@@ -337,7 +337,7 @@ namespace osciroi.gui
 		/// <param name="itemListIndex">編集する記事の DiaryDay.ItemList 内のインデックス。新規投稿では -1。</param>
 		private void toolStripButtonEdit_Click(DateTime date, int itemListIndex)
 		{
-			if (this._diary.CurrentDirPath == "")
+			if (this._diary.FilePath == "")
 			{
 				if (this.DoSaveDiary() == false)
 				{
@@ -488,7 +488,7 @@ namespace osciroi.gui
 		/// <param name="days">表示する日の一覧</param>
 		private void DisplayDiaryInBrowser(DiaryDay[] days)
 		{
-			this._htmlBuilder.BasePath = Diary.GetDataDirectory(this._diary.CurrentDirPath);
+			this._htmlBuilder.BasePath = Diary.GetDataDirectory(this._diary.FilePath);
 			this._htmlBuilder.NextTxt = "次の" + this._controller.Setting.Days + "日を表示";
 			this._htmlBuilder.PrevTxt = "前の" + this._controller.Setting.Days + "日を表示";
 
@@ -615,7 +615,7 @@ namespace osciroi.gui
 			this._diary.OpenMonthData(this.htmlCalendar1.VisibleYear, this.htmlCalendar1.VisibleMonth, false);
 			foreach (DiaryDay d in this._diary.GetVisibleDiaries(this._curFilter))
 			{
-				list.Add(d.Raw);
+				list.Add(d.Date);
 			}
 
 			this.htmlCalendar1.BoldedDates = list.ToArray();
@@ -863,7 +863,7 @@ namespace osciroi.gui
 					}
 				}
 
-				this.menuI18n.Visible = (this._diary.LowEncoder != Encoding.UTF8);
+				this.menuI18n.Visible = (this._diary.Encoding != Encoding.UTF8);
 
 				try
 				{
@@ -1183,12 +1183,12 @@ namespace osciroi.gui
 		/// <returns>バックアップを行った場合は true</returns>
 		private bool BackupDiary()
 		{
-			if (this._diary.CurrentDirPath == "")
+			if (this._diary.FilePath == "")
 			{
 				return false;
 			}
 
-			if (Diary.CollectDiaryFiles(this._diary.CurrentDirPath).Length > 0)
+			if (Diary.CollectDiaryFiles(this._diary.FilePath).Length > 0)
 			{
 				FolderBrowserDialog dialog = new FolderBrowserDialog();
 				dialog.Description = "バックアップ先を選択してください。";
@@ -1201,7 +1201,7 @@ namespace osciroi.gui
 					}
 					else
 					{
-						DiaryRelocator.Relocate(new string[] { this._diary.CurrentDirPath }, Path.GetDirectoryName(this._diary.CurrentDirPath), dialog.SelectedPath);
+						DiaryRelocator.Relocate(new string[] { this._diary.FilePath }, Path.GetDirectoryName(this._diary.FilePath), dialog.SelectedPath);
 						this.SetStatusText("バックアップが完了しました。");
 						return true;
 					}
@@ -1444,7 +1444,7 @@ namespace osciroi.gui
 			}
 
 			//日記を保存する
-			if (this._diary.CurrentDirPath != "")
+			if (this._diary.FilePath != "")
 			{
 				this._diary.Save();
 			}
@@ -1608,7 +1608,7 @@ namespace osciroi.gui
 				this.htmlCalendar1.Selection.ToString(DateFormat, DateTimeFormatInfo.InvariantInfo) +
 				") の日記をつける";
 
-			if (this._diary.CurrentDirPath == "")
+			if (this._diary.FilePath == "")
 			{
 				return;
 			}
@@ -1628,7 +1628,7 @@ namespace osciroi.gui
 		/// <param name="e">無視されます</param>
 		private void htmlCalendar1_DisplayedMonthChanged(object sender, EventArgs e)
 		{
-			if (this._diary.CurrentDirPath == "")
+			if (this._diary.FilePath == "")
 			{
 				return;
 			}
@@ -1652,7 +1652,7 @@ namespace osciroi.gui
 				if (mode.ShowDialog() == DialogResult.OK)
 				{
 					int index = 0;
-					string dir = Diary.GetDataDirectory(this._diary.CurrentDirPath);
+					string dir = Diary.GetDataDirectory(this._diary.FilePath);
 					string name;
 					string ext = Path.GetExtension(ofd.FileName);
 
@@ -1680,7 +1680,7 @@ namespace osciroi.gui
 			if (viewer.ShowDialog() == DialogResult.OK)
 			{
 				int index = 0;
-				string dir = Diary.GetDataDirectory(this._diary.CurrentDirPath);
+				string dir = Diary.GetDataDirectory(this._diary.FilePath);
 				string name;
 				string ext = viewer.Extension;
 
@@ -1702,7 +1702,7 @@ namespace osciroi.gui
 		/// </summary>
 		private void menuRepair_Click(object sender, EventArgs e)
 		{
-			if (this._diary.CurrentDirPath == "")
+			if (this._diary.FilePath == "")
 			{
 				return;
 			}
@@ -1718,7 +1718,7 @@ namespace osciroi.gui
 		/// </summary>
 		private void menuClean_Click(object sender, EventArgs e)
 		{
-			if (this._diary.CurrentDirPath == "")
+			if (this._diary.FilePath == "")
 			{
 				return;
 			}
@@ -2159,7 +2159,7 @@ namespace osciroi.gui
 		/// </summary>
 		private void removeUnusedCategoryToolStripMenuItem_Click(Object sender, EventArgs e)
 		{
-			if (this._diary.CurrentDirPath == "")
+			if (this._diary.FilePath == "")
 			{
 				return;
 			}
@@ -2197,12 +2197,12 @@ namespace osciroi.gui
 		/// </summary>
 		private void menuBackup_Click(object sender, EventArgs e)
 		{
-			if (this._diary.CurrentDirPath == "")
+			if (this._diary.FilePath == "")
 			{
 				return;
 			}
 
-			if (Diary.CollectDiaryFiles(this._diary.CurrentDirPath).Length > 0)
+			if (Diary.CollectDiaryFiles(this._diary.FilePath).Length > 0)
 			{
 				FolderBrowserDialog dialog = new FolderBrowserDialog();
 				dialog.Description = "バックアップ先を選択してください。";
@@ -2216,7 +2216,7 @@ namespace osciroi.gui
 					}
 					else
 					{
-						DiaryRelocator.Relocate(new string[] { this._diary.CurrentDirPath }, Path.GetDirectoryName(this._diary.CurrentDirPath), dialog.SelectedPath);
+						DiaryRelocator.Relocate(new string[] { this._diary.FilePath }, Path.GetDirectoryName(this._diary.FilePath), dialog.SelectedPath);
 						this.SetStatusText(Localizer.Localize("Backup completed."));
 						return;
 					}
@@ -2442,7 +2442,7 @@ namespace osciroi.gui
 		{
 			try
 			{
-				Process.Start("EXPLORER.EXE", "/e, \"" + Path.GetDirectoryName(this._diary.CurrentDirPath) + "\"");
+				Process.Start("EXPLORER.EXE", "/e, \"" + Path.GetDirectoryName(this._diary.FilePath) + "\"");
 			}
 			catch (Exception) { }
 		}
@@ -2461,9 +2461,9 @@ namespace osciroi.gui
 				if (this.BackupDiary())
 				{
 					DiaryEncodeConverter.Convert(this._diary, OsciroiInfo.ENC, Encoding.UTF8);
-					this._diary.LowEncoder = Encoding.UTF8;
+					this._diary.Encoding = Encoding.UTF8;
 					this._diary.Save();
-					this.OpenHistoryFile(this._diary.CurrentDirPath);
+					this.OpenHistoryFile(this._diary.FilePath);
 					this.SetStatusText("日記の国際化が完了しました。");
 					return;
 				}

@@ -145,7 +145,7 @@ namespace osciroi.diary.exporter
           }
           if (line.Contains("@date"))
           {
-            line = line.Replace("@date", item.Raw.ToString(
+            line = line.Replace("@date", item.Date.ToString(
               this.dateformat, DateTimeFormatInfo.InvariantInfo));
           }
           if (line.Contains("@title"))

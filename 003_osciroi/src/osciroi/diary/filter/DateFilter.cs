@@ -43,7 +43,7 @@ namespace osciroi.diary.filter
 		/// </summary>
 		public override bool Accept( DiaryItem item )
 		{
-			return from <= item.Raw.Date && item.Raw.Date <= to;
+			return from <= item.Date.Date && item.Date.Date <= to;
 		}
 	}
 }

@@ -72,7 +72,7 @@ namespace osciroi.diary.importer {
 				}
 			}
 			// List.Sort is not stable, so items on the same date may change order.
-			diary_items.Sort((x, y) => x.Raw.CompareTo(y.Raw));
+			diary_items.Sort((x, y) => x.Date.CompareTo(y.Date));
 			return diary_items;
 		}
 

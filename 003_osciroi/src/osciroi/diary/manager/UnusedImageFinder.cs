@@ -21,7 +21,7 @@ namespace osciroi.diary.manager
 		{
 			List<string> used = new List<string>();
 			ImageTagFinder finder = new ImageTagFinder();
-			foreach( string file in Directory.GetFiles(Diary.GetTextDirPath(diary.CurrentDirPath)) )
+			foreach( string file in Directory.GetFiles(Diary.GetTextDirPath(diary.FilePath)) )
 			{
 				Match ma = Diary.TxtFileRx.Match( Path.GetFileName(file) );
 				if( ma.Success )
@@ -38,7 +38,7 @@ namespace osciroi.diary.manager
 			}
 
 			List<string> unused = new List<string>();
-			foreach( string file in Directory.GetFiles(Diary.GetDataDirectory(diary.CurrentDirPath)) )
+			foreach( string file in Directory.GetFiles(Diary.GetDataDirectory(diary.FilePath)) )
 			{
 				string name = Path.GetFileName( file );
 				if( Diary.ImgFileRx.IsMatch(name) && !used.Contains(name) )

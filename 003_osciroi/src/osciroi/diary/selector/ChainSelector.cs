@@ -12,20 +12,20 @@ namespace osciroi.diary.selector {
         /// collecting loop never runs.
         /// </summary>
         private int rangeDays;
-        private bool isBefore;
+        private bool isForward;
         private bool isContinueNextDiary;
         private bool isContinuePreviousDiary;
 
         /// <summary>
-        /// Start outside every real date so any picked day replaces them; each Select call resets
+        /// Start outside every real date so any picked day replaces them; each GetTargetDays call resets
         /// both to the base date.
         /// </summary>
         private DateTime minDate = DateTime.MaxValue;
         private DateTime maxDate = DateTime.MinValue;
         private DateTime targetDateInTheMonth = DateTime.Now;
 
-        public ChainSelector(int rangInDays) {
-            rangeDays = rangInDays;
+        public ChainSelector(int rangeInDays) {
+            rangeDays = rangeInDays;
         }
         /// <summary>
         /// 選択された日記のなかで最も日付が早い日
@@ -51,8 +51,8 @@ namespace osciroi.diary.selector {
         /// trueならば基準日より後に続く日を返す。falseならば基準日より前に続く日を返す。
         /// </summary>
         public bool IsForward {
-            get { return isBefore; }
-            set { isBefore = value; }
+            get { return isForward; }
+            set { isForward = value; }
         }
 
         public int Days {
@@ -61,7 +61,7 @@ namespace osciroi.diary.selector {
         }
 
         /// <summary>
-        /// IsBefore == falseのときに、目標日の後につづく日記が他にさらにあるかどうか
+        /// IsForward == falseのときに、目標日の後につづく日記が他にさらにあるかどうか
         /// </summary>
         public bool IsContinueNextDiary {
             get { return isContinueNextDiary; }
@@ -74,11 +74,11 @@ namespace osciroi.diary.selector {
 
 
         /// <summary>
-        /// The IsBefore flag picks the walk direction: true walks from the last entry of the month
-        /// toward earlier months, false walks toward later months.
+        /// The IsForward flag picks the walk direction: true walks from the base date toward later
+        /// months, false walks toward earlier months.
         /// </summary>
         public DiaryDay[] GetTargetDays(Diary diary, DiaryItemFilter filter, DateTime baseDate) {
-            if (isBefore) {
+            if (isForward) {
                 return SelectForward(diary, filter, baseDate);
             }
             return SelectBack(diary, filter, baseDate);
@@ -92,7 +92,7 @@ namespace osciroi.diary.selector {
             int i = 0;
 
             List<DiaryDay> resultList = new List<DiaryDay>();
-            // Loads the base date's month into the Diary object; every later GetItems call reads
+            // Loads the base date's month into the Diary object; every later GetVisibleDiaries call reads
             // whichever month is selected at that moment.
             diary.OpenMonthData(baseDate.Year, baseDate.Month, false);
             //今月分を取得
@@ -105,14 +105,14 @@ namespace osciroi.diary.selector {
 
             //基準日に合致する日記を探す
             for (i = days.Length - 1; i >= 0; i--) {
-                if (days[i].Raw >= baseDate) {
-                    targetDateInTheMonth = days[i].Raw;
+                if (days[i].Date >= baseDate) {
+                    targetDateInTheMonth = days[i].Date;
                     break;
                 }
             }
             remainingDays = rangeDays;
             while (remainingDays > 0) {
-                // Once the current month runs out, step to the previous month; i is reset to its
+                // Once the current month runs out, step to the next later month; i is reset to its
                 // last entry. An empty month just loops again and steps once more.
                 if (i < 0) {
                     if (!diary.Backward(false)) {
@@ -125,18 +125,18 @@ namespace osciroi.diary.selector {
                     // Inserting at the front keeps the result in the same order as the month
                     // arrays while walking backward through them.
                     resultList.Insert(0, days[i]);
-                    if (maxDate < days[i].Raw) {
-                        maxDate = days[i].Raw;
+                    if (maxDate < days[i].Date) {
+                        maxDate = days[i].Date;
                     }
-                    if (minDate > days[i].Raw) {
-                        minDate = days[i].Raw;
+                    if (minDate > days[i].Date) {
+                        minDate = days[i].Date;
                     }
                     i--;
                     remainingDays--;
                 }
             }
-            // The previous-month flag is true only when the full range was filled and an earlier
-            // month exists. This call also leaves the diary on the month before the last one read.
+            // The previous-month flag is true only when the full range was filled and a later
+            // month exists. This call also leaves the diary on the month after the last one read.
             if (remainingDays == 0) {
                 isContinuePreviousDiary = diary.Backward(false);
             }
@@ -149,7 +149,7 @@ namespace osciroi.diary.selector {
         /// 基準日から前に続く動作をする。
         /// </summary>
         public DiaryDay[] SelectBack(Diary diary, DiaryItemFilter filter, DateTime baseDate) {
-            // Mirror of SelectForward. The walk moves toward later months and the next-month flag
+            // Mirror of SelectForward. The walk moves toward earlier months and the next-month flag
             // carries the same meaning.
             int remainingDays;          //残り日数
             int i = 0;
@@ -164,8 +164,8 @@ namespace osciroi.diary.selector {
 
             //基準日に合致する日記を探す
             foreach (DiaryDay day in days) {
-                if (day.Raw <= baseDate) {
-                    targetDateInTheMonth = day.Raw;
+                if (day.Date <= baseDate) {
+                    targetDateInTheMonth = day.Date;
                     break;
                 }
                 i++;
@@ -181,11 +181,11 @@ namespace osciroi.diary.selector {
                 }
                 else {
                     resultList.Add(days[i]);
-                    if (maxDate < days[i].Raw) {
-                        maxDate = days[i].Raw;
+                    if (maxDate < days[i].Date) {
+                        maxDate = days[i].Date;
                     }
-                    if (minDate > days[i].Raw) {
-                        minDate = days[i].Raw;
+                    if (minDate > days[i].Date) {
+                        minDate = days[i].Date;
                     }
                     i++;
                     remainingDays--;
