@@ -94,7 +94,7 @@ namespace osciroi.tests
 			DateTime day = new DateTime(2026, 7, 7);
 
 			// 新しい記事を確定すると月のファイルに書かれる
-			Call(window, "toolStripButtonEdit_Click", day, -1);
+			Call(window, "BeginEdit", day, -1);
 			Field<TextBox>(window, "textBoxTitle").Text = "七夕";
 			Field<TextBox>(window, "textBoxCtg").Text = "行事;夜";
 			Field<TextBox>(window, "textBoxContent").Text = "晴れた";
@@ -102,13 +102,13 @@ namespace osciroi.tests
 			Assert.True(File.Exists(Path.Combine(Diary.GetTextDirPath(empty.FilePath), "202607.txt")));
 
 			// 編集して確定
-			Call(window, "toolStripButtonEdit_Click", day, 0);
+			Call(window, "BeginEdit", day, 0);
 			Assert.Equal("晴れた", Field<TextBox>(window, "textBoxContent").Text);
 			Field<TextBox>(window, "textBoxTitle").Text = "星";
 			Call(window, "DecideEdit", true);
 
 			// 変更を取り消す: 確かめに「キャンセル」なら編集に残り、「OK」なら戻る
-			Call(window, "toolStripButtonEdit_Click", day, 0);
+			Call(window, "BeginEdit", day, 0);
 			Field<TextBox>(window, "textBoxTitle").Text = "取り消す";
 			Answer(DialogResult.Cancel);
 			Call(window, "DecideEdit", false);
@@ -143,11 +143,11 @@ namespace osciroi.tests
 			// パスワードの行がない日記には「設定」を出す
 			File.WriteAllLines(diary.FilePath, Array.FindAll(File.ReadAllLines(diary.FilePath), l => !l.StartsWith("password=")));
 			window.OpenHistoryFile(diary.FilePath);
-			Assert.Equal(diary.FilePath, controller.SML.GetHistories(true)[0]);
+			Assert.Equal(diary.FilePath, controller.History.GetHistories(true)[0]);
 			Assert.StartsWith("簡易パスワードを設定", Field<ToolStripMenuItem>(window, "menuPassword").Text);
 
 			// カレンダーの余白には月ごとのリンクが並び、押すとその月の末日までの記事を表示する
-			string margin = (string)Call(window, "GetCssMargs", null, EventArgs.Empty);
+			string margin = (string)Call(window, "htmlCalendar1_Extending", null, EventArgs.Empty);
 			Assert.Contains("@show:202601", margin);
 			Assert.Contains("@show:202603", margin);
 			Call(window, "htmlCalendar1_Navigating", null, new WebBrowserNavigatingEventArgs(new Uri("about:blank@show:202603"), ""));
@@ -161,7 +161,7 @@ namespace osciroi.tests
 				MainWindowController next = new MainWindowController();
 				Assert.False(next.IsFirstRun);
 				Assert.Equal(5, next.Setting.Days);
-				Assert.Equal(diary.FilePath, next.SML.GetHistories(true)[0]);
+				Assert.Equal(diary.FilePath, next.History.GetHistories(true)[0]);
 			}
 			finally
 			{
@@ -198,7 +198,7 @@ namespace osciroi.tests
 			MainWindowController controller = new MainWindowController();
 			MainWindow window = controller.MainWindow;
 			window.OpenHistoryFile(TestDiary.Create().FilePath);
-			Call(window, "toolStripButtonEdit_Click", DateTime.Today, -1);
+			Call(window, "BeginEdit", DateTime.Today, -1);
 			TextBox content = Field<TextBox>(window, "textBoxContent");
 
 			ToolStripDropDownButton phrases = Field<ToolStripDropDownButton>(window, "menuInsertFixedPhrase");

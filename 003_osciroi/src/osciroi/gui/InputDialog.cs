@@ -34,7 +34,7 @@ namespace osciroi.gui {
 			set { textBoxValue.Text = value; }
 		}
 
-		public string ValueLable {
+		public string ValueLabel {
 			set { labelInput.Text = value + " :"; }
 		}
 		

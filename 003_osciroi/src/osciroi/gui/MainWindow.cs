@@ -335,7 +335,7 @@ namespace osciroi.gui
 		/// </summary>
 		/// <param name="date">編集する日</param>
 		/// <param name="itemListIndex">編集する記事の DiaryDay.ItemList 内のインデックス。新規投稿では -1。</param>
-		private void toolStripButtonEdit_Click(DateTime date, int itemListIndex)
+		private void BeginEdit(DateTime date, int itemListIndex)
 		{
 			if (this._diary.FilePath == "")
 			{
@@ -433,7 +433,7 @@ namespace osciroi.gui
 
 				if (this._htmlBuilder.Pattern != null)
 				{
-					this.ViewDairies(this._editBelongingDate);
+					this.ViewDiaries(this._editBelongingDate);
 				}
 				else
 				{
@@ -563,7 +563,7 @@ namespace osciroi.gui
 		/// この日付を含む週を表示します。
 		/// </summary>
 		/// <param name="date">表示する日付</param>
-		public void ViewDairies(DateTime date)
+		public void ViewDiaries(DateTime date)
 		{
 			this._htmlBuilder.Pattern = null;
 			this.htmlCalendar1.showMonth(date.Year, date.Month);
@@ -578,7 +578,7 @@ namespace osciroi.gui
 		/// <param name="title">強調する語句</param>
 		/// <param name="regex">正規表現を使うかどうか</param>
 		/// <param name="caseSensitive">大文字と小文字を区別するかどうか</param>
-		private void ViewDairies(DateTime date, string title, bool regex, bool caseSensitive)
+		private void ViewDiaries(DateTime date, string title, bool regex, bool caseSensitive)
 		{
 			this._htmlBuilder.Pattern = title;
 			this._htmlBuilder.IgnoreCase = !caseSensitive;
@@ -629,7 +629,7 @@ namespace osciroi.gui
 			try
 			{
 				Ini ini1 = this._controller.Setting.ToIni();
-				Ini ini2 = this._controller.SML.ToIni();
+				Ini ini2 = this._controller.History.ToIni();
 				Ini merged = Ini.Merge(ini1, ini2);
 				merged.Save(this._controller.GetPath("osciroi.ini"), Encoding.Default);
 			}
@@ -648,7 +648,7 @@ namespace osciroi.gui
 		/// </summary>
 		private void menuHistoryItem_Click(Object sender, EventArgs e)
 		{
-			OpenHistoryFile(this._controller.SML.GetHistoryPath((int)((ToolStripMenuItem)sender).Tag, true));
+			OpenHistoryFile(this._controller.History.GetHistoryPath((int)((ToolStripMenuItem)sender).Tag, true));
 		}
 
 		/// <summary>
@@ -669,7 +669,7 @@ namespace osciroi.gui
 			////////////////////////////////////////////////////////////////
 			i = 0;
 
-			foreach (string previous_file in this._controller.SML.GetHistories(false))
+			foreach (string previous_file in this._controller.History.GetHistories(false))
 			{
 				this.menuHistory.DropDownItems.Insert(i, new ToolStripMenuItem(previous_file));
 				this.menuHistory.DropDownItems[i].Tag = i;
@@ -757,7 +757,7 @@ namespace osciroi.gui
 					return false;
 				}
 
-				this._controller.SML.AddHistoryList(dia.SelectedDiaryFile);
+				this._controller.History.AddHistoryList(dia.SelectedDiaryFile);
 
 				this.InsertHistoryMenu();
 			}
@@ -821,7 +821,7 @@ namespace osciroi.gui
 			else
 			{
 				this.SetUpCategoryFilter(ctgname);
-				this.ViewDairies(this._diary.LastDate);
+				this.ViewDiaries(this._diary.LastDate);
 			}
 		}
 
@@ -851,7 +851,7 @@ namespace osciroi.gui
 						}
 						catch (InvalidPasswordException)
 						{
-							dia.ValueLable = "正しいパスワードを入力してください";
+							dia.ValueLabel = "正しいパスワードを入力してください";
 							dia.ValueString = "";
 						}
 					}
@@ -878,7 +878,7 @@ namespace osciroi.gui
 				this.UpdateDiaryCategoryInfo();
 				this._margExtender = new ByMonthExtender();
 				this._margExtender.Initialize(this._diary, this._controller.Setting);
-				this.Controller.SML.AddHistoryList(path);
+				this.Controller.History.AddHistoryList(path);
 				this.InsertHistoryMenu();
 			}
 			catch (DirectoryNotFoundException)
@@ -902,7 +902,7 @@ namespace osciroi.gui
 				ShowMsgBox(ex.ToString());
 			}
 
-			this.ViewDairies(DateTime.Now);
+			this.ViewDiaries(DateTime.Now);
 			this.htmlCalendar1.Selection = DateTime.Now;
 		}
 
@@ -912,7 +912,7 @@ namespace osciroi.gui
 		private void cleanUp()
 		{
 			this._diary.CleanUp();
-			this.ViewDairies(DateTime.Now);
+			this.ViewDiaries(DateTime.Now);
 			this.UpdatePasswordMenu();
 			this.UpdateTitleBar();
 			this.UpdateDiaryCategoryInfo();
@@ -992,7 +992,7 @@ namespace osciroi.gui
 		/// <summary>
 		/// 現在の文字サイズと最も近い大きさの FontSizeItem を選択します。
 		/// </summary>
-		public void SelectIndentityItem()
+		public void SelectNearestFontSizeItem()
 		{
 			int mn = Int32.MaxValue, num;
 			ToolStripMenuItem mni = null;
@@ -1226,11 +1226,11 @@ namespace osciroi.gui
 				switch (analyzer.Analyze(e.Url.ToString()))
 				{
 					case HRefType.Today:
-						this.toolStripButtonEdit_Click(DateTime.Now, analyzer.Index);
+						this.BeginEdit(DateTime.Now, analyzer.Index);
 						break;
 
 					case HRefType.Edit:
-						this.toolStripButtonEdit_Click(analyzer.Date, analyzer.Index);
+						this.BeginEdit(analyzer.Date, analyzer.Index);
 						break;
 
 					case HRefType.Prev:
@@ -1243,7 +1243,7 @@ namespace osciroi.gui
 
 					case HRefType.SearchCategory:
 						this.SetUpCategoryFilter(analyzer.Value);
-						this.ViewDairies(DateTime.Now);
+						this.ViewDiaries(DateTime.Now);
 						break;
 
 					case HRefType.Delete:
@@ -1334,7 +1334,7 @@ namespace osciroi.gui
 
 			if (count == 0)
 			{
-				this.toolStripButtonEdit_Click(DateTime.Now, 0);
+				this.BeginEdit(DateTime.Now, 0);
 				return;
 			}
 
@@ -1356,7 +1356,7 @@ namespace osciroi.gui
 
 			if (count == 0)
 			{
-				this.toolStripButtonEdit_Click(this.htmlCalendar1.Selection, 0);
+				this.BeginEdit(this.htmlCalendar1.Selection, 0);
 				return;
 			}
 
@@ -1373,7 +1373,7 @@ namespace osciroi.gui
 			ToolStripMenuItem contexitem = (ToolStripMenuItem)sender;
 			int index = (int)contexitem.Tag;
 			DateTime selectDate = (DateTime)contexitem.Owner.Tag;
-			this.toolStripButtonEdit_Click(selectDate, index);
+			this.BeginEdit(selectDate, index);
 		}
 
 		/// <summary>
@@ -1381,7 +1381,7 @@ namespace osciroi.gui
 		/// </summary>
 		private void menuNewDiary_Click(Object sender, EventArgs e)
 		{
-			this.toolStripButtonEdit_Click(((DateTime)((ToolStripMenuItem)sender).Owner.Tag), -1);
+			this.BeginEdit(((DateTime)((ToolStripMenuItem)sender).Owner.Tag), -1);
 		}
 
 		/// <summary>
@@ -1573,7 +1573,7 @@ namespace osciroi.gui
 				this.buttonSelectFilter.Text = "(検索結果)";
 				this.menuModifyFilter.Visible = true;
 
-				this.ViewDairies(this._diary.LastDate, dia.Keyword, dia.IsRegex, dia.IsCaseSensitive);
+				this.ViewDiaries(this._diary.LastDate, dia.Keyword, dia.IsRegex, dia.IsCaseSensitive);
 			}
 		}
 
@@ -1586,7 +1586,7 @@ namespace osciroi.gui
 			if (dia.ShowDialog(this) == DialogResult.OK)
 			{
 				this._diary.Title = dia.ValueString;
-				this.ViewDairies(DateTime.Now);
+				this.ViewDiaries(DateTime.Now);
 			}
 		}
 
@@ -1595,7 +1595,7 @@ namespace osciroi.gui
 		/// </summary>
 		private void clearHistoryToolStripMenuItem_Click(object sender, EventArgs e)
 		{
-			this._controller.SML.ClearHistories();
+			this._controller.History.ClearHistories();
 			this.InsertHistoryMenu();
 		}
 
@@ -2003,7 +2003,7 @@ namespace osciroi.gui
 		private void menuClearCategory_Click(object sender, EventArgs e)
 		{
 			this.SetUpCategoryFilter("");
-			this.ViewDairies(this._diary.LastDate);
+			this.ViewDiaries(this._diary.LastDate);
 		}
 
 		/// <summary>
@@ -2036,11 +2036,11 @@ namespace osciroi.gui
 					}
 				}
 
-				this.ViewDairies(this._diary.LastDate, filter, isRegex, IsCaseSensitive);
+				this.ViewDiaries(this._diary.LastDate, filter, isRegex, IsCaseSensitive);
 			}
 		}
 
-		private void button_Click(object sender, EventArgs e)
+		private void buttonSelectFilter_Click(object sender, EventArgs e)
 		{
 			if (CtgListShowBlocker)
 			{
@@ -2075,12 +2075,12 @@ namespace osciroi.gui
 				}
 
 				//DocumentCompleted イベントが発生したら、印刷プレビューを開始する
-				wb.DocumentCompleted += new WebBrowserDocumentCompletedEventHandler(_wb2_DocumentComleted);
+				wb.DocumentCompleted += new WebBrowserDocumentCompletedEventHandler(printBrowser_DocumentCompleted);
 				wb.DocumentText = this._htmlBuilder.GenerateContents(days.ToArray(), this._diary.Title, this.Controller.Setting);
 			}
 		}
 
-		private void _wb2_DocumentComleted(object sender, WebBrowserDocumentCompletedEventArgs e)
+		private void printBrowser_DocumentCompleted(object sender, WebBrowserDocumentCompletedEventArgs e)
 		{
 			WebBrowser wb = (WebBrowser)sender;
 			wb.ShowPrintPreviewDialog();
@@ -2091,7 +2091,7 @@ namespace osciroi.gui
 		/// </summary>
 		/// <param name="sender"></param>
 		/// <param name="e"></param>
-		private string GetCssMargs(object sender, EventArgs e)
+		private string htmlCalendar1_Extending(object sender, EventArgs e)
 		{
 			return this._margExtender == null ? "" : this._margExtender.Variable;
 		}
@@ -2122,7 +2122,7 @@ namespace osciroi.gui
 		/// <summary>
 		/// webBrowser1 内の表示スタイルを変更するための画面
 		/// </summary>
-		private void DisplaySetting_ButtonClick(object sender, EventArgs e)
+		private void menuChangeDiaryStyle_Click(object sender, EventArgs e)
 		{
 			SelectStyleDialog dia = new SelectStyleDialog();
 			dia.SetStyleDir(DiaryStyle.CurrentDirectory);
@@ -2150,7 +2150,7 @@ namespace osciroi.gui
 			{
 				this.UpdateDiaryCategoryInfo();
 
-				this.ViewDairies(this._diary.LastDate);
+				this.ViewDiaries(this._diary.LastDate);
 			}
 		}
 
@@ -2351,7 +2351,7 @@ namespace osciroi.gui
 		/// <param name="e"></param>
 		private void menuCheckForUpdate_Click(Object sender, EventArgs e)
 		{
-			this._controller.EnableUpdateChecking = true;
+			this._controller.IsFromCheckVersionSelect = true;
 			this._controller.CheckForUpdate(true);
 		}
 
@@ -2372,7 +2372,7 @@ namespace osciroi.gui
 			catch (Exception) { }
 
 			this.InsertHistoryMenu();
-			this.SelectIndentityItem();
+			this.SelectNearestFontSizeItem();
 
 			this.WindowState = this._controller.Setting.WindowState;
 
@@ -2396,7 +2396,7 @@ namespace osciroi.gui
 			{
 				try
 				{
-					string[] histories = this._controller.SML.GetHistories(true);
+					string[] histories = this._controller.History.GetHistories(true);
 
 					if (histories.Length > 0)
 					{
@@ -2404,18 +2404,18 @@ namespace osciroi.gui
 					}
 					else
 					{
-						this.ViewDairies(DateTime.Now);
+						this.ViewDiaries(DateTime.Now);
 					}
 				}
 				catch (Exception ex)
 				{
 					MessageBox.Show(ex.Message, this.Text, MessageBoxButtons.OK, MessageBoxIcon.Hand);
-					this.ViewDairies(DateTime.Now);
+					this.ViewDiaries(DateTime.Now);
 				}
 			}
 			else
 			{
-				this.ViewDairies(DateTime.Now);
+				this.ViewDiaries(DateTime.Now);
 			}
 
 			this.UpdateDiaryCategoryInfo();
@@ -2832,7 +2832,7 @@ namespace osciroi.gui
 			this.menuChangeDiaryStyle.Name = "menuChangeDiaryStyle";
 			this.menuChangeDiaryStyle.Size = new System.Drawing.Size(257, 22);
 			this.menuChangeDiaryStyle.Text = "日記のスタイルを変更(&D)...";
-			this.menuChangeDiaryStyle.Click += new System.EventHandler(this.DisplaySetting_ButtonClick);
+			this.menuChangeDiaryStyle.Click += new System.EventHandler(this.menuChangeDiaryStyle_Click);
 			// 
 			// toolStripSeparatorDiary3
 			// 
@@ -3281,7 +3281,7 @@ namespace osciroi.gui
 			((System.Windows.Forms.Control)this.htmlCalendar1).TabIndex = 1;
 			this.htmlCalendar1.UpdateWhenMonthChanged = false;
 			((System.Windows.Forms.Control)this.htmlCalendar1).PreviewKeyDown += new System.Windows.Forms.PreviewKeyDownEventHandler(this.webBrowser1_PreviewKeyDown);
-			this.htmlCalendar1.Extending += new landera.windows.forms.HtmlCalendarExtendEventHandler(this.GetCssMargs);
+			this.htmlCalendar1.Extending += new landera.windows.forms.HtmlCalendarExtendEventHandler(this.htmlCalendar1_Extending);
 			this.htmlCalendar1.SelectionDateClicked += new System.EventHandler(this.htmlCalendar1_SelectionDateClicked);
 			this.htmlCalendar1.Navigating += new System.Windows.Forms.WebBrowserNavigatingEventHandler(this.htmlCalendar1_Navigating);
 			this.htmlCalendar1.DateChanged += new System.EventHandler(this.htmlCalendar1_DateChanged);
@@ -3303,7 +3303,7 @@ namespace osciroi.gui
 			this.buttonSelectFilter.TextAlign = System.Drawing.ContentAlignment.MiddleLeft;
 			this.buttonSelectFilter.UseMnemonic = false;
 			this.buttonSelectFilter.UseVisualStyleBackColor = false;
-			this.buttonSelectFilter.Click += new System.EventHandler(this.button_Click);
+			this.buttonSelectFilter.Click += new System.EventHandler(this.buttonSelectFilter_Click);
 			// 
 			// toolStripEdit
 			// 

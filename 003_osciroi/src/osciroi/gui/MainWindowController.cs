@@ -127,14 +127,14 @@ namespace osciroi.gui
 		/// <summary>
 		/// 日記の最近開いたファイルを取得します。
 		/// </summary>
-		public FileHistory SML {
+		public FileHistory History {
 			get { return history; }
 		}
 		
 		/// <summary>
 		/// バージョン確認が選択された場合の情報更新かどうかを示します。
 		/// </summary>
-		public bool EnableUpdateChecking {
+		public bool IsFromCheckVersionSelect {
 			get { return isFromCheckVersionSelect; }
 			set { isFromCheckVersionSelect = value; }
 		}
@@ -150,7 +150,7 @@ namespace osciroi.gui
 		#region メソッド
 		/// <summary>
 		/// Order matters here. currentPath is needed by every GetPath call. Localizer is set up
-		/// before the window is built. Start calls mainWindow.FirstProcess, so the window must
+		/// before the window is built. Start calls mainWindow.Initialize, so the window must
 		/// exist first.
 		/// </summary>
 		public MainWindowController()
@@ -376,7 +376,7 @@ namespace osciroi.gui
 				proc.StartInfo.Arguments = string.Join(" ", new string[] {
 					Process.GetCurrentProcess().Id.ToString(),
 					"\"" + Assembly.GetExecutingAssembly().Location + "\"",
-					"0.463",
+					OsciroiInfo.VERSION,
 					"\"" + conf.UpdateSiteUrl + "\""
 				});
 				proc.Start();
@@ -415,7 +415,7 @@ namespace osciroi.gui
 				try
 				{
 					// doubleにparseして比較
-					if (double.Parse(vid.VersionInfoString, CultureInfo.InvariantCulture) > double.Parse("0.463", CultureInfo.InvariantCulture))
+					if (double.Parse(vid.VersionInfoString, CultureInfo.InvariantCulture) > double.Parse(OsciroiInfo.VERSION, CultureInfo.InvariantCulture))
 					{
 						// 新バージョンがみつかった
 						if (System.Windows.Forms.MessageBox.Show(mainWindow, "新しいバージョン(" +

@@ -54,7 +54,7 @@ namespace osciroi.diary.extender
 					endOfMonth = DateTime.MaxValue;
 				}
 
-				owner.ViewDairies(endOfMonth);				
+				owner.ViewDiaries(endOfMonth);				
 			}
 		}
 	}
