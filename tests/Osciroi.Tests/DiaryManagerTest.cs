@@ -67,7 +67,7 @@ namespace osciroi.tests
 		public void ExportWritesEveryMonth()
 		{
 			Diary diary = ThreeMonths();
-			DiaryTextExpoter exporter = new DiaryTextExpoter();
+			DiaryTextExporter exporter = new DiaryTextExporter();
 			exporter.Format = "@date @title" + Environment.NewLine + "  @content";
 			string file = Path.Combine(TestDiary.NewFolder(), "out.txt");
 			exporter.Export(file, diary, OsciroiInfo.ENC);

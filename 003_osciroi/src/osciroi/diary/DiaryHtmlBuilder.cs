@@ -57,7 +57,7 @@ namespace osciroi.diary
 		private string nextTxt;
 		private string prevTxt;
 		private string pattern;
-		private bool hilightWord;
+		private bool highlightWord;
 		private bool useRegex;
 		private bool ignoreCase;
 		private DiaryItem currentItem;
@@ -126,10 +126,10 @@ namespace osciroi.diary
 		/// HTML 上で文字列を検索した場合に、指定された文字列を含む箇所を
 		/// &lt;strong>文字列&lt;/strong> のタグで囲むかどうかを設定する。
 		/// </summary>
-		public bool HilightWord
+		public bool HighlightWord
 		{
-			get{ return hilightWord; }
-			set{ hilightWord = value; }
+			get{ return highlightWord; }
+			set{ highlightWord = value; }
 		}
 		/// <summary>
 		/// URL として使用されているフォルダ名を取得/設定する。
@@ -205,7 +205,7 @@ namespace osciroi.diary
 		/// <summary>
 		/// 日記 HTML を生成する際に作られる HTML の断片。
 		/// </summary>
-		private StringBuilder htmlRowsConveted;
+		private StringBuilder htmlRowsConverted;
 
 		/// <summary>
 		/// 指定された日記項目をHTML断片に変換する。
@@ -315,7 +315,7 @@ namespace osciroi.diary
 						}
 					}
 
-					htmlRowsConveted.AppendLine( line );
+					htmlRowsConverted.AppendLine( line );
 				}
 			}
 		}
@@ -323,19 +323,19 @@ namespace osciroi.diary
 		/// <summary>
 		/// 指定された日記を HTML 断片に変換する。
 		/// </summary>
-		/// <param name="rawDay">変換する日記</param>
-		/// <param name="rawDate">記された日付</param>
+		/// <param name="days">変換する日記</param>
+		/// <param name="diaryName">日記の名前</param>
 		/// <param name="setting">生成設定</param>
 		/// <returns>生成された HTML 断片</returns>
-		public string GenerateContents( DiaryDay[] rawDay, string rawDate, OsciroiSetting setting )
+		public string GenerateContents( DiaryDay[] days, string diaryName, OsciroiSetting setting )
 		{
 			// One buffer is reused for each page and cleared here. AppendRow and AppendContent
 			// write into it, so they can only run during this call.
-			if( htmlRowsConveted == null )
+			if( htmlRowsConverted == null )
 			{
-				htmlRowsConveted = new StringBuilder();
+				htmlRowsConverted = new StringBuilder();
 			}
-			htmlRowsConveted.Remove( 0, htmlRowsConveted.Length );
+			htmlRowsConverted.Remove( 0, htmlRowsConverted.Length );
 
 			string line;
 			using( StringReader reader = new StringReader(htmlHead) )
@@ -346,7 +346,7 @@ namespace osciroi.diary
 					{
 						// When there are no entries, the preview item is shown, if one is set,
 						// without edit or delete links.
-						if( rawDay.Length == 0 )
+						if( days.Length == 0 )
 						{
 							if( currentItem != null )
 							{
@@ -355,7 +355,7 @@ namespace osciroi.diary
 						}
 						else
 						{
-							foreach( DiaryDay day in rawDay )
+							foreach( DiaryDay day in days )
 							{
 								foreach( DiaryItem item in day.GetItems() )
 								{
@@ -376,7 +376,7 @@ namespace osciroi.diary
 						}
 						if( line.Contains("@name") )
 						{
-							line = line.Replace( "@name", HttpUtility.HtmlEncode(rawDate) );
+							line = line.Replace( "@name", HttpUtility.HtmlEncode(diaryName) );
 						}
 						if( line.Contains("@today") )
 						{
@@ -406,11 +406,11 @@ namespace osciroi.diary
 						{
 							line = line.Insert( line.IndexOf("@prev"), DUMMY_URL );
 						}
-						htmlRowsConveted.AppendLine( line );
+						htmlRowsConverted.AppendLine( line );
 					}
 				}
 			}
-			return htmlRowsConveted.ToString();
+			return htmlRowsConverted.ToString();
 		}
 
 		/// <summary>
@@ -428,7 +428,7 @@ namespace osciroi.diary
 			// The body is encoded before parsing, so any HTML typed by the user stays as text and
 			// the builder adds only its own tags.
 			string htmlEncoded = HttpUtility.HtmlEncode( input );
-			htmlRowsConveted.Append( htmlParser.BuildSegment( htmlEncoded ) );
+			htmlRowsConverted.Append( htmlParser.BuildSegment( htmlEncoded ) );
 		}
 
 		public static readonly Regex URLPATTERN = new Regex( @"https?://[a-zA-Z0-9._&?~+-/%=:;()#]+" );
@@ -444,7 +444,7 @@ namespace osciroi.diary
 			{
 				while( (line = reader.ReadLine()) != null )
 				{
-					htmlRowsConveted.AppendLine( line );
+					htmlRowsConverted.AppendLine( line );
 				}
 			}
 		}

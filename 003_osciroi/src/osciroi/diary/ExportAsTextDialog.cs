@@ -12,7 +12,7 @@ namespace osciroi.diary
   /// </summary>
   public partial class ExportAsTextDialog : Form
   {
-    private DiaryTextExpoter expoter = new DiaryTextExpoter();
+    private DiaryTextExporter exporter = new DiaryTextExporter();
     private string[] dateformats;
     private Diary diary;
     private OsciroiSetting setting;
@@ -24,17 +24,17 @@ namespace osciroi.diary
       this.InitializeComponent();
       this.diary = diary;
       this.setting = setting;
-      this.expoter.DefaultTitle = this.setting.UntitledString;
-      this.comboBoxDateFormat.Text = this.expoter.DateFormat;
-      this.checkBoxHTMLEncode.Checked = this.expoter.HTMLEncode;
-      this.checkBoxWrap.Checked = this.expoter.Wrap;
+      this.exporter.DefaultTitle = this.setting.UntitledString;
+      this.comboBoxDateFormat.Text = this.exporter.DateFormat;
+      this.checkBoxHTMLEncode.Checked = this.exporter.HTMLEncode;
+      this.checkBoxWrap.Checked = this.exporter.Wrap;
       ResetPath(path);
       this.SetDateFormats();
     }
 
-    public DiaryTextExpoter Export
+    public DiaryTextExporter Export
     {
-      get { return this.expoter; }
+      get { return this.exporter; }
     }
 
     /// <summary>
@@ -104,7 +104,7 @@ namespace osciroi.diary
         {
           foreach (DiaryItem item in day.GetItems())
           {
-            this.expoter.Export(writer, item);
+            this.exporter.Export(writer, item);
           }
         }
       }
@@ -114,25 +114,25 @@ namespace osciroi.diary
     private void checkBoxWrap_CheckedChanged(object sender, EventArgs e)
     {
       this.panelWrap.Enabled = this.checkBoxWrap.Checked;
-      this.expoter.Wrap = this.checkBoxWrap.Checked;
+      this.exporter.Wrap = this.checkBoxWrap.Checked;
       this.Preview();
     }
 
     private void comboBoxDateFormat_Change(object sender, EventArgs e)
     {
-      this.expoter.DateFormat = this.comboBoxDateFormat.Text;
+      this.exporter.DateFormat = this.comboBoxDateFormat.Text;
       this.Preview();
     }
 
     private void numericUpDownWrap_ValueChanged(object sender, EventArgs e)
     {
-      this.expoter.WrapCount = (int)this.numericUpDownWrap.Value;
+      this.exporter.WrapCount = (int)this.numericUpDownWrap.Value;
       this.Preview();
     }
 
     private void textBox1_TextChanged(object sender, EventArgs e)
     {
-      this.expoter.Format = this.textBox1.Text;
+      this.exporter.Format = this.textBox1.Text;
       this.Preview();
     }
 
@@ -151,13 +151,13 @@ namespace osciroi.diary
 
     private void checkBoxHTMLEncode_CheckedChanged(object sender, EventArgs e)
     {
-      this.expoter.HTMLEncode = this.checkBoxHTMLEncode.Checked;
+      this.exporter.HTMLEncode = this.checkBoxHTMLEncode.Checked;
       this.Preview();
     }
 
     private void ExportAsTextDialog_Shown(object sender, EventArgs e)
     {
-      this.expoter.Format = this.textBox1.Text;
+      this.exporter.Format = this.textBox1.Text;
       this.Preview();
     }
   }

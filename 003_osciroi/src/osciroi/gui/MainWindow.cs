@@ -97,7 +97,7 @@ namespace osciroi.gui
 		/// <summary>
 		/// カレンダーウィンドウがメインウィンドウの領域にかけた白く透き通った領域を生成するオブジェクトを表します。
 		/// </summary>
-		private CalenderMarginExtender _margExtender;
+		private CalendarMarginExtender _margExtender;
 
 		/// <summary>
 		/// 使用中の DiaryStyle オブジェクトを表します。

@@ -15,7 +15,7 @@ namespace osciroi.gui
 	public class SaveDiaryDialog : Form
 	{
 		private String path;
-		private String clickonced;
+		private String osciroiDirectory;
 
 		private SaveDiaryDialogState state;
 
@@ -276,11 +276,11 @@ namespace osciroi.gui
 		{
 			get
 			{
-				return clickonced;
+				return osciroiDirectory;
 			}
 			set
 			{
-				clickonced = value;
+				osciroiDirectory = value;
 			}
 		}
 
@@ -367,7 +367,7 @@ namespace osciroi.gui
 						// The third choice stores the diary in "mydiary" beside the program;
 						// OsciroiDirectory must be set first.
 						path = PathConnector.Connect(
-									clickonced,
+									osciroiDirectory,
 									"mydiary",
 									"osciroi_diary.osc");
 					}

@@ -320,7 +320,7 @@ namespace osciroi.gui
 			set
 			{
 				datePattern = value;
-				SetComboBox();
+				SetDateFormatComboBox();
 			}
 		}
 
@@ -333,7 +333,7 @@ namespace osciroi.gui
 			set
 			{
 				fixedPhrase = value;
-				SetComboBoxF();
+				SetFixedPhraseComboBox();
 			}
 		}
 
@@ -341,7 +341,7 @@ namespace osciroi.gui
 		/// Rebuilds the date-format list from datePattern; a null array leaves the list empty, and
 		/// the typed text is not touched.
 		/// </summary>
-		private void SetComboBox()
+		private void SetDateFormatComboBox()
 		{
 			comboBoxDateFormat.Items.Clear();
 			if(datePattern != null)
@@ -357,7 +357,7 @@ namespace osciroi.gui
 		/// Index 0 is always the "(なし)" entry, so phrase n in fixedPhrase sits at index n+1;
 		/// buttonOK_Click and SettingDialog_Shown rely on this offset.
 		/// </summary>
-		private void SetComboBoxF()
+		private void SetFixedPhraseComboBox()
 		{
 			comboBoxFixedPhrase.Items.Clear();
 			comboBoxFixedPhrase.Items.Add("(なし)");
@@ -378,7 +378,7 @@ namespace osciroi.gui
 			InitializeComponent();
 			this.setting = setting;
 			// FixedPhrase が渡されなくても「(なし)」は選べる
-			SetComboBoxF();
+			SetFixedPhraseComboBox();
 		}
 
 		/// <summary>
@@ -447,7 +447,7 @@ namespace osciroi.gui
 			comboBoxUntitled.Text = setting.UntitledString;
 			try
 			{
-				SetComboBox();
+				SetDateFormatComboBox();
 			}
 			catch (DirectoryNotFoundException)
 			{

@@ -40,7 +40,7 @@ namespace telvaro.update
 				// read.
 				this.file       = Path.GetTempFileName();
 				this.uri        = uri;
-				this.wc.DownloadFileCompleted += new AsyncCompletedEventHandler(this.DownloadComplted);
+				this.wc.DownloadFileCompleted += new AsyncCompletedEventHandler(this.DownloadFileCompleted);
 				this.wc.DownloadFileAsync( this.uri, this.file );
 			}
 		}
@@ -80,7 +80,7 @@ namespace telvaro.update
 		/// </summary>
 		/// <param name="sender">ダウンロードを行ったウェブクライアント</param>
 		/// <param name="e">ダウンロードの結果</param>
-		private void DownloadComplted( object sender, AsyncCompletedEventArgs e )
+		private void DownloadFileCompleted( object sender, AsyncCompletedEventArgs e )
 		{
 			// When the download fails, dataString is null. The temporary file is deleted either way.
 			if( e.Error != null )

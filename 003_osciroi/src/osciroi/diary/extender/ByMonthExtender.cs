@@ -9,7 +9,7 @@ namespace osciroi.diary.extender
 	/// <summary>
 	/// カレンダー下部のカスタム領域に、月毎の参照リンクを貼ります。
 	/// </summary>
-	public class ByMonthExtender : CalenderMarginExtender
+	public class ByMonthExtender : CalendarMarginExtender
 	{
 		public override void Initialize(Diary diary, OsciroiSetting settings)
 		{

@@ -9,7 +9,7 @@ namespace osciroi.diary.exporter
   /// <summary>
   /// 日記をテキスト形式でエクスポートするクラス
   /// </summary>
-  public sealed class DiaryTextExpoter
+  public sealed class DiaryTextExporter
   {
     private string dateformat = "yyyy/MM/dd";
     private bool wrap;
@@ -73,7 +73,7 @@ namespace osciroi.diary.exporter
       set { this.htmlEncode = value; }
     }
 
-    private string defenc(string source)
+    private string EncodeIfEnabled(string source)
     {
       if (this.htmlEncode)
       {
@@ -82,7 +82,7 @@ namespace osciroi.diary.exporter
       return source;
     }
 
-    private string Wraped(string source)
+    private string Wrapped(string source)
     {
       StringBuilder builder = new StringBuilder();
       using (StringReader reader = new StringReader(source))
@@ -113,7 +113,7 @@ namespace osciroi.diary.exporter
         }
       }
 
-      return defenc(builder.ToString());
+      return EncodeIfEnabled(builder.ToString());
     }
 
     public string AddIndent(string source, string front, string tail)
@@ -154,11 +154,11 @@ namespace osciroi.diary.exporter
             // それでも空なら配置しない。
             if (item.Title.Length == 0)
             {
-              line = line.Replace("@title", defenc(this.defaultTitle));
+              line = line.Replace("@title", EncodeIfEnabled(this.defaultTitle));
             }
             else
             {
-              line = line.Replace("@title", defenc(item.Title));
+              line = line.Replace("@title", EncodeIfEnabled(item.Title));
             }
           }
           if (line.Contains("@content"))
@@ -168,11 +168,11 @@ namespace osciroi.diary.exporter
             string content;
             if (this.wrap)
             {
-              content = Wraped(item.Content);
+              content = Wrapped(item.Content);
             }
             else
             {
-              content = defenc(item.Content);
+              content = EncodeIfEnabled(item.Content);
             }
             line = AddIndent(content,
               line.Substring(0, linepos),

@@ -6,7 +6,7 @@ namespace osciroi.diary.extender
 	/// <summary>
 	/// カレンダー画面に、「前へ/次へ」ボタンの他に任意のリンク機能を追加する機能を提供するクラスです。
 	/// </summary>
-	public abstract class CalenderMarginExtender
+	public abstract class CalendarMarginExtender
 	{
 		/// <summary>
 		/// カレンダーのテンプレート内の特定経路に差し込まれるHTMLの断片です。
