@@ -5,7 +5,7 @@ using landera.io.ini;
 
 namespace osciroi.setting {
     /// <summary>
-    /// Osciroi.exeと同じフォルダにあるosciroi.iniファイルから設定をロードする
+    /// Osciroi.exeと同じフォルダにあるdata/config.iniファイルから設定をロードする
     /// </summary>
     public class OsciroiConfig {
         /// <summary>

@@ -46,7 +46,7 @@ namespace osciroi.setting
     }
 
     /// <summary>
-    /// <see cref="hk.io.ini.Ini"/>インスタンスを作ります。
+    /// <see cref="landera.io.ini.Ini"/>インスタンスを作ります。
     /// </summary>
     public landera.io.ini.Ini ToIni()
     {
@@ -55,7 +55,7 @@ namespace osciroi.setting
       settings.AddString("dateformat", this.dateformat);
       settings.AddString("untitledstring", this.untitledstring);
       settings.AddString("autoopen", this.autoopen.ToString());
-      settings.AddString("enableurl", this.htmlencode.ToString());
+      settings.AddString("enableurl", this.enableurl.ToString());
       settings.AddString("browser", this.browser);
       settings.AddString("wndleft", this.mainwindowsize.Left.ToString());
       settings.AddString("wndtop", this.mainwindowsize.Top.ToString());
@@ -144,7 +144,7 @@ namespace osciroi.setting
       }
       if (Boolean.TryParse(ini.GetValue("enableurl", null), out flag))
       {
-        this.htmlencode = flag;
+        this.enableurl = flag;
       }
     }
 

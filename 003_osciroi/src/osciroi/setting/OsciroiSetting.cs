@@ -21,7 +21,7 @@ namespace osciroi.setting
     private string fixedphrase;
 
     private bool autoopen;
-    private bool htmlencode;
+    private bool enableurl;
 
     private DateTime lastupdate;
     private UpdateInterval updateInterval;
@@ -54,8 +54,8 @@ namespace osciroi.setting
     }
     public bool LinkURL
     {
-      get { return this.htmlencode; }
-      set { this.htmlencode = value; }
+      get { return this.enableurl; }
+      set { this.enableurl = value; }
     }
     public string BrowserPath
     {

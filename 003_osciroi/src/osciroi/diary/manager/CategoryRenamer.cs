@@ -14,12 +14,10 @@ namespace osciroi.diary.manager
 		{
 			int index;
 			bool found;
-			string[] array;
 			string[] splitter = new string[] { ";" };
 			List<string> contents = new List<string>();
 			DiaryDay[] rdays;
 
-			array = splitter;
 			// The walk starts at the last month and moves with Forward, so every month is visited
 			// once.
 			diary.OpenMonthData(diary.LastDate.Year, diary.LastDate.Month, false);
@@ -32,7 +30,7 @@ namespace osciroi.diary.manager
 					foreach (DiaryItem item in day.GetItems())
 					{
 						contents.Clear();
-						contents.AddRange(item.Category.Split(array, StringSplitOptions.RemoveEmptyEntries));
+						contents.AddRange(item.Category.Split(splitter, StringSplitOptions.RemoveEmptyEntries));
 						index = contents.IndexOf(oldName);
 						if (index >= 0)
 						{
@@ -47,7 +45,7 @@ namespace osciroi.diary.manager
 								contents[index] = newName;
 							}
 							// Empty pieces are dropped on split, so ";;a" comes back as "a".
-							item.Category = string.Join(array[0], contents.ToArray());
+							item.Category = string.Join(splitter[0], contents.ToArray());
 							found = true;
 						}
 					}

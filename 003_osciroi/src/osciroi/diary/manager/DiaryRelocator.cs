@@ -34,7 +34,7 @@ namespace osciroi.diary.manager
 
 				contentname = Diary.GetTextDirPath(file);
 				destname = PathEx.Concatenate(to, PathEx.RelativePath(from, contentname));
-				// The content and style folders are created even when empty, so the copied diary
+				// The content and image folders are created even when empty, so the copied diary
 				// always finds them.
 				if (!Directory.Exists(destname))
 				{

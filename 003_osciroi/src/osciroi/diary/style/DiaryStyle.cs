@@ -31,7 +31,7 @@ namespace osciroi.diary.style
 		/// <summary>
 		/// A file with this name inside a style folder marks that style as the default.
 		/// </summary>
-		private const string DefaultDirectory = "default";
+		private const string DefaultMarkerFileName = "default";
 
 
 
@@ -49,7 +49,7 @@ namespace osciroi.diary.style
 		/// <summary>
 		/// かんたん日記のテンプレートが格納されているディレクトリの名前です。
 		/// </summary>
-		private string sname;
+		private string directoryName;
 
 		/// <summary>
 		/// 日記スタイルの名前です。
@@ -91,7 +91,7 @@ namespace osciroi.diary.style
 		{
 			get
 			{
-				return sname;
+				return directoryName;
 			}
 		}
 
@@ -136,7 +136,7 @@ namespace osciroi.diary.style
 		{
 			Ini ini = new Ini();
 			dir = path;
-			sname = PathEx.LastDirectoryName(dir);
+			directoryName = PathEx.LastDirectoryName(dir);
 
 			// The style's name, author and overview come from the "style" section of style.ini,
 			// read with the caller's encoding.
@@ -196,7 +196,7 @@ namespace osciroi.diary.style
 			{
 				if (!CheckStyle(path))
 					continue;
-				if (!File.Exists(Path.Combine(path, DefaultDirectory)))
+				if (!File.Exists(Path.Combine(path, DefaultMarkerFileName)))
 					continue;
 				DiaryStyle style = new DiaryStyle();
 				style.Load(path, enc);

@@ -31,20 +31,20 @@ namespace osciroi.holiday.loader {
         /// </summary>
         public static Holiday[] LoadFromTextReader(System.IO.TextReader reader) {
             int lineCount = 1;
-            bool flag = false;
-            string GetIt;
+            bool inCalendar = false;
+            string line;
             Holiday holiday = null;
             List<Holiday> resultTable = new List<Holiday>();
-            while ((GetIt = reader.ReadLine()) != null) {
+            while ((line = reader.ReadLine()) != null) {
                 // Lines before BEGIN:VCALENDAR are skipped. END:VCALENDAR does not stop reading.
-                if (!flag) {
-                    if (GetIt == "BEGIN:VCALENDAR") {
-                        flag = true;
+                if (!inCalendar) {
+                    if (line == "BEGIN:VCALENDAR") {
+                        inCalendar = true;
                     }
                 }
                 else {
                     //split by ":"
-                    string[] pair = GetIt.Split(splitTable, 2);
+                    string[] pair = line.Split(splitTable, 2);
                     // Only the property name is uppercased, so values such as VEVENT must already
                     // be uppercase to match.
                     pair[0] = pair[0].ToUpper();//大文字にして判定する
