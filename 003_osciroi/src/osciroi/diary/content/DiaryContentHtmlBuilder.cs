@@ -88,7 +88,7 @@ namespace osciroi.diary.content
 			buffer.Remove(0,buffer.Length);
 			parse( input );
 
-			// Closes a list item left open at the end of the input, then resets the phase so the
+			// Closes a list item left open at the end of the input, then resets the mode so the
 			// next call starts clean.
 			if( cur_mode == ParseMode.LIST )
 			{
@@ -163,7 +163,7 @@ namespace osciroi.diary.content
 		/// <param name="nest">要素のネストの深さ</param>
 		void LeaveInnerBlock( int nest )
 		{
-			// Only nesting depth 2 closes the inner list. Other depths leave the phase as it is.
+			// Only nesting depth 2 closes the inner list. Other depths leave the mode as it is.
 			if( nest == 2 )
 			{
 				if( cur_mode == ParseMode.LIST )

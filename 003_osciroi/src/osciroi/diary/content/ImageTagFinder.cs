@@ -77,7 +77,7 @@ namespace osciroi.diary.content
 		/// <param name="outputfilelist">見つかったファイル名を格納するリスト。</param>
 		public void Find( string input, List<string> outputfilelist )
 		{
-			// Parse reports images through OnImage, so the list has to be assigned before parsing
+			// parse reports images through __handle_img_or_link, so the list has to be assigned before parsing
 			// starts.
 			this.filelist = outputfilelist;
 			parse( input );

@@ -98,7 +98,7 @@ namespace osciroi.diary.selector {
             //今月分を取得
             DiaryDay[] days = diary.GetVisibleDiaries(filter);
 
-            // Resetting to the base date means MinDate and MaxDate always include the base date,
+            // Resetting to the base date means StartDate and EndDate always include the base date,
             // even when no entry is picked.
             minDate = maxDate = baseDate;
             isContinueNextDiary = true;
